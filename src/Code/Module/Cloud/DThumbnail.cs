@@ -1,0 +1,8 @@
+namespace Assets.A.Module.Cloud
+{
+    public class DThumbnail
+    {
+        public string base64;
+        public string screenShot;
+    };
+}
