@@ -327,7 +327,7 @@ public class SLockStory : SBase
     }
     public void BtSaveClick()
     {
-        OVal.scene = new SFile();
+        OVal.scene = new SFile(false, true);
         dispose();
     }
 

@@ -118,7 +118,7 @@ public class SMenu : SBase
                 fadeList.Add(u.btn.gameObject);
             }
         }
-        UCanvas.FadeInit(fadeList, start, end);
+        UCanvas.FadeInit(fadeList, start, end, 5);
         this.isExit = isExit;
     }
 

@@ -179,7 +179,7 @@ public class SReplay : SBase
             fadeList.Add(UCanvas.viewContent.transform.GetChild(i).gameObject);
         }
         fadeList.Add(btnClose.btn.gameObject);
-        UCanvas.FadeInit(fadeList, start, end);
+        UCanvas.FadeInit(fadeList, start, end, 5);
         this.isExit = isExit;
     }
 

@@ -328,7 +328,7 @@ public class SSystem : SBase
             }
         }
 
-        UCanvas.FadeInit(fadeList, start, end);
+        UCanvas.FadeInit(fadeList, start, end, 5);
         this.isExit = isExit;
     }
 

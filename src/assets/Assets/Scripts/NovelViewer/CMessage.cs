@@ -6,6 +6,11 @@ using UnityEngine.UI;
 
 public class CMessage
 {
+	public enum CONTROL_CODES
+	{
+		LINE_END = 200, COLOR = 202, S_VAR = 208, S_VAR_EX = 209, VAR_BLOCK = 210
+	}
+
 	public UDoubleMessageBox[] Dmessageboxlis = new UDoubleMessageBox[4];
 
 	public bool isShowMessageBox = false;

@@ -1,0 +1,10 @@
+using System;
+
+public class TimeService
+{
+    public static TimeService Instance;
+
+    public DateTime GetNowTime() { throw new NotImplementedException(); }
+
+    public int GetErrorCode() { throw new NotImplementedException(); }
+}

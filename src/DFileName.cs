@@ -1,0 +1,11 @@
+public class DFileName
+{
+    public string strName;
+
+    public DFileName(OReadData read)
+    {
+        read.ReadInt();//length
+        read.ReadInt();//type
+        strName = read.ReadString();
+    }
+}

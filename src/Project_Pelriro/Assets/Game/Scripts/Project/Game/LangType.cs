@@ -1,0 +1,9 @@
+public enum LangType
+{
+    NONE,
+    CN,
+    TW,
+    EN,
+    JP,
+    CN_TW
+}

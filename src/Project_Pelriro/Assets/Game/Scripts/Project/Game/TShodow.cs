@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TShodow : MonoBehaviour
+{
+    public OColor bottomColor;
+}

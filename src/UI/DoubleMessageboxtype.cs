@@ -1,0 +1,7 @@
+public enum DoubleMessageboxtype
+{
+    top,
+    middle,
+    bottom,
+    normal
+}

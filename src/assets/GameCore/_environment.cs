@@ -1,0 +1,6 @@
+public enum _environment
+{
+    Release,
+    Debug,
+    Online
+}

@@ -1,0 +1,5 @@
+public enum Dynamictype
+{
+    wholeonce = 1,
+    followText = 2
+}

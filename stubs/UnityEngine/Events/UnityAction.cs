@@ -1,0 +1,7 @@
+// Stand-in for Unity's UnityAction delegates (engine not available here)
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public delegate void UnityAction<T0>(T0 arg0);
+}

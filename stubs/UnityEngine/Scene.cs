@@ -1,0 +1,140 @@
+// Stand-in for Unity's scene file and prefab assets (engine not available here)
+using System;
+using System.Collections.Generic;
+using UnityEngine.UI;
+
+namespace UnityEngine
+{
+    static class Scene
+    {
+        static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+
+        internal static GameObject N(Object parent, string name, string tag, params object[] comps)
+        {
+            var g = new GameObject(name);
+            if (tag != null) g.tag = tag;
+            if (parent != null) g.transform.SetParent(((GameObject)parent).transform, false);
+            foreach (var c in comps)
+            {
+                var t = c as Type ?? Resolve((string)c);
+                if (t != null) g.AddComponent(t);
+            }
+            return g;
+        }
+
+        internal static Type Resolve(string name)
+        {
+            if (types.TryGetValue(name, out var r)) return r;
+            foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                var t = a.GetType(name);
+                if (t != null && typeof(Component).IsAssignableFrom(t)) r = t;
+            }
+            return r == null ? null : types[name] = r;
+        }
+
+        static GameObject Off(GameObject g) { g.SetActive(false); return g; }
+
+        internal static List<GameObject> Build()
+        {
+            var canvas = N(null, "Canvas", null, typeof(Canvas));
+            var ui = N(canvas, "UIRoot", null);
+            var content = N(N(ui, "Viewport", null), "Content", null);
+            N(content, "CN", "ReplayText"); N(content, "TW", "ReplayText");
+            foreach (var name in new[] { "MessageBox", "DoubleMessageBoxTop", "DoubleMessageBoxMid", "DoubleMessageBoxBot" })
+            {
+                var mb = N(ui, name, null);
+                N(mb, "MessageBoxBG", null, typeof(RawImage));
+                N(mb, "NameBox", null, typeof(RawImage));
+                N(N(mb, "FaceBox", null, typeof(RawImage)), "Face", null, typeof(RawImage));
+                N(mb, "MessageText", null);
+                N(mb, "NameText", null);
+            }
+            var bg = N(ui, "SenceBG", null);
+            N(bg, "TempSenceBG", "BG", typeof(RawImage)); N(bg, "SenceBG", "BG", typeof(RawImage));
+            int products = (Resources.Load("haha") as TextAsset)?.text.Split(',').Length ?? 6;
+            foreach (var name in new[] { "recharge", "recharge_en" })
+            {
+                var p = Off(N(canvas, name, null, typeof(Image)));
+                var select = N(p, "select", null);
+                for (int i = 0; i < products; i++) Texts(Btn(select, "Button"), "Text");
+                Texts(Btn(p, "submit"), "Text");
+                Btn(p, "close");
+            }
+            Off(N(canvas, "award", null, typeof(Image))); Off(N(canvas, "award_en", null, typeof(Image)));
+            var weather = N(null, "WeatherController", null);
+            Off(N(weather, "wind", null)); Off(N(weather, "rain", null)); Off(N(weather, "snow", null));
+            return new List<GameObject> { N(null, "Main Camera", "MainCamera", typeof(Camera)), canvas, N(null, "CanvasMask", null), weather };
+        }
+
+        static void Fonts(GameObject p, int n) { for (int i = 0; i < n; i++) N(p, "Font", null, typeof(Image), "TShodow", "TOutline"); }
+
+        static void Texts(GameObject p, params string[] names) { foreach (var n in names) N(p, n, null, typeof(Text)); }
+
+        static GameObject Btn(GameObject p, string name) { return N(p, name, null, typeof(Image), typeof(Button)); }
+
+        internal static GameObject Prefab(string name)
+        {
+            var g = N(null, name, null);
+            switch (name)
+            {
+                case "RawImage": g.AddComponent<RawImage>(); break;
+                case "ButtonPic":
+                    g.tag = "ButtonPic"; g.AddComponent<Image>(); g.AddComponent<Button>();
+                    N(g, "Pic", null, typeof(RawImage));
+                    Fonts(N(g, "NameText", null), 10);
+                    Fonts(N(g, "DateText", null), 16);
+                    N(g, "TimeLimitIcon", null, typeof(Image));
+                    break;
+                case "ButtonFont":
+                    g.tag = "ButtonFont"; g.AddComponent<Image>(); g.AddComponent<Button>();
+                    Fonts(N(g, "Text", null), 12);
+                    break;
+                case "Text": g.tag = "Text"; Fonts(g, 12); break;
+                case "Slider":
+                    g.tag = "Slider"; g.AddComponent<Slider>();
+                    N(g, "Background", null, typeof(Image));
+                    N(N(g, "Handle Slide Area", null), "Handle", null, typeof(Image));
+                    break;
+                case "Font": g.AddComponent<Image>(); AddNamed(g, "TShodow", "TOutline"); break;
+                case "DynamicText": case "UGUIText": g.AddComponent<Text>(); break;
+                case "StoryLock": case "StoryLock1": case "HpLock": case "HpLock1":
+                    if (name.StartsWith("Story")) g.AddComponent<RawImage>();
+                    Texts(Btn(g, "BtSave"), "Text");
+                    Texts(Btn(g, "BtShop"), "Text");
+                    Btn(g, "BtX");
+                    Texts(g, "info", "info1");
+                    if (name.StartsWith("Hp")) { Btn(g, "Btcancel"); AddNamed(g, "UHpLock"); }
+                    break;
+                case "UTip": case "UIHPTips":
+                    g.AddComponent<Image>(); g.AddComponent<Button>();
+                    if (name == "UTip") { Btn(g, "Button"); Texts(g, "Text"); } else Texts(N(g, "bG", null, typeof(Image)), "Text");
+                    break;
+                case "FailTip": Btn(g, "Button"); Texts(g, "Text"); break;
+                case "FreeLimitTip": Btn(g, "BtnCancel"); Btn(g, "BtnOK"); Texts(g, "Info", "Title"); break;
+                case "ChatMsg":
+                    g.AddComponent<Button>(); g.AddComponent<HorizontalLayoutGroup>();
+                    var head = N(g, "HeadBg", null, typeof(Image));
+                    N(head, "Head", null, typeof(Image));
+                    var right = N(g, "Right", null, typeof(VerticalLayoutGroup));
+                    Texts(N(right, "NameLayout", null, typeof(HorizontalLayoutGroup)), "Name");
+                    var msg = N(right, "ChatMsgBg", null, typeof(Image), typeof(VerticalLayoutGroup));
+                    Texts(msg, "ChatMsgText");
+                    N(msg, "ChatMsgImg", null, typeof(Image));
+                    N(N(right, "VoiceBg", null, typeof(Image), typeof(HorizontalLayoutGroup)), "VoiceImg", null, typeof(Image));
+                    AddNamed(g, "UChatItem");
+                    break;
+                case "ShowImage":
+                    g.AddComponent<Button>();
+                    N(g, "Image", null, typeof(Image), typeof(Button));
+                    break;
+            }
+            return g;
+        }
+
+        static void AddNamed(GameObject g, params string[] names)
+        {
+            foreach (var n in names) { var t = Resolve(n); if (t != null) g.AddComponent(t); }
+        }
+    }
+}

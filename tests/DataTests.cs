@@ -1,0 +1,100 @@
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class DataTests
+{
+    static string Folder()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "program-tests", Path.GetRandomFileName());
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    [Fact]
+    public void TinyGameFileReadsBackThroughHeaderSystemAndStory()
+    {
+        GameFile game = new GameFile { Width = 1280, Height = 720, StartStoryId = 7, SkipTitle = true, DataVersion = 103 };
+        game.TitleButtons = new[] { new DButtonIndex(0, 100, 200) };
+        string path = Path.Combine(Folder(), "game.bin");
+        byte[] head = game.Header(), system = game.System();
+        byte[] all = new byte[head.Length + system.Length];
+        head.CopyTo(all, 0);
+        system.CopyTo(all, head.Length);
+        OWriteData.writeFile(all, path);
+
+        OReadData read = new OReadData(path);
+        DHeadr header = new DHeadr(read);
+        DSystem sys = new DSystem(read);
+        Assert.Equal(read.Length(), read.Position());
+        Assert.Equal("Tiny", header.title);
+        Assert.Equal(1280, OVal.GameWidth);
+        Assert.Equal(103, OVal.DataVersion);
+        Assert.True(sys.SkipTitle);
+        Assert.Equal(7, sys.StartStoryId);
+        Assert.Equal("title.png", sys.Title.titleImage.strName);
+        Assert.Equal(200, sys.Title.buttons[0].y);
+        Assert.Equal("btn.png", sys.Buttons[0].dfnBtnNormal.strName);
+        Assert.False(sys.Buttons[0].IsNull());
+        Assert.Equal(10001, sys.MenuIndex);
+
+        DMain data = new DMain();
+        data.StoriesInfo[7] = game.Story("开始", 7, GameFile.Ev(100, "小明", "你好，世界"), GameFile.Ev(207, "1", "0", "5"));
+        DStory story = data.GetStory(7);
+        Assert.Equal("开始", story.Name);
+        Assert.Equal(2, story.Events.Length);
+        Assert.Equal("你好，世界", story.Events[0].Argv[1]);
+        Assert.Equal(207, story.Events[1].Code);
+        Assert.Null(data.GetStory(8));
+    }
+
+    [Fact]
+    public void SaveFilesThatComeInPairsReadBack()
+    {
+        string dir = Folder();
+        OVal.flowerPath = Path.Combine(dir, "flower.oge");
+        OVal.userIDPath = Path.Combine(dir, "user.oge");
+        OVal.ExVarPath = Path.Combine(dir, "huge.oge");
+        OVal.bgmcgPath = Path.Combine(dir, "bgmcg.oge");
+        OVal.CloseCloud = true;
+        OVal.IsOldSaveData = false;
+
+        new DFlower().SaveData(42);
+        new DFlower();
+        Assert.Equal(42, OVal.curentOwnFlowerNum);
+
+        OVal.userId = "alice";
+        new DUserID();
+        new DGameVariables(true).SetExVar(12, 5);
+        Assert.Equal(5, new DGameVariables(true).exdata[12]);
+        new DUserID();
+        Assert.True(File.Exists(OVal.ExVarPath));
+        OVal.userId = "bob";
+        new DUserID();
+        Assert.False(File.Exists(OVal.ExVarPath));
+        Assert.Equal(0, new DGameVariables(true).exdata[12]);
+
+        DSaveFile.SaveOther other = new DSaveFile.SaveOther();
+        other.AddCG(3);
+        other.AddBGM(2);
+        other.AddBGM(2);
+        other.SaveData();
+        DSaveFile.SaveOther back = new DSaveFile.SaveOther();
+        back.LoadData();
+        Assert.Equal(new[] { 3 }, back.cg_index);
+        Assert.Equal(new[] { 2 }, back.bgm_index);
+    }
+
+    [Fact]
+    public void MissingFileIsReportedByTheReaderAndSkippedByTheGalleryLoader()
+    {
+        string missing = Path.Combine(Folder(), "none.oge");
+        Assert.Throws<FileNotFoundException>(() => new OReadData(missing));
+        OVal.bgmcgPath = missing;
+        DSaveFile.SaveOther other = new DSaveFile.SaveOther();
+        other.AddCG(1);
+        other.LoadData();
+        Assert.Equal(new[] { 1 }, other.cg_index);
+    }
+}
