@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 
 // Writes a tiny game through the project's OWriteData, in the order the readers take the records.
 public class GameFile
@@ -60,6 +62,33 @@ public class GameFile
             foreach (string a in e.Argv) S(a);
         }
         return b.ToArray();
+    }
+
+    public static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAGQAAAAoCAYAAAAIeF9DAAAAT0lEQVR42u3RMQEAAACCMPuX1hoeIwJLdVUsACIgQAQEiIAAERAgAiIgQAQEiIAAERAgAiIgQAQEiIAAERAgAiIgQAQEiIAAERAgAiIg3w2KukUj5sJkRwAAAABJRU5ErkJggg==");
+    public List<byte[]> Stories = new List<byte[]>();
+
+    // The game folder: Game.oge, the bitmap font (no glyphs) and Resources.oge with a 100x40 picture
+    // for the title and each button.
+    public void WriteFolder(string dir)
+    {
+        List<byte> g = new List<byte>(Header());
+        g.AddRange(System());
+        OWriteData.writeInt(g, Stories.Count);
+        foreach (byte[] s in Stories) { OWriteData.writeInt(g, s.Length); g.AddRange(s); }
+        if (DataVersion >= 104) OWriteData.writeInt(g, 0);
+        OWriteData.writeFile(g.ToArray(), Path.Combine(dir, "Game.oge"));
+        b.Clear(); I(0); S("font"); I(24);
+        OWriteData.writeFile(b.ToArray(), Path.Combine(dir, "Font", "font.list"));
+        b.Clear(); I(10); I(10); I(24); I(24); I(0);
+        OWriteData.writeFile(b.ToArray(), Path.Combine(dir, "Font", "font$24.xfi"));
+        List<string> names = new List<string> { "/background/title.png" };
+        foreach (string n in Buttons) names.Add("/button/" + n);
+        int offset = 8;
+        foreach (string n in names) offset += 12 + n.Length;
+        b.Clear(); I(names.Count); I(offset - 8);
+        foreach (string n in names) { S(n); I(offset); I(Png.Length); offset += Png.Length; }
+        foreach (string n in names) b.AddRange(Png);
+        OWriteData.writeFile(b.ToArray(), Path.Combine(dir, "Resources.oge"));
     }
 
     public static DEvent Ev(int code, params string[] args)

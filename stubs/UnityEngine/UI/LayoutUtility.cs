@@ -17,15 +17,15 @@ namespace UnityEngine.UI
 
         static float Preferred(RectTransform rect, bool width)
         {
-            Text text = rect.GetComponent<Text>();
+            Text text = rect.gameObject.Find(typeof(Text)) as Text;
             if (text != null)
             {
                 return width ? text.preferredWidth : text.preferredHeight;
             }
-            HorizontalOrVerticalLayoutGroup group = rect.GetComponent<HorizontalOrVerticalLayoutGroup>();
+            HorizontalOrVerticalLayoutGroup group = rect.gameObject.Find(typeof(HorizontalOrVerticalLayoutGroup)) as HorizontalOrVerticalLayoutGroup;
             if (group == null)
             {
-                Image image = rect.GetComponent<Image>();
+                Image image = rect.gameObject.Find(typeof(Image)) as Image;
                 if (image != null && image.sprite != null)
                 {
                     return width ? image.preferredWidth : image.preferredHeight;

@@ -1,5 +1,4 @@
 // Stand-in for Unity's Slider (engine not available here)
-using System;
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -22,7 +21,7 @@ namespace UnityEngine.UI
 
         void Set(float input)
         {
-            float v = Math.Clamp(input, Math.Min(min, max), Math.Max(min, max));
+            float v = input < min ? min : input > max ? max : input;
             if (v != val)
             {
                 val = v;
