@@ -38,9 +38,9 @@ public class GameFile
         I(0); B(false); Name(""); Name("title.png"); B(false); Music("");
         I(TitleButtons.Length); foreach (DButtonIndex x in TitleButtons) Index(x);
         I(0); Name(""); I(0);
-        I(0); Name(""); Ints(7); Name(""); Viewport(); Index(none); Index(none); I(0);
-        I(0); Name(""); Ints(5); Name(""); S(""); Viewport(); Index(none); Index(none); I(0);
-        I(0); B(true); B(true); Name(""); Ints(4); B(false); Ints(7); Viewport(); Index(none); Index(none);
+        I(0); Name(""); I(3); Ints(6); Name(""); Viewport(); Index(none); Index(none); I(0);
+        I(0); Name(""); I(1); Ints(4); Name(""); S(""); Viewport(); Index(none); Index(none); I(0);
+        I(0); B(true); B(true); Name(""); I(6); I(3); Ints(2); B(false); Ints(7); Viewport(); Index(none); Index(none);
         I(0); I(0); I(0);
         I(0); Ints(2); Name(""); Name(""); Ints(6); I(0);
         I(0); Ints(2); Name(""); B(false); Ints(2);

@@ -2,7 +2,7 @@ using System;
 
 public class TimeService
 {
-    public static TimeService Instance;
+    public static TimeService Instance = new TimeService();
 
     public DateTime GetNowTime() { throw new NotImplementedException(); }
 

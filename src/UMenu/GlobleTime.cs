@@ -2,7 +2,7 @@ using System;
 
 public class GlobleTime
 {
-    public static GlobleTime instance;
+    public static GlobleTime instance = new GlobleTime();
 
     public string GetTimeStringType(int seconds, int type) { throw new NotImplementedException(); }
 }

@@ -2,7 +2,7 @@ using System;
 
 public class OFreeLimit
 {
-    public static OFreeLimit instance;
+    public static OFreeLimit instance = new OFreeLimit();
     public bool IsFreeLimit;
 
     public void CreateNewRequest() { throw new NotImplementedException(); }

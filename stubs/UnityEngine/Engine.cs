@@ -36,6 +36,7 @@ namespace UnityEngine
             var snap = behaviours.ToArray();
             foreach (var b in snap)
                 if (!b.destroyed && !b.started && b.isActiveAndEnabled) { b.started = true; Send(b, "Start"); }
+            EventSystems.InputModule.Process();
             foreach (var b in snap)
                 if (!b.destroyed && b.started && b.isActiveAndEnabled) Send(b, "Update");
             var run = nextFrame;

@@ -4,12 +4,23 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; }
-        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchoredPosition { get { return lp; } set { lp = new Vector3(value.x, value.y, lp.z); } }
-        public Vector3 anchoredPosition3D { get { return lp; } set { lp = value; } }
+        public Vector2 anchorMin { get; set; } = Default;
+        public Vector2 anchorMax { get; set; } = Default;
+        public Vector2 pivot { get; set; } = Default;
+        public Vector2 anchoredPosition { get { return anchoredPosition3D; } set { anchoredPosition3D = new Vector3(value.x, value.y, lp.z); } }
+        public Vector3 anchoredPosition3D { get { return lp - AnchorRef; } set { lp = AnchorRef + value; } }
         public Rect rect { get { Vector2 s = sizeDelta; return new Rect(-pivot.x * s.x, -pivot.y * s.y, s.x, s.y); } }
+
+        static Vector2 Default { get { return Engine.building > 0 ? new Vector2(0f, 1f) : new Vector2(0.5f, 0.5f); } }
+
+        Vector3 AnchorRef
+        {
+            get
+            {
+                var p = parent as RectTransform;
+                return p == null ? Vector3.zero : new Vector3((anchorMin.x - p.pivot.x) * p.sizeDelta.x, (anchorMin.y - p.pivot.y) * p.sizeDelta.y, 0f);
+            }
+        }
 
         public void GetWorldCorners(Vector3[] corners)
         {

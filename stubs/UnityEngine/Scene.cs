@@ -38,6 +38,12 @@ namespace UnityEngine
         internal static List<GameObject> Build()
         {
             var canvas = N(null, "Canvas", null, typeof(Canvas));
+            var crt = (RectTransform)canvas.transform;
+            float w = Screen.width, h = Screen.height;
+            crt.localPosition = new Vector3(w / 2, h / 2, 0f);
+            crt.localScale = new Vector3(w / 960f, w / 960f, 1f);
+            crt.sizeDelta = new Vector2(960f, h * 960f / w);
+            crt.pivot = crt.anchorMin = crt.anchorMax = new Vector2(0.5f, 0.5f);
             var ui = N(canvas, "UIRoot", null);
             var content = N(N(ui, "Viewport", null), "Content", null);
             N(content, "CN", "ReplayText"); N(content, "TW", "ReplayText");
@@ -86,6 +92,7 @@ namespace UnityEngine
                     Fonts(N(g, "DateText", null), 16);
                     N(g, "TimeLimitIcon", null, typeof(Image));
                     break;
+                case "Button": g.tag = "Button"; g.AddComponent<Image>(); g.AddComponent<Button>(); break;
                 case "ButtonFont":
                     g.tag = "ButtonFont"; g.AddComponent<Image>(); g.AddComponent<Button>();
                     Fonts(N(g, "Text", null), 12);

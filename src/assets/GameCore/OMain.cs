@@ -1,27 +1,193 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using Assets.A;
 using UnityEngine;
 
 public class OMain : MonoBehaviour
 {
-    public static OMain GetInstance() { throw new NotImplementedException(); }
+    private static OMain instance;
+
+    public static OMain GetInstance()
+    {
+        return instance;
+    }
+
+    void Awake()
+    {
+        instance = this;
+        Application.logMessageReceived += LogCallBack;
+        Dictionary<string, string> set = new Dictionary<string, string>();
+        foreach (string line in (Resources.Load("settings") as TextAsset).text.Split('\n'))
+        {
+            int i = line.IndexOf('=');
+            if (i > 0) set[line.Substring(0, i).Trim()] = line.Substring(i + 1).Trim();
+        }
+        string save = OVal.savePath = Path.Combine(Application.persistentDataPath, set["saveFolder"]);
+        Directory.CreateDirectory(save);
+        OVal.uid = OVal.userId = set["userId"];
+        OVal.token = set["token"];
+        OVal.gindex = set["gindex"];
+        OVal.version = set["version"];
+        OVal.isNormalGame = bool.Parse(set["isNormalGame"]);
+        OVal.CloseCloud = bool.Parse(set["CloseCloud"]);
+        OVal.haveOrgMenu = int.Parse(set["haveOrgMenu"]);
+        OVal.haveJianFanMenu = int.Parse(set["haveJianFanMenu"]);
+        OVal.environment = (_environment)Enum.Parse(typeof(_environment), set["environment"]);
+        OVal.BaseUrl = set["serverAddress"];
+        LocalLang.curLang = LocalLang.preLang = (LangType)Enum.Parse(typeof(LangType), set["language"]);
+        OVal.FPS = OVal.GameFPS = Application.targetFrameRate = int.Parse(set["frameRate"]);
+        OVal.ExVarPath = Path.Combine(save, "huge.oge");
+        OVal.varsExPath = Path.Combine(save, "varsEx.oge");
+        OVal.newVarExPath = Path.Combine(save, "newVarEx.oge");
+        OVal.flowerPath = Path.Combine(save, "flower.oge");
+        OVal.userIDPath = Path.Combine(save, "userid.oge");
+        OVal.bgmcgPath = Path.Combine(save, "bgmcg.oge");
+        OVal.XML_PATH = Path.Combine(save, "config.xml");
+        OVal.loadFileStatusPath = save + "/";
+        OVal.cloudJsonPath = Path.Combine(save, "cloud.json");
+        OVal.cloudNormalEXJsonPath = Path.Combine(save, "cloudex.json");
+        OVal.cloudFreeEXJsonPath = Path.Combine(save, "cloudfreeex.json");
+        OVal.localSaveJsonPath = Path.Combine(save, "localsave.json");
+        OVal.iGamePicNum = 100;
+        OVal.isFirst = OVal.isFirstLoadData;
+        OVal.ScreenWidth = Screen.width;
+        OVal.ScreenHeight = Screen.height;
+        LoadGame(Path.Combine(Application.dataPath, set["gameFolder"]));
+    }
+
+    void Start()
+    {
+        UCanvas.UIAwake();
+        OVal.marginTB = OVal.marginTB3 = OVal.marginTB2;
+        UCanvas.UIInit();
+        OAudio.InitAudioSource();
+        OAudio.InitVolume();
+        UCanvas.AdaptMask();
+        OVal.system = new DGameSystem();
+        UFont.loadXFIlist();
+        OVal.scene = new NewSFL();
+    }
+
+    void Update()
+    {
+        OInput.Update();
+        if (!UFont.BitmapFontReady) UFont.ProcessNextFonts();
+        if (OVal.scene is NewSFL && ((NewSFL)OVal.scene).Finish())
+        {
+            OVal.scene.dispose();
+            OVal.scene = new SStart();
+        }
+        if (OVal.scene != null) OVal.scene.update();
+        if (UCanvas.isFade) UCanvas.FadeUpdate();
+        if (!OVal.bIsNeedPicPause)
+        {
+            foreach (ULayerImage p in OVal.UpdatePicList.ToArray())
+            {
+                if (p.isFade) p.UpdateFade();
+                if (p.isMove) p.UpdateMove();
+                if (p.isZoom) p.UpdateZoom();
+                if (p.isRotation) p.UpdateRotate();
+                if (p.isDynamic) p.UpdateAnimalis();
+            }
+            OVal.UpdatePicList.RemoveAll(p => !p.isFade && !p.isMove && !p.isZoom && !p.isRotation && !p.isDynamic);
+        }
+        OAudio.Update();
+        if (OVal.bOpenCapturePic)
+        {
+            OVal.bOpenCapturePic = false;
+            StartCoroutine(DSaveFile.CaptureScreenshot(new Rect(0, OVal.marginTB2, Screen.width, Screen.height - 2 * OVal.marginTB2)));
+        }
+    }
+
+    private void LoadGame(string game)
+    {
+        OVal.ResourcesPathBase = game;
+        OVal.dynamicPicPath = game + "/";
+        OVal.ResourcesPath = Path.Combine(game, "Resources.oge");
+        OVal.strFontFilePath = Path.Combine(game, "Font") + "/";
+        if (File.Exists(OVal.ResourcesPath))
+        {
+            OVal.fileResources = new FileStream(OVal.ResourcesPath, FileMode.Open, FileAccess.Read, FileShare.Read);
+            if (!OVal.isNormalGame && (Application.platform == RuntimePlatform.Android || Application.isEditor))
+                OVal.ResBytes = File.ReadAllBytes(OVal.ResourcesPath);
+            OReadData head = new OReadData(OVal.ResourcesPath, 0, 8);
+            int count = head.ReadInt();
+            OReadData index = new OReadData(OVal.ResourcesPath, 8, head.ReadInt());
+            for (int i = 0; i < count; i++)
+                OVal.hashResources[index.ReadString().ToLower()] = new int[] { index.ReadInt(), index.ReadInt(), 0 };
+        }
+        DMain d = OVal.data = new DMain();
+        d.GetUpdateFiles();
+        d.LoadUpdateFiles(d.updateFiles);
+        OReadData read = new OReadData(Path.Combine(game, "Game.oge"));
+        d.headr = new DHeadr(read);
+        d.system = new DSystem(read);
+        d.Stories = new DStory[read.ReadInt()];
+        for (int i = 0; i < d.Stories.Length; i++)
+        {
+            byte[] story = read.ReadByte(read.ReadInt());
+            OReadData r = new OReadData(story);
+            string name = r.ReadString();
+            int id = r.ReadInt();
+            d.StoriesInfo[id] = story;
+            d.StoriesName[id] = name;
+        }
+        if (OVal.DataVersion >= 104)
+        {
+            d.flaotButtonDatas = new DFloatButtonData[read.ReadInt()];
+            for (int i = 0; i < d.flaotButtonDatas.Length; i++)
+                d.flaotButtonDatas[i] = new DFloatButtonData(read);
+        }
+        if (read.Length() > read.Position()) d.chatCharacter = new DCharacter(read);
+        d.ProjectName = d.headr.title;
+        d.GWidth = OVal.iosToUnityGameWidth = OVal.GameWidth;
+        d.GHeight = OVal.iosToUnityGameHeight = OVal.GameHeight;
+        string mall = Path.Combine(game, "Mall.oge");
+        if (File.Exists(mall)) OVal.mall = new DMall(new OReadData(mall));
+    }
 
     public void ShopGetFlowers(string url, SMall.MallCallBack callBack) { throw new NotImplementedException(); }
 
     public void WWWGetRequest(string url, SHpLock.WWWCallBack callBack, bool arg1, bool arg2) { throw new NotImplementedException(); }
 
-    public void UnityToAndroidShareTip(string type) { throw new NotImplementedException(); }
+    public void UnityToAndroidShareTip(string type)
+    {
+        Host("UnityToAndroidShareTip", type);
+    }
 
-    public void LogCallBack(string condition, string stackTrace, LogType type) { throw new NotImplementedException(); }
+    public void LogCallBack(string condition, string stackTrace, LogType type)
+    {
+        if (type == LogType.Error || type == LogType.Exception) LogUtils.GetInstance().WriteLog(type + ": " + condition + "\n" + stackTrace);
+    }
 
     public string GetExData() { throw new NotImplementedException(); }
 
     public void GetServertime() { throw new NotImplementedException(); }
 
-    public void UnityToAndroidADTip() { throw new NotImplementedException(); }
+    public void UnityToAndroidADTip()
+    {
+        Host("UnityToAndroidADTip");
+    }
 
-    public void UnityToiOSADTip() { throw new NotImplementedException(); }
+    public void UnityToiOSADTip()
+    {
+        Host("UnityToiOSADTip");
+    }
 
-    public void EndGame() { throw new NotImplementedException(); }
+    public void EndGame()
+    {
+        Host("EndGame");
+        Application.Quit();
+    }
 
-    public void SendFlower(int num) { throw new NotImplementedException(); }
+    public void SendFlower(int num)
+    {
+        Host("SendFlower", num);
+    }
+
+    private static void Host(string method, params object[] args)
+    {
+        new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call(method, args);
+    }
 }

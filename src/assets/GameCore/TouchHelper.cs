@@ -2,7 +2,23 @@ using System;
 
 public class TouchHelper
 {
-    public static TouchHelper GetInstance() { throw new NotImplementedException(); }
+    private static TouchHelper instance;
 
-    public void SetIsTouchMove() { throw new NotImplementedException(); }
+    public static TouchHelper GetInstance()
+    {
+        if (instance == null)
+        {
+            instance = new TouchHelper();
+        }
+        return instance;
+    }
+
+    //拖动时本帧不处理点击
+    public void SetIsTouchMove()
+    {
+        if (OInput.OnTouchMove)
+        {
+            OVal.isTouch = true;
+        }
+    }
 }
