@@ -7,6 +7,7 @@ public class DCharacter
 
     public DCharacter(OReadData read)
     {
+        OVal.isOpenChat = true;//a game with chat keeps chat saves
         read.ReadInt();//length
         int n = read.ReadInt();
         for (int i = 0; i < n; i++)

@@ -9,6 +9,19 @@ public class GameFile
     public bool SkipTitle;
     public string[] Buttons = { "btn.png" };
     public DButtonIndex[] TitleButtons = new DButtonIndex[0];
+    // Screens: menu and message-box buttons, the close button of the lists, their grid spans, the CG and
+    // track files, extra pictures (names under Game/Graphics), settings buttons (close, full, window,
+    // auto on, auto off, title) and slider places, custom screens and float-button groups.
+    public DButtonIndex[] MenuButtons = new DButtonIndex[0], TalkButtons = new DButtonIndex[0], SettingButtons;
+    public DButtonIndex Close = new DButtonIndex(0, 0, 0);
+    public int GridRow, GridCol, MenuIndex = 10001;
+    public int[] Sliders;
+    public string Bar = "";
+    public bool SaveMinPic;
+    public string[] CGs = new string[0], Tracks = new string[0], Pictures = new string[0];
+    // Chat characters: name, head, frame each (written only when set).
+    public string[][] ChatCharacters;
+    public List<byte[]> CustomUIs = new List<byte[]>(), FloatGroups = new List<byte[]>();
 
     readonly List<byte> b = new List<byte>();
 
@@ -37,18 +50,22 @@ public class GameFile
         for (int i = 0; i < 4; i++) Music("");
         I(0); B(false); Name(""); Name("title.png"); B(false); Music("");
         I(TitleButtons.Length); foreach (DButtonIndex x in TitleButtons) Index(x);
-        I(0); Name(""); I(0);
-        I(0); Name(""); I(3); Ints(6); Name(""); Viewport(); Index(none); Index(none); I(0);
-        I(0); Name(""); I(1); Ints(4); Name(""); S(""); Viewport(); Index(none); Index(none); I(0);
-        I(0); B(true); B(true); Name(""); I(6); I(3); Ints(2); B(false); Ints(7); Viewport(); Index(none); Index(none);
+        I(0); Name(""); I(MenuButtons.Length); foreach (DButtonIndex x in MenuButtons) Index(x);
+        I(0); Name(""); I(3); I(GridRow); I(GridCol); Ints(4); Name(""); Viewport(); Index(none); Index(Close);
+        I(CGs.Length); foreach (string c in CGs) { I(0); Name(c); }
+        I(0); Name(""); I(1); I(GridRow); I(GridCol); Ints(2); Name(""); S(""); Viewport(); Index(none); Index(Close);
+        I(Tracks.Length); foreach (string t in Tracks) { I(0); S(t); Name(t); }
+        I(0); B(true); B(true); Name(""); I(6); I(3); I(GridRow); I(GridCol); B(SaveMinPic); Ints(6); I(SaveMinPic ? 25 : 0); Viewport(); Index(none); Index(Close);
         I(0); I(0); I(0);
-        I(0); Ints(2); Name(""); Name(""); Ints(6); I(0);
+        I(0); Ints(2); Name(""); Name(""); Ints(6); I(TalkButtons.Length); foreach (DButtonIndex x in TalkButtons) Index(x);
         I(0); Ints(2); Name(""); B(false); Ints(2);
-        I(0); Name(""); Index(none); Viewport();
-        I(0); Name(""); Name(""); Name(""); Ints(6); for (int i = 0; i < 6; i++) B(false); for (int i = 0; i < 6; i++) Index(none);
+        I(0); Name(""); Index(Close); Viewport();
+        I(0); Name(""); Name(Bar); Name(Bar); for (int i = 0; i < 6; i++) I(Sliders == null ? 0 : Sliders[i]);
+        B(false); B(SettingButtons != null); for (int i = 0; i < 3; i++) B(Sliders != null); B(SettingButtons != null);
+        for (int i = 0; i < 6; i++) Index(SettingButtons == null ? none : SettingButtons[i]);
         I(Buttons.Length); foreach (string n in Buttons) { I(0); Name(n); Name(""); }
         B(false);
-        if (DataVersion >= 103) { I(0); I(10001); }
+        if (DataVersion >= 103) { I(CustomUIs.Count); foreach (byte[] c in CustomUIs) b.AddRange(c); I(MenuIndex); }
         return b.ToArray();
     }
 
@@ -75,7 +92,8 @@ public class GameFile
         g.AddRange(System());
         OWriteData.writeInt(g, Stories.Count);
         foreach (byte[] s in Stories) { OWriteData.writeInt(g, s.Length); g.AddRange(s); }
-        if (DataVersion >= 104) OWriteData.writeInt(g, 0);
+        if (DataVersion >= 104) { OWriteData.writeInt(g, FloatGroups.Count); foreach (byte[] f in FloatGroups) g.AddRange(f); }
+        if (ChatCharacters != null) { OWriteData.writeInt(g, 0); OWriteData.writeInt(g, ChatCharacters.Length); foreach (string[] c in ChatCharacters) { OWriteData.writeInt(g, 0); foreach (string v in c) OWriteData.writeString(g, v); } }
         OWriteData.writeFile(g.ToArray(), Path.Combine(dir, "Game.oge"));
         b.Clear(); I(0); S("font"); I(24);
         OWriteData.writeFile(b.ToArray(), Path.Combine(dir, "Font", "font.list"));
@@ -83,12 +101,48 @@ public class GameFile
         OWriteData.writeFile(b.ToArray(), Path.Combine(dir, "Font", "font$24.xfi"));
         List<string> names = new List<string> { "/background/title.png" };
         foreach (string n in Buttons) names.Add("/button/" + n);
+        foreach (string n in Pictures) names.Add(n.ToLower());
         int offset = 8;
         foreach (string n in names) offset += 12 + n.Length;
         b.Clear(); I(names.Count); I(offset - 8);
         foreach (string n in names) { S(n); I(offset); I(Png.Length); offset += Png.Length; }
         foreach (string n in names) b.AddRange(Png);
         OWriteData.writeFile(b.ToArray(), Path.Combine(dir, "Resources.oge"));
+    }
+
+    void Evs(DEvent[] es)
+    {
+        I(es.Length);
+        foreach (DEvent e in es) { I(0); I(e.Code); I(e.Indent); I(e.Argv.Length); foreach (string a in e.Argv) S(a); }
+    }
+
+    // A custom screen: the events run before and after it loads, then its items.
+    public byte[] CustomUI(DEvent[] before, DEvent[] after, params byte[][] items)
+    {
+        b.Clear(); I(0); Evs(before); Evs(after); I(items.Length);
+        foreach (byte[] x in items) b.AddRange(x);
+        return b.ToArray();
+    }
+
+    // A custom-screen item: 0 button (index = button), 1 text (index = string), 2 number, 3 image, 4 bar (index, max = variables).
+    public byte[] Item(int type, int x, int y, int index, int max, string image, params DEvent[] events)
+    {
+        b.Clear(); I(0); I(type); B(false); I(x); I(y); B(false); I(index); I(max); B(false); I(0); S(image); S(image); S("255,255,255"); Evs(events);
+        return b.ToArray();
+    }
+
+    // A float-button group at (x, y) running events; elements: 0 image, 1 text (string), 2 number (variable).
+    public byte[] FloatGroup(int x, int y, DEvent[] events, params byte[][] elements)
+    {
+        b.Clear(); I(0); Evs(events); I(x); I(y); I(elements.Length);
+        foreach (byte[] e in elements) b.AddRange(e);
+        return b.ToArray();
+    }
+
+    public byte[] FloatElement(int type, int x, int y, string image, int index)
+    {
+        b.Clear(); I(0); I(type); B(false); I(0); S(image); S(""); S("255,255,255"); I(index); I(index); I(x); I(y);
+        return b.ToArray();
     }
 
     public static DEvent Ev(int code, params string[] args)

@@ -55,6 +55,7 @@ public static class Player
                     Show();
                     break;
                 case "quit":
+                    Application.Quit();
                     return;
                 default:
                     Console.WriteLine("commands: tap X Y | hold X Y N | back | frames N | show | quit");
@@ -62,6 +63,7 @@ public static class Player
             }
             PrintScene();
         }
+        Application.Quit();
     }
 
     static void PrintScene()

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 public class DChatData
 {
@@ -10,6 +11,8 @@ public class DChatData
     public int backCol;
     public int history_Ony;
     public string tmpH;
+    public List<DChatItem> items = new List<DChatItem>();
+    private int[] rect;
 
     public DChatData(int historyID, int hisOpenType, int playOperate, int imageOperate, int backColOp, int backCol, int history_Ony, string tmpH)
     {
@@ -21,19 +24,33 @@ public class DChatData
         this.backCol = backCol;
         this.history_Ony = history_Ony;
         this.tmpH = tmpH;
+        //tmpH: window "x,y,width,height", else the whole game
+        string[] r = tmpH.Split(',');
+        rect = r.Length >= 4 ? Array.ConvertAll(r, int.Parse) : new int[] { 0, 0, OVal.GameWidth, OVal.GameHeight };
     }
 
-    public int GetStartX() { throw new NotImplementedException(); }
+    public int GetStartX() { return rect[0]; }
 
-    public int GetStartY() { throw new NotImplementedException(); }
+    public int GetStartY() { return rect[1]; }
 
-    public int GetWidth() { throw new NotImplementedException(); }
+    public int GetWidth() { return rect[2]; }
 
-    public int GetHeight() { throw new NotImplementedException(); }
+    public int GetHeight() { return rect[3]; }
 
-    public void AddItem(DChatItem item) { throw new NotImplementedException(); }
+    public void AddItem(DChatItem item)
+    {
+        items.Add(item);
+    }
 
-    public DChatItem GetNextItem(DChatItem item) { throw new NotImplementedException(); }
+    public DChatItem GetNextItem(DChatItem item)
+    {
+        int i = items.IndexOf(item);
+        return i >= 0 && i + 1 < items.Count ? items[i + 1] : null;
+    }
 
-    public DChatItem GetLastItem(DChatItem item) { throw new NotImplementedException(); }
+    public DChatItem GetLastItem(DChatItem item)
+    {
+        int i = items.IndexOf(item);
+        return i > 0 ? items[i - 1] : null;
+    }
 }

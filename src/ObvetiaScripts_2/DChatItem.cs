@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 
 public class DChatItem
 {
@@ -29,17 +30,54 @@ public class DChatItem
         this.clickEffectPath = clickEffectPath;
     }
 
-    public string GetContent() { throw new NotImplementedException(); }
+    //chatcontent: index of the speaker in the chat character table
+    private DCharacter.Character Who()
+    {
+        DCharacter d = OVal.data.chatCharacter;
+        return d != null && chatcontent >= 0 && chatcontent < d.characters.Count ? d.characters[chatcontent] : null;
+    }
 
-    public string GetFramePic() { throw new NotImplementedException(); }
+    public string GetContent()
+    {
+        return GetItemType() == 3 ? voicepath : bubbleVal;
+    }
 
-    public string GetHead() { throw new NotImplementedException(); }
+    public string GetFramePic()
+    {
+        DCharacter.Character c = Who();
+        return c == null ? string.Empty : c.frame;
+    }
 
-    public string GetName() { throw new NotImplementedException(); }
+    public string GetHead()
+    {
+        DCharacter.Character c = Who();
+        return c == null ? string.Empty : c.head;
+    }
 
-    public int GetItemType() { throw new NotImplementedException(); }
+    public string GetName()
+    {
+        DCharacter.Character c = Who();
+        return c == null ? string.Empty : c.name;
+    }
 
-    public int GetPos() { throw new NotImplementedException(); }
+    //1 text, 2 picture (bubbleVal names a picture), 3 voice (a voice file is given)
+    public int GetItemType()
+    {
+        if (voicepath != string.Empty)
+            return 3;
+        string ext = Path.GetExtension(bubbleVal).ToLower();
+        return ext == ".png" || ext == ".jpg" || ext == ".jpeg" ? 2 : 1;
+    }
 
-    public int GetSize() { throw new NotImplementedException(); }
+    public int GetPos()
+    {
+        return chatpos;
+    }
+
+    //voice length in seconds, given in bubbleVal
+    public int GetSize()
+    {
+        int s;
+        return int.TryParse(bubbleVal, out s) ? s : 1;
+    }
 }

@@ -1,19 +1,166 @@
 using System;
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+using XUPorterJSON;
+using Assets.A.Module.Cloud;
 
+//The free-limit period of this user: asked of the server's /cloud/freelimit; a tip shows the time left, and in
+//its last CountDown seconds the countdown screen stops the story and ends the game at zero.
 public class OFreeLimit
 {
     public static OFreeLimit instance = new OFreeLimit();
     public bool IsFreeLimit;
 
-    public void CreateNewRequest() { throw new NotImplementedException(); }
+    private const int CountDown = 300;
+    private int needFlower;
+    private float endTime;
+    private UFreeLimit view;
+    private ULeftTimeTip leftTip;
+    private UFreeLimitTip tip;
 
-    public bool IsCanSaveLocal() { throw new NotImplementedException(); }
+    public void CreateNewRequest()
+    {
+        NotifySystem.RemoveListening(56, RequestBack);
+        NotifySystem.Listening(56, RequestBack);
+        SendCloudMessage.SendToServer(56, OVal.BaseUrl + "/cloud/freelimit?token=" + OVal.token + "&gindex=" + OVal.gindex, null);
+    }
 
-    public int GetNeedFlower() { throw new NotImplementedException(); }
+    private void RequestBack(object notify)
+    {
+        OperationCloud cloud = OperationCloud.GetInstance();
+        cloud.ServerNotFound = notify == null;
+        Hashtable h = notify == null ? null : ((string)notify).hashtableFromJson();
+        if (h == null || !"1".Equals(h["status"]))
+        {
+            return;
+        }
+        Hashtable data = (Hashtable)h["data"];
+        int left = Convert.ToInt32(data["left_time"]);
+        needFlower = Convert.ToInt32(data["need_flower"]);
+        cloud.isOpenLock = Convert.ToInt32(data["open_lock"]) == 1;
+        bool running = IsFreeLimit;
+        IsFreeLimit = cloud.isTimeLimitFree = left > 0;
+        endTime = Time.time + left;
+        if (IsFreeLimit)
+        {
+            ShowLeftTime(left);
+            if (!running)
+            {
+                OMain.GetInstance().StartCoroutine(Tick());
+            }
+        }
+    }
 
-    public void Dispose() { throw new NotImplementedException(); }
+    private IEnumerator Tick()
+    {
+        while (IsFreeLimit)
+        {
+            int left = (int)Math.Ceiling(endTime - Time.time);
+            if (view == null && left <= CountDown && OVal.scene is SGame && !OperationCloud.GetInstance().isOpenLock)
+            {
+                ShowCountDown();
+            }
+            if (view != null)
+            {
+                view.SetLeftTime(left);
+            }
+            if (left <= 0)
+            {
+                IsFreeLimit = OperationCloud.GetInstance().isTimeLimitFree = false;
+            }
+            yield return null;
+        }
+    }
 
-    public void GoToBuy(int type) { throw new NotImplementedException(); }
+    //a free-limit save stays on this device only without a cloud right; else tip 5 sends it to the cloud
+    public bool IsCanSaveLocal()
+    {
+        return OperationCloud.GetInstance().cloudState == 1;
+    }
 
-    public void ClearLeftTime() { throw new NotImplementedException(); }
+    public int GetNeedFlower()
+    {
+        return needFlower;
+    }
+
+    public void Dispose()
+    {
+        if (view != null)
+        {
+            view.dispose();
+            view = null;
+        }
+        if (tip != null)
+        {
+            tip.Dispose();
+            tip = null;
+        }
+        ClearLeftTime();
+    }
+
+    public void GoToBuy(int type)
+    {
+        if (tip == null)
+        {
+            tip = new UFreeLimitTip(null, "补送" + needFlower + "朵鲜花即可继续使用限免存档。", "作品限免即将结束");
+        }
+        tip.SetActive(true);
+    }
+
+    public void ClearLeftTime()
+    {
+        if (leftTip == null)
+        {
+            return;
+        }
+        leftTip.dispose();
+        UnityEngine.Object.Destroy(leftTip.gameObject);
+        leftTip = null;
+    }
+
+    private void ShowLeftTime(int left)
+    {
+        ClearLeftTime();
+        GameObject g = new GameObject("LeftTimeTip");
+        g.transform.SetParent(UCanvas.UIRoot.transform, false);
+        g.transform.localPosition = new Vector3(OVal.GameWidth / 2, -40f, 0f);
+        Node<Image>(g, "BtnCancel", 220, 0, 40, 40).gameObject.AddComponent<Button>();
+        Node<Text>(g, "info", 0, 0, 400, 40);
+        leftTip = g.AddComponent<ULeftTimeTip>();
+        leftTip.SetCloseTime("作品限免剩余 " + GlobleTime.instance.GetTimeStringType(left, 1), 3);
+    }
+
+    private void ShowCountDown()
+    {
+        GameObject g = new GameObject("FreeLimit");
+        g.transform.SetParent(UCanvas.UIRoot.transform, false);
+        float x = OVal.GameWidth / 2, y = OVal.GameHeight / 2;
+        Node<Image>(g, "clock", x - 150, y - 60, 60, 60);
+        GameObject num = Node<Image>(g, "num", 0, 0, 0, 0).gameObject;
+        for (int i = 1; i <= 4; i++)
+        {
+            Node<Image>(num, "num" + i, x - 100 + 40 * i, y - 60, 36, 60);
+        }
+        string[] names = { "btn_save", "btn_buy", "btn_exit" }, labels = { "存档", "购买", "退出" };
+        for (int i = 0; i < 3; i++)
+        {
+            Image b = Node<Image>(g, names[i], x - 200 + 200 * i, y + 60, 160, 60);
+            b.gameObject.AddComponent<Button>();
+            Node<Text>(b.gameObject, "Text", 0, 0, 160, 60).text = labels[i];
+        }
+        view = g.AddComponent<UFreeLimit>();
+        OVal.scene = new SFreeLimit();
+    }
+
+    //x, y: the centre, in game coordinates of the parent's origin
+    private static T Node<T>(GameObject parent, string name, float x, float y, float w, float h) where T : Component
+    {
+        GameObject g = new GameObject(name);
+        g.transform.SetParent(parent.transform, false);
+        T c = g.AddComponent<T>();
+        g.transform.localPosition = new Vector3(x, -y, 0f);
+        g.GetComponent<RectTransform>().sizeDelta = new Vector2(w, h);
+        return c;
+    }
 }

@@ -19,7 +19,7 @@ namespace UnityEngine
         public static string persistentDataPath { get { Directory.CreateDirectory(persistent); return persistent; } set { persistent = value; } }
         public static int targetFrameRate { get; set; } = 30;
 
-        public static void Quit() { Engine.QuitRequested = true; }
+        public static void Quit() { Engine.Quit(); }
         public static void CaptureScreenshot(string filename) { }
         public static void CaptureScreenshot(string filename, int superSize) { }
 

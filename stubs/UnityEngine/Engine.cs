@@ -64,20 +64,36 @@ namespace UnityEngine
             roots.Clear(); behaviours.Clear(); pendingDestroy.Clear(); nextFrame.Clear(); endOfFrame.Clear();
             Resources.cache.Clear();
             seeded = false; QuitRequested = false; FrameCount = 0;
-            Time.Reset(); Input.Reset(); PlayerPrefs.Forget(); AndroidJavaObject.Calls.Clear();
+            Time.Reset(); Input.Reset(); PlayerPrefs.Forget(); AndroidJavaObject.Calls.Clear(); AndroidJavaObject.NextPayPaid = false;
         }
 
-        internal static void Send(Object target, string message)
+        public static void Pause(bool paused) { Broadcast("OnApplicationPause", paused); }
+
+        internal static void Quit()
+        {
+            if (QuitRequested) return;
+            QuitRequested = true;
+            Broadcast("OnApplicationQuit");
+        }
+
+        static void Broadcast(string message, params object[] args)
+        {
+            foreach (var b in behaviours.ToArray())
+                if (!b.destroyed && b.isActiveAndEnabled) Send(b, message, args);
+        }
+
+        internal static void Send(Object target, string message, params object[] args)
         {
             var key = (target.GetType(), message);
             if (!methods.TryGetValue(key, out var m))
             {
+                var types = Array.ConvertAll(args, a => a.GetType());
                 for (var t = key.Item1; m == null && t != null && t != typeof(Component); t = t.BaseType)
-                    m = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                    m = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, types, null);
                 methods[key] = m;
             }
             if (m == null) return;
-            try { if (m.Invoke(target, null) is IEnumerator e && target is MonoBehaviour b) StartCoroutine(b, e); }
+            try { if (m.Invoke(target, args) is IEnumerator e && target is MonoBehaviour b) StartCoroutine(b, e); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         }
 

@@ -61,13 +61,13 @@ namespace UnityEngine
             int products = (Resources.Load("haha") as TextAsset)?.text.Split(',').Length ?? 6;
             foreach (var name in new[] { "recharge", "recharge_en" })
             {
-                var p = Off(N(canvas, name, null, typeof(Image)));
+                var p = Off(At(N(canvas, name, null, typeof(Image)), 0, 0, 600, 400));
                 var select = N(p, "select", null);
-                for (int i = 0; i < products; i++) Texts(Btn(select, "Button"), "Text");
-                Texts(Btn(p, "submit"), "Text");
-                Btn(p, "close");
+                for (int i = 0; i < products; i++) Texts(At(Btn(select, "Button"), i % 3 * 180 - 180, 80 - i / 3 * 90, 160, 70), "Text");
+                Texts(At(Btn(p, "submit"), 0, -130, 240, 60), "Text");
+                At(Btn(p, "close"), 270, 170, 40, 40);
             }
-            Off(N(canvas, "award", null, typeof(Image))); Off(N(canvas, "award_en", null, typeof(Image)));
+            foreach (var name in new[] { "award", "award_en" }) Off(At(N(canvas, name, null, typeof(Image)), 0, 0, 600, 400));
             var weather = N(null, "WeatherController", null);
             Off(N(weather, "wind", null)); Off(N(weather, "rain", null)); Off(N(weather, "snow", null));
             return new List<GameObject> { N(null, "Main Camera", "MainCamera", typeof(Camera)), canvas, N(null, "CanvasMask", null), weather };
@@ -78,6 +78,15 @@ namespace UnityEngine
         static void Texts(GameObject p, params string[] names) { foreach (var n in names) N(p, n, null, typeof(Text)); }
 
         static GameObject Btn(GameObject p, string name) { return N(p, name, null, typeof(Image), typeof(Button)); }
+
+        static GameObject At(GameObject g, float x, float y, float w, float h)
+        {
+            var r = (RectTransform)g.transform;
+            r.pivot = r.anchorMin = r.anchorMax = new Vector2(0.5f, 0.5f);
+            r.localPosition = new Vector3(x, y, 0f);
+            r.sizeDelta = new Vector2(w, h);
+            return g;
+        }
 
         internal static GameObject Prefab(string name)
         {
@@ -107,11 +116,14 @@ namespace UnityEngine
                 case "DynamicText": case "UGUIText": g.AddComponent<Text>(); break;
                 case "StoryLock": case "StoryLock1": case "HpLock": case "HpLock1":
                     if (name.StartsWith("Story")) g.AddComponent<RawImage>();
-                    Texts(Btn(g, "BtSave"), "Text");
-                    Texts(Btn(g, "BtShop"), "Text");
-                    Btn(g, "BtX");
+                    // centred on the game area, where Unity's SetParent (world position kept, origin = camera centre) puts it
+                    var game = ((RectTransform)Engine.Find("Canvas/UIRoot").transform).sizeDelta;
+                    At(g, game.x / 2, -game.y / 2, 500, 300);
+                    Texts(At(Btn(g, "BtSave"), -162, -94, 138, 45), "Text");
+                    Texts(At(Btn(g, "BtShop"), 0, -94, 138, 45), "Text");
+                    At(Btn(g, "BtX"), 220, 120, 40, 40);
                     Texts(g, "info", "info1");
-                    if (name.StartsWith("Hp")) { Btn(g, "Btcancel"); AddNamed(g, "UHpLock"); }
+                    if (name.StartsWith("Hp")) { At(Btn(g, "Btcancel"), 162, -94, 138, 45); AddNamed(g, "UHpLock"); }
                     break;
                 case "UTip": case "UIHPTips":
                     g.AddComponent<Image>(); g.AddComponent<Button>();
@@ -130,6 +142,16 @@ namespace UnityEngine
                     N(msg, "ChatMsgImg", null, typeof(Image));
                     N(N(right, "VoiceBg", null, typeof(Image), typeof(HorizontalLayoutGroup)), "VoiceImg", null, typeof(Image));
                     AddNamed(g, "UChatItem");
+                    break;
+                case "Chat":
+                    N(g, "Bg", null, typeof(Image));
+                    var scroll = N(g, "VerticalScroll", null, typeof(ScrollRect));
+                    var bgEvent = Btn(scroll, "BgEvent");
+                    var sr = scroll.GetComponent<ScrollRect>();
+                    sr.content = (RectTransform)N(scroll, "Content", null, typeof(VerticalLayoutGroup)).transform;
+                    var drag = Resolve("UDragEvent");
+                    if (drag != null) drag.GetField("rect").SetValue(bgEvent.AddComponent(drag), sr);
+                    AddNamed(g, "UChat");
                     break;
                 case "ShowImage":
                     g.AddComponent<Button>();

@@ -1,12 +1,19 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
 using Assets.A;
 using UnityEngine;
+using XUPorterJSON;
 
 public class OMain : MonoBehaviour
 {
     private static OMain instance;
+    private static HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+    private List<Tuple<float, Task<byte[]>, Action<byte[], int>>> requests = new List<Tuple<float, Task<byte[]>, Action<byte[], int>>>();
 
     public static OMain GetInstance()
     {
@@ -50,6 +57,7 @@ public class OMain : MonoBehaviour
         OVal.cloudFreeEXJsonPath = Path.Combine(save, "cloudfreeex.json");
         OVal.localSaveJsonPath = Path.Combine(save, "localsave.json");
         OVal.iGamePicNum = 100;
+        OVal.bOtherFilesLoadByBit = true;
         OVal.isFirst = OVal.isFirstLoadData;
         OVal.ScreenWidth = Screen.width;
         OVal.ScreenHeight = Screen.height;
@@ -65,8 +73,15 @@ public class OMain : MonoBehaviour
         OAudio.InitVolume();
         UCanvas.AdaptMask();
         OVal.system = new DGameSystem();
+        DSaveFile.LoadVarsEx();
+        SSystem.LoadVolume();
         UFont.loadXFIlist();
         OVal.scene = new NewSFL();
+        if (OVal.isNormalGame)
+        {
+            GameXeTenSion.Instance.GetGameExtension();
+            GetServertime();
+        }
     }
 
     void Update()
@@ -98,6 +113,7 @@ public class OMain : MonoBehaviour
             OVal.bOpenCapturePic = false;
             StartCoroutine(DSaveFile.CaptureScreenshot(new Rect(0, OVal.marginTB2, Screen.width, Screen.height - 2 * OVal.marginTB2)));
         }
+        Answer();
     }
 
     private void LoadGame(string game)
@@ -147,9 +163,52 @@ public class OMain : MonoBehaviour
         if (File.Exists(mall)) OVal.mall = new DMall(new OReadData(mall));
     }
 
-    public void ShopGetFlowers(string url, SMall.MallCallBack callBack) { throw new NotImplementedException(); }
+    public void ShopGetFlowers(string url, SMall.MallCallBack callBack)
+    {
+        Request(url, null, (b, e) => callBack(b == null ? "" : Encoding.UTF8.GetString(b), e));
+    }
 
-    public void WWWGetRequest(string url, SHpLock.WWWCallBack callBack, bool arg1, bool arg2) { throw new NotImplementedException(); }
+    public void WWWGetRequest(string url, SHpLock.WWWCallBack callBack, bool arg1, bool arg2)
+    {
+        Request(url, null, (b, e) => callBack(b == null ? "" : Encoding.UTF8.GetString(b), e));
+    }
+
+    //url's scheme and host replaced by serverAddress; form null: GET, else POST. The answer (null, errorcode 1:
+    //the server not reached) reaches callBack from Update on a later frame.
+    public void Request(string url, Dictionary<string, string> form, Action<byte[], int> callBack)
+    {
+        url = OVal.BaseUrl + new Uri(url).PathAndQuery;
+        Task<byte[]> t = form == null ? http.GetByteArrayAsync(url) : Post(url, form);
+        requests.Add(Tuple.Create(Time.time, t, callBack));
+    }
+
+    private static async Task<byte[]> Post(string url, Dictionary<string, string> form)
+    {
+        HttpResponseMessage r = await http.PostAsync(url, new FormUrlEncodedContent(form));
+        return await r.EnsureSuccessStatusCode().Content.ReadAsByteArrayAsync();
+    }
+
+    private void Answer()
+    {
+        foreach (Tuple<float, Task<byte[]>, Action<byte[], int>> r in requests.ToArray())
+        {
+            if (r.Item1 >= Time.time) continue;
+            requests.Remove(r);
+            byte[] b = null;
+            try { b = r.Item2.Result; } catch (Exception) { }
+            r.Item3(b, b == null ? 1 : 0);
+        }
+    }
+
+    void OnApplicationPause(bool pause)
+    {
+        if (pause) DSaveFile.SaveIVarsEx();
+    }
+
+    void OnApplicationQuit()
+    {
+        DSaveFile.SaveIVarsEx();
+    }
 
     public void UnityToAndroidShareTip(string type)
     {
@@ -161,9 +220,18 @@ public class OMain : MonoBehaviour
         if (type == LogType.Error || type == LogType.Exception) LogUtils.GetInstance().WriteLog(type + ": " + condition + "\n" + stackTrace);
     }
 
-    public string GetExData() { throw new NotImplementedException(); }
+    public string GetExData()
+    {
+        return OVal.system.varsEx.SaveCloudExdata();
+    }
 
-    public void GetServertime() { throw new NotImplementedException(); }
+    public void GetServertime()
+    {
+        Request(OVal.BaseUrl + "/server/time", null, (b, e) =>
+        {
+            if (b != null) TimeService.Instance.SetServerTime(Convert.ToInt64(((Hashtable)Encoding.UTF8.GetString(b).hashtableFromJson()["data"])["time"]));
+        });
+    }
 
     public void UnityToAndroidADTip()
     {
@@ -184,6 +252,24 @@ public class OMain : MonoBehaviour
     public void SendFlower(int num)
     {
         Host("SendFlower", num);
+    }
+
+    // The Android host's answer to userGoToPayBuyUnity: the flowers paid for, or "-1" when not paid.
+    public void AndroidBuyCallBack(string flag)
+    {
+        OVal.isPaying = false;
+        if (flag.Equals("-1"))
+        {
+            return;
+        }
+        int num = int.Parse(flag);
+        OVal.curentOwnFlowerNum += num;
+        OVal.startOwnFlowerNum += num;
+        OVal.system.flower.SaveData(OVal.curentOwnFlowerNum);
+        if (OVal.scene is SMall)
+        {
+            ((SMall)OVal.scene).SetLocalFlower(OVal.curentOwnFlowerNum);
+        }
     }
 
     private static void Host(string method, params object[] args)

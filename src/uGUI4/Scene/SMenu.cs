@@ -53,6 +53,7 @@ public class SMenu : SBase
             OInput.TouchLDX = 0;
 
             FadeScene(255, 0, true);
+            isBackToGame = true;
         }
     }
 

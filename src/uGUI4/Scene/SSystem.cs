@@ -205,19 +205,29 @@ public class SSystem : SBase
                 OAudio.SetBgmVolumeGame((int)value);
                 OAudio.SetBgsVolumeGame((int)value);
                 OVal.system.BgmV = (int)value;
+                PlayerPrefs.SetInt("BgmV", (int)value);
                 break;
             case "cmdSE":
                 OAudio.SetSeVolumeGame((int)value);
                 OVal.system.SeV = (int)value;
+                PlayerPrefs.SetInt("SeV", (int)value);
                 break;
             case "cmdVoice":
                 OAudio.SetVoiceVolumeGame((int)value);
                 OVal.system.VoiceV = (int)value;
+                PlayerPrefs.SetInt("VoiceV", (int)value);
                 break;
 
             default: break;
         }
     }
+    public static void LoadVolume()
+    {
+        OVal.system.BgmV = PlayerPrefs.GetInt("BgmV", 100);
+        OVal.system.SeV = PlayerPrefs.GetInt("SeV", 100);
+        OVal.system.VoiceV = PlayerPrefs.GetInt("VoiceV", 100);
+    }
+
     public void ButtonClick(string type)
     {
         switch (type)

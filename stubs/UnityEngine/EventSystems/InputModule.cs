@@ -1,4 +1,4 @@
-// Stand-in for Unity's StandaloneInputModule (engine not available here): mouse button 0 to Button.onClick and drag handlers
+// Stand-in for Unity's StandaloneInputModule (engine not available here): mouse button 0 to Button.onClick, Slider values and drag handlers
 using System;
 using UnityEngine.UI;
 
@@ -7,6 +7,7 @@ namespace UnityEngine.EventSystems
     static class InputModule
     {
         static Button pressed;
+        static Slider slider;
         static Component drag;
         static Vector3 down, last;
         static bool dragging;
@@ -19,6 +20,7 @@ namespace UnityEngine.EventSystems
             {
                 pressed = Top(typeof(Button), p) as Button;
                 drag = Top(typeof(IDragHandler), p);
+                slider = Top(typeof(Slider), p) as Slider;
                 down = p; dragging = false;
             }
             else if (Input.GetMouseButton(0) && drag != null && p != last && (dragging || Math.Abs(p.x - down.x) + Math.Abs(p.y - down.y) >= 10f))
@@ -26,13 +28,22 @@ namespace UnityEngine.EventSystems
                 if (!dragging) { dragging = true; if (drag.gameObject != pressed?.gameObject) pressed = null; Run(() => (drag as IBeginDragHandler)?.OnBeginDrag(e)); }
                 Run(() => ((IDragHandler)drag).OnDrag(e));
             }
+            if (slider != null && Input.GetMouseButton(0)) Run(() => Slide(p));
             if (Input.GetMouseButtonUp(0))
             {
                 if (pressed != null && Top(typeof(Button), p) == pressed) Run(pressed.onClick.Invoke);
                 if (dragging && drag != null) Run(() => (drag as IEndDragHandler)?.OnEndDrag(e));
-                pressed = null; drag = null; dragging = false;
+                pressed = null; drag = null; slider = null; dragging = false;
             }
             last = p;
+        }
+
+        static void Slide(Vector3 p)
+        {
+            var c = new Vector3[4];
+            ((RectTransform)slider.transform).GetWorldCorners(c);
+            float f = Math.Clamp((p.x - c[0].x) / (c[2].x - c[0].x), 0f, 1f);
+            slider.value = slider.minValue + (slider.maxValue - slider.minValue) * f;
         }
 
         static void Run(Action a)

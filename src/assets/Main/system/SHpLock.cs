@@ -292,7 +292,7 @@ public class SHpLock : SBase
     {
         OVal.canvas.menu.SetDisplay(false);
         //隐藏原来的菜单按钮
-        OVal.canvas.orgMenu.SetDisplay(false);
+        if (!OVal.isNormalGame && OVal.haveOrgMenu == 1) OVal.canvas.orgMenu.SetDisplay(false);
         if (OVal.DataVersion >= 104)
         {
             OVal.canvas.sFloatButton.SetDisplay(false);        

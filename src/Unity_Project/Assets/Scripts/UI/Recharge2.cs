@@ -118,7 +118,7 @@ public class Recharge : MonoBehaviour
 	public void Hide()
 	{
 		gameObject.SetActive(false);
-		if (OVal.mall == null)
+		if (OVal.scene == null)
 		{
 			OVal.scene = new SCUI(OVal.CUIFromIndex);
 		}

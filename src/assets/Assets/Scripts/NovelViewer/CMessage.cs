@@ -475,7 +475,7 @@ public class CMessage
 				OVal.canvas.sFloatButton.SetDisplay(false);
 			}
             this.isShowMessageBox = true;
-			if (!OVal.isNormalGame && LocalLang.preLang != LangType.CN_TW && LocalLang.preLang != LangType.EN)
+			if (!OVal.isNormalGame && OVal.haveJianFanMenu == 1 && LocalLang.preLang != LangType.CN_TW && LocalLang.preLang != LangType.EN)
 			{
 				OVal.canvas.langButton.SetDisplay(false);
 			}

@@ -149,6 +149,7 @@ public class IEventMaker
                 return false;
             }
             iem.main.JumpToIndex(((IMain.BranchInfo)iem.main.IndentStack[iem.main.IndentStack.Count - 1]).GetJumpIndex(OVal.canvas.TextChoice.iChoiceIndex));
+            OVal.canvas.TextChoice.iChoiceIndex = -1;
             return true;
         }
     }
@@ -669,6 +670,7 @@ public class IEventMaker
 				return true;
 			}
 			iem.main.JumpToIndex(((IMain.BranchInfo)iem.main.IndentStack[iem.main.IndentStack.Count - 1]).GetJumpIndex(OVal.canvas.TextChoice.iChoiceIndex));
+			OVal.canvas.TextChoice.iChoiceIndex = -1;
 			return true;
 		}
 

@@ -190,7 +190,7 @@ public class CTextChoice : CChoiceBase
 		int dTopY = (ch - allHeight) / 2;
 		
 		int selectedNum = 0;
-		foreach (DictionaryEntry temp in list) {
+		foreach (DictionaryEntry temp in new SortedList(list)) {
 			
 			string tmp_text = TextChange((string)temp.Value);
 			
@@ -229,7 +229,7 @@ public class CTextChoice : CChoiceBase
 		int dTopY = (ch - allHeight) / 2;
 
 		int selectedNum = 0;
-		foreach (DictionaryEntry temp in list) {
+		foreach (DictionaryEntry temp in new SortedList(list)) {
 
 			string tmp_text = TextChange((string)temp.Value);
 
@@ -514,7 +514,7 @@ public class CTextChoice : CChoiceBase
 
 				int _varnum = Convert.ToInt32(subStr[0]);
 				
-				str_out += OVal.system.varsEx.GetVar (_varnum - 1);
+				str_out += OVal.system.varsEx.GetExVar (_varnum - 1);
 			}else if(c == (int)CMessage.CONTROL_CODES.VAR_BLOCK){
 				string[] subStr = CMessage.TextToTemp (str, @"[", @"]", @"\[([0-9| ]+)]");
 				str = subStr[1];
