@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UnityEngine.UI;
 using XUPorterJSON;
 using Assets.A.Module.Cloud;
 
@@ -122,45 +121,17 @@ public class OFreeLimit
     private void ShowLeftTime(int left)
     {
         ClearLeftTime();
-        GameObject g = new GameObject("LeftTimeTip");
+        GameObject g = UnityEngine.Object.Instantiate(Resources.Load("Prefab/LeftTimeTip")) as GameObject;
         g.transform.SetParent(UCanvas.UIRoot.transform, false);
-        g.transform.localPosition = new Vector3(OVal.GameWidth / 2, -40f, 0f);
-        Node<Image>(g, "BtnCancel", 220, 0, 40, 40).gameObject.AddComponent<Button>();
-        Node<Text>(g, "info", 0, 0, 400, 40);
-        leftTip = g.AddComponent<ULeftTimeTip>();
+        leftTip = g.GetComponent<ULeftTimeTip>();
         leftTip.SetCloseTime("作品限免剩余 " + GlobleTime.instance.GetTimeStringType(left, 1), 3);
     }
 
     private void ShowCountDown()
     {
-        GameObject g = new GameObject("FreeLimit");
+        GameObject g = UnityEngine.Object.Instantiate(Resources.Load("Prefab/FreeLimit")) as GameObject;
         g.transform.SetParent(UCanvas.UIRoot.transform, false);
-        float x = OVal.GameWidth / 2, y = OVal.GameHeight / 2;
-        Node<Image>(g, "clock", x - 150, y - 60, 60, 60);
-        GameObject num = Node<Image>(g, "num", 0, 0, 0, 0).gameObject;
-        for (int i = 1; i <= 4; i++)
-        {
-            Node<Image>(num, "num" + i, x - 100 + 40 * i, y - 60, 36, 60);
-        }
-        string[] names = { "btn_save", "btn_buy", "btn_exit" }, labels = { "存档", "购买", "退出" };
-        for (int i = 0; i < 3; i++)
-        {
-            Image b = Node<Image>(g, names[i], x - 200 + 200 * i, y + 60, 160, 60);
-            b.gameObject.AddComponent<Button>();
-            Node<Text>(b.gameObject, "Text", 0, 0, 160, 60).text = labels[i];
-        }
-        view = g.AddComponent<UFreeLimit>();
+        view = g.GetComponent<UFreeLimit>();
         OVal.scene = new SFreeLimit();
-    }
-
-    //x, y: the centre, in game coordinates of the parent's origin
-    private static T Node<T>(GameObject parent, string name, float x, float y, float w, float h) where T : Component
-    {
-        GameObject g = new GameObject(name);
-        g.transform.SetParent(parent.transform, false);
-        T c = g.AddComponent<T>();
-        g.transform.localPosition = new Vector3(x, -y, 0f);
-        g.GetComponent<RectTransform>().sizeDelta = new Vector2(w, h);
-        return c;
     }
 }

@@ -194,7 +194,8 @@ public partial class Server
         return new Dictionary<string, object> { { "status", u.Status.ToString() }, { "message", null } };
     }
 
-    // The operator's calls (tests call them; the console takes them as lines "name arg ...").
+    // The operator's calls. Tests call them all; the console takes the catalogue and user ones as lines
+    // "name arg ...": coins, items, cloud rights and free periods are given by a test's own call only.
     public void AddUser(string token, string uid)
     {
         lock (this) Users[token] = new User { Uid = uid };
@@ -243,7 +244,7 @@ public partial class Server
         {
             string[] a = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             MethodInfo m = a.Length == 0 ? null : typeof(Server).GetMethod(a[0], BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
-            if (m == null || m.IsSpecialName || m.DeclaringType != typeof(Server)) continue;
+            if (m == null || Array.IndexOf(new[] { "AddUser", "Item", "Lock", "SetStatus" }, m.Name) < 0) continue;
             ParameterInfo[] p = m.GetParameters();
             try
             {

@@ -131,6 +131,23 @@ namespace UnityEngine
                     break;
                 case "FailTip": Btn(g, "Button"); Texts(g, "Text"); break;
                 case "FreeLimitTip": Btn(g, "BtnCancel"); Btn(g, "BtnOK"); Texts(g, "Info", "Title"); break;
+                case "FreeLimit":
+                    var area = ((RectTransform)Engine.Find("Canvas/UIRoot").transform).sizeDelta;
+                    At(g, area.x / 2, -area.y / 2, area.x, area.y);
+                    At(N(g, "clock", null, typeof(Image)), -150, 60, 60, 60);
+                    var num = N(g, "num", null);
+                    for (int i = 1; i <= 4; i++) At(N(num, "num" + i, null, typeof(Image)), -100 + 40 * i, 60, 36, 60);
+                    string[] btns = { "btn_save", "btn_buy", "btn_exit" }, labels = { "存档", "购买", "退出" };
+                    for (int i = 0; i < 3; i++)
+                        At(N(At(Btn(g, btns[i]), -200 + 200 * i, -60, 160, 60), "Text", null, typeof(Text)), 0, 0, 160, 60).GetComponent<Text>().text = labels[i];
+                    AddNamed(g, "UFreeLimit");
+                    break;
+                case "LeftTimeTip":
+                    At(g, ((RectTransform)Engine.Find("Canvas/UIRoot").transform).sizeDelta.x / 2, -40, 480, 40);
+                    At(Btn(g, "BtnCancel"), 220, 0, 40, 40);
+                    At(N(g, "info", null, typeof(Text)), 0, 0, 400, 40);
+                    AddNamed(g, "ULeftTimeTip");
+                    break;
                 case "ChatMsg":
                     g.AddComponent<Button>(); g.AddComponent<HorizontalLayoutGroup>();
                     var head = N(g, "HeadBg", null, typeof(Image));
