@@ -12,7 +12,7 @@ public class SendCloudMessage
     {
         if (code == 15)
         {
-            url = OVal.BaseUrl + "/cloud/thumbnail?token=" + OVal.token + "&gindex=" + OVal.gindex + "&name=" + Uri.EscapeDataString(url);
+            url = Assets.A.Module.Cloud.OperationCloud.Url("thumbnail") + "&name=" + Uri.EscapeDataString(url);
         }
         OMain.GetInstance().Request(url, form, (b, e) =>
         {

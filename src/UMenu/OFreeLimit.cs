@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using XUPorterJSON;
 using Assets.A.Module.Cloud;
 
 //The free-limit period of this user: asked of the server's /cloud/freelimit; a tip shows the time left, and in
@@ -22,15 +21,14 @@ public class OFreeLimit
     {
         NotifySystem.RemoveListening(56, RequestBack);
         NotifySystem.Listening(56, RequestBack);
-        SendCloudMessage.SendToServer(56, OVal.BaseUrl + "/cloud/freelimit?token=" + OVal.token + "&gindex=" + OVal.gindex, null);
+        SendCloudMessage.SendToServer(56, OperationCloud.Url("freelimit"), null);
     }
 
     private void RequestBack(object notify)
     {
         OperationCloud cloud = OperationCloud.GetInstance();
-        cloud.ServerNotFound = notify == null;
-        Hashtable h = notify == null ? null : ((string)notify).hashtableFromJson();
-        if (h == null || !"1".Equals(h["status"]))
+        Hashtable h = cloud.Answer(notify);
+        if (h == null)
         {
             return;
         }

@@ -171,11 +171,17 @@ namespace Assets.A.Module.Cloud
 
         private void Send(int code, string action, Dictionary<string, string> form)
         {
-            SendCloudMessage.SendToServer(code, OVal.BaseUrl + "/cloud/" + action + "?token=" + OVal.token + "&gindex=" + OVal.gindex, form);
+            SendCloudMessage.SendToServer(code, Url(action), form);
+        }
+
+        //the server's /cloud/ route of this user
+        internal static string Url(string action)
+        {
+            return OVal.BaseUrl + "/cloud/" + action + "?token=" + OVal.token + "&gindex=" + OVal.gindex;
         }
 
         //the whole answer when its status is "1"
-        private Hashtable Answer(object notify)
+        internal Hashtable Answer(object notify)
         {
             ServerNotFound = notify == null;
             Hashtable h = notify == null ? null : ((string)notify).hashtableFromJson();
