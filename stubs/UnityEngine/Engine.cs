@@ -15,7 +15,7 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static List<Coroutine> nextFrame = new List<Coroutine>(), endOfFrame = new List<Coroutine>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-        static readonly List<(string, string)> sceneComponents = new List<(string, string)>
+        static readonly (string, string)[] sceneComponents =
         {
             ("Canvas/recharge", "Recharge"), ("Canvas/recharge_en", "Recharge"), ("Canvas/award", "Award"), ("Canvas/award_en", "Award")
         };
@@ -24,12 +24,6 @@ namespace UnityEngine
         public static string ResourcesRoot { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
         public static int FrameCount { get; private set; }
         public static bool QuitRequested { get; internal set; }
-
-        public static void SceneComponent(string path, string typeName)
-        {
-            sceneComponents.Add((path, typeName));
-            if (seeded) AttachSceneComponent(path, typeName);
-        }
 
         public static void Frame()
         {
