@@ -10,18 +10,13 @@ public class CloudTests : IDisposable
 {
     const string Token = "token12345678";
     readonly Server server = Server.Start();
-    readonly string root = Engine.ResourcesRoot;
+    readonly string root;
     readonly List<string> log = new List<string>();
 
     // The player online with cloud saves on, against the stand-in server started here.
     public CloudTests()
     {
-        string dir = Host.Folder();
-        foreach (string f in Directory.GetFiles(root)) File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
-        string set = File.ReadAllText(Path.Combine(root, "settings.txt")).Replace("isNormalGame=false", "isNormalGame=true").Replace("CloseCloud=true", "CloseCloud=false")
-            .Replace("http://127.0.0.1:8080", server.Url).Replace("userId=guest", "userId=10001").Replace("token=\n", "token=" + Token + "\n");
-        File.WriteAllText(Path.Combine(dir, "settings.txt"), set);
-        Engine.ResourcesRoot = dir;
+        root = Host.Online(server.Url, Token, true);
         server.AddUser(Token, "10001");
         Application.logMessageReceived += Log;
     }

@@ -65,6 +65,19 @@ public static class Host
         for (int i = 0; i < 4; i++) Start(game, dir, save);
     }
 
+    // The player online (user 10001, gindex 123) against the server at url: a copy of the shipped resources whose
+    // settings point at it, cloud saves on if asked. Gives back the shipped resources' folder, to put back after.
+    public static string Online(string url, string token, bool cloud)
+    {
+        string root = Engine.ResourcesRoot, dir = Folder();
+        foreach (string f in Directory.GetFiles(root)) File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
+        string set = File.ReadAllText(Path.Combine(root, "settings.txt")).Replace("isNormalGame=false", "isNormalGame=true")
+            .Replace("http://127.0.0.1:8080", url).Replace("userId=guest", "userId=10001").Replace("token=\n", "token=" + token + "\n").Replace("gindex=0", "gindex=123");
+        File.WriteAllText(Path.Combine(dir, "settings.txt"), cloud ? set.Replace("CloseCloud=true", "CloseCloud=false") : set);
+        Engine.ResourcesRoot = dir;
+        return root;
+    }
+
     public static void Frames(int n)
     {
         for (int i = 0; i < n; i++) Engine.Frame();

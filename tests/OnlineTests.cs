@@ -10,16 +10,11 @@ public class OnlineTests : IDisposable
 {
     const string Token = "token12345678";
     readonly Server server = Server.Start();
-    readonly string root = Engine.ResourcesRoot;
+    readonly string root;
 
     public OnlineTests()
     {
-        string dir = Host.Folder();
-        foreach (string f in Directory.GetFiles(root)) File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
-        File.WriteAllText(Path.Combine(dir, "settings.txt"), File.ReadAllText(Path.Combine(root, "settings.txt"))
-            .Replace("isNormalGame=false", "isNormalGame=true").Replace("http://127.0.0.1:8080", server.Url)
-            .Replace("userId=guest", "userId=10001").Replace("token=\n", "token=" + Token + "\n").Replace("gindex=0", "gindex=123"));
-        Engine.ResourcesRoot = dir;
+        root = Host.Online(server.Url, Token, false);
         server.AddUser(Token, "10001");
     }
 
