@@ -99,6 +99,8 @@ public class CloudTests : IDisposable
         Open(game, dir, 0, true);
         Host.Tap(50, 20);
         Host.Frames(20);
+        // the save screen stays open and shows the slot just saved
+        Assert.Contains(GameObject.Find("Canvas").GetComponentsInChildren<RawImage>(), r => r.name == "Pic" && r.texture != null);
         Open(game, dir, 0, true);
         Host.Tap(250, 20);
         Assert.Contains("送花或分享后开启所有档位。", Texts());

@@ -158,21 +158,24 @@ public class ShopTests
     [Fact]
     public void AnHpLockDeductsRefusesAtTheLimitAndRefillsTheNextDay()
     {
-        DEvent[] story = { GameFile.Ev(252, "1001", "50"), GameFile.Ev(252, "1001", "50"), GameFile.Ev(252, "1001", "50"), Set(0, 1, 3), GameFile.Ev(252, "1001", "50"), Set(0, 1, 4) };
+        DEvent[] story = { GameFile.Ev(252, "1001", "50"), GameFile.Ev(252, "1001", "50"), GameFile.Ev(252, "1001", "50"), Set(0, 1, 3), GameFile.Ev(252, "1001", "50"), Set(0, 1, 4),
+            GameFile.Ev(252, "1001", "10"), Set(0, 1, 5) };
         Start(15, story);
-        Assert.Equal(3, V(1));
-        Assert.Equal("50", PlayerPrefs.GetString("Hp", ""));
+        Host.Frames(3);
+        // a lock of exactly the stamina left passes and leaves 0
+        Assert.Equal(4, V(1));
+        Assert.Equal("0", PlayerPrefs.GetString("Hp", ""));
         Assert.Equal("成功扣除体力50，继续剧情", OVal.uhplosetip.tipobject.transform.Find("bG/Text").GetComponent<Text>().text);
         SHpLock hp = Assert.IsType<SHpLock>(OVal.scene);
         Assert.True(hp.uHpLock.gameObject.activeInHierarchy);
         Assert.Equal("体力不足！\n购买item6可以解锁体力锁哦~", hp.uHpLock.transform.Find("info").GetComponent<Text>().text);
         Host.Frames(10);
-        Assert.Equal(3, V(1));
+        Assert.Equal(4, V(1));
         PlayerPrefs.SetString("time", DateTime.Now.AddDays(-1).Ticks.ToString());
         Host.Start(new GameFile { SkipTitle = true, Stories = { new GameFile().Story("s", 1, story) } }, dir, save);
-        Host.Frames(3);
-        Assert.Equal("50", PlayerPrefs.GetString("Hp", ""));
-        Assert.Equal(3, V(1));
+        Host.Frames(8);
+        Assert.Equal("0", PlayerPrefs.GetString("Hp", ""));
+        Assert.Equal(4, V(1));
     }
 
     [Fact]

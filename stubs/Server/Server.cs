@@ -152,6 +152,7 @@ public partial class Server
     {
         int id = int.Parse(q["goods_id"]), n = int.Parse(q["buy_num"]), price;
         if (!Prices.TryGetValue(id, out price)) return Fail("商品不存在");
+        if (n < 1) return Fail("购买数量错误");
         if (u.Coins < price * 100 * n) return Fail("鲜花不足");
         u.Coins -= price * 100 * n;
         u.Owned[id] = Count(u, id) + n;
@@ -223,6 +224,7 @@ public partial class Server
 
     public void Item(int goods, int price, bool unlocksHp = false)
     {
+        if (price < 0) throw new ArgumentOutOfRangeException(nameof(price));
         lock (this)
         {
             Prices[goods] = price;
@@ -232,6 +234,7 @@ public partial class Server
 
     public void Lock(string lockId, int cost)
     {
+        if (cost < 0) throw new ArgumentOutOfRangeException(nameof(cost));
         lock (this) LockCosts[lockId] = cost;
     }
 

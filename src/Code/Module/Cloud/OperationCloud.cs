@@ -214,6 +214,11 @@ namespace Assets.A.Module.Cloud
             int index = Convert.ToInt32(((Hashtable)h["data"])["index"]);
             GameClouds[index] = LocalClouds[index];
             CloudJsonFile.WriteCloundFile(JsonSerializer.Serialize(GameClouds, json));
+            //the one-slot right's save screen stays open after a save (SFile.FileSave): it shows the slot
+            if (cloudState == 2 && OVal.scene is SFile)
+            {
+                NotifySystem.Notify(52, null);
+            }
         }
 
         private void DownLoadBack(object notify)

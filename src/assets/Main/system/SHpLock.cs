@@ -74,7 +74,7 @@ public class SHpLock : SBase
         else
         {
             int localHp = DlocalManager.GetHp();
-            if (localHp > costhp)
+            if (localHp >= costhp)
             {
                 localHp = localHp - costhp;
                 DlocalManager.SetHp(localHp);
