@@ -8,7 +8,8 @@ public class StartTests
         GameFile game = new GameFile { Buttons = new[] { "start.png", "load.png", "cg.png", "bgm.png", "system.png", "exit.png" } };
         game.TitleButtons = new DButtonIndex[6];
         for (int i = 0; i < 6; i++) game.TitleButtons[i] = new DButtonIndex(i, 100, 50 + 60 * i);
-        game.Stories.Add(game.Story("start", 1, GameFile.Ev(207, "1", "0", "0", "5"), GameFile.Ev(210, "600")));
+        game.Stories.Add(game.Story("start", 1, GameFile.Ev(207, "1", "0", "0", "5"),
+            GameFile.Ev(100, "", "", "One", "", "0", "2", "", "1"), GameFile.Ev(100, "", "", "Two", "", "0", "2", "", "1"), GameFile.Ev(210, "600")));
         return game;
     }
 
@@ -53,6 +54,8 @@ public class StartTests
         Host.Tap(150, 70 + 60 * button);
         Host.Frames(10);
         Assert.IsType(screen, OVal.scene);
+        // the tap on Start is not also taken as a tap on the first line
+        if (button == 0) Assert.Equal("One", OVal.canvas.message.Args[2]);
     }
 
     [Fact]

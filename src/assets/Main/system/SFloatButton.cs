@@ -383,6 +383,7 @@ public class SFloatButton : SBase
 	/// </summary>
 	public void cmdButton (UButtonFont fBtn, int i)
 	{
+		OVal.isTouch = true;
 		//如果点击有效
 		if (fBtn.IsClickEffective ())
 		{

@@ -25,6 +25,7 @@ public class SGame : SBase {
 
 		//bug_720_修正onlick时候图片立马变了的问题
 		OVal.CUIFromIndex = -1;
+		OVal.isTouch = Input.GetMouseButtonUp(0);
 
 		OVal.bIsNeedPicPause = false;
 
