@@ -30,6 +30,22 @@ public class ChatTests
 
     static UChatItem[] Items() { return UCanvas.ChatLayer.GetComponentsInChildren<UChatItem>(); }
 
+    // the middle of a laid-out object, in game coordinates
+    static Vector2 Middle(Transform t)
+    {
+        Vector3[] c = new Vector3[4];
+        ((RectTransform)t).GetWorldCorners(c);
+        return new Vector2((c[0].x + c[2].x) / 2 * OVal.GameWidth / Screen.width, (Screen.height - (c[0].y + c[2].y) / 2) * OVal.GameHeight / Screen.height);
+    }
+
+    // the picture a tap on a picture bubble opens large
+    static GameObject Large()
+    {
+        foreach (Transform t in UCanvas.UIRoot.transform)
+            if (t.name == "ShowImage(Clone)") return t.gameObject;
+        return null;
+    }
+
     static string Name(UChatItem i) { return i.transform.Find("Right/NameLayout/Name").GetComponent<Text>().text; }
 
     static void Has(int n)
@@ -60,6 +76,13 @@ public class ChatTests
         Has(1);
         Host.Frames(10);
         Has(2);
+        Vector2 picture = Middle(Items()[1].transform.Find("Right/ChatMsgBg/ChatMsgImg"));
+        Host.Tap(picture.x, picture.y);
+        Assert.NotNull(Large());
+        Has(2);
+        Vector2 large = Middle(Large().transform.Find("Image"));
+        Host.Tap(large.x, large.y);
+        Assert.Null(Large());
         Host.Tap(200, 300);
         Host.Frames(10);
         Has(3);

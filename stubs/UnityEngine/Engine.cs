@@ -45,6 +45,7 @@ namespace UnityEngine
             pendingDestroy.Clear();
             foreach (var o in dead) DestroyNow(o);
             behaviours.RemoveAll(b => b.destroyed);
+            UI.HorizontalOrVerticalLayoutGroup.LayoutAll();
             Input.EndFrame();
             Time.Advance();
             FrameCount++;
