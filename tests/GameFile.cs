@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
 
 // Writes a tiny game through the project's OWriteData, in the order the readers take the records.
 public class GameFile
@@ -83,9 +84,10 @@ public class GameFile
 
     public static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAGQAAAAoCAYAAAAIeF9DAAAAT0lEQVR42u3RMQEAAACCMPuX1hoeIwJLdVUsACIgQAQEiIAAERAgAiIgQAQEiIAAERAgAiIgQAQEiIAAERAgAiIgQAQEiIAAERAgAiIg3w2KukUj5sJkRwAAAABJRU5ErkJggg==");
     public List<byte[]> Stories = new List<byte[]>();
+    const string Glyphs = "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ";
 
-    // The game folder: Game.oge, the bitmap font (no glyphs) and Resources.oge with a 100x40 picture
-    // for the title and each button.
+    // The game folder: Game.oge, the bitmap font (the letters, 4 glyph cells of 24x24 a page) and Resources.oge
+    // with a 100x40 picture for the title, each font page and each button.
     public void WriteFolder(string dir)
     {
         List<byte> g = new List<byte>(Header());
@@ -97,9 +99,11 @@ public class GameFile
         OWriteData.writeFile(g.ToArray(), Path.Combine(dir, "Game.oge"));
         b.Clear(); I(0); S("font"); I(24);
         OWriteData.writeFile(b.ToArray(), Path.Combine(dir, "Font", "font.list"));
-        b.Clear(); I(10); I(10); I(24); I(24); I(0);
+        b.Clear(); I(1); I(4); I(24); I(24); I(Glyphs.Length);
+        for (int i = 0; i < Glyphs.Length; i++) { I(i); I(24); I(24); b.AddRange(Encoding.Unicode.GetBytes(Glyphs.Substring(i, 1))); }
         OWriteData.writeFile(b.ToArray(), Path.Combine(dir, "Font", "font$24.xfi"));
         List<string> names = new List<string> { "/background/title.png" };
+        for (int p = 1; p <= Glyphs.Length / 4 + 1; p++) names.Add("/font/font$24$" + p + ".png");
         foreach (string n in Buttons) names.Add("/button/" + n);
         foreach (string n in Pictures) names.Add(n.ToLower());
         int offset = 8;

@@ -110,6 +110,8 @@ public class ScreenTests
         Assert.Equal("Saved", OVal.canvas.message.Args[2]);
         Host.Tap(500, 300);
         Assert.Equal("Saved", OVal.canvas.message.Args[2]);
+        Menu();
+        Assert.IsType<SMenu>(OVal.scene);
         Host.Start(g, dir, save);
         Host.Frames(10);
         Host.Tap(350, 220);
@@ -182,7 +184,10 @@ public class ScreenTests
         MenuButton(2);
         Assert.Equal(new[] { "One", "", "Two", "", "Three", "" }, OVal.system.replay.replay);
         Assert.Equal(6 * UFont.fontHeight, UCanvas.viewContent.GetComponent<RectTransform>().sizeDelta.y);
+        Assert.Equal("OneTwoThree".Length, UCanvas.viewContent.transform.GetChild(0).GetComponentsInChildren<Image>().Length);
+        UButton close = ((SReplay)OVal.scene).BtnClose;
         Back();
+        Assert.True(close.btn == null);
         Assert.IsType<SGame>(OVal.scene);
         Assert.Equal("Three", OVal.canvas.message.Args[2]);
     }
@@ -194,6 +199,12 @@ public class ScreenTests
         g.CGs = new[] { "cg1.png", "cg2.png" };
         g.Tracks = new[] { "t0.ogg", "t1.ogg" };
         g.Pictures = new[] { "/background/cg1.png", "/system/cg1_S.png", "/background/cg2.png", "/system/cg2_S.png" };
+        // t1's sound among (a copy of) the player's resources
+        string root = Engine.ResourcesRoot, res = Host.Folder();
+        foreach (string f in Directory.GetFiles(root)) File.Copy(f, Path.Combine(res, Path.GetFileName(f)));
+        Directory.CreateDirectory(Path.Combine(res, "Game", "Audio", "BGM"));
+        File.WriteAllBytes(Path.Combine(res, "Game", "Audio", "BGM", "t1.ogg"), new byte[0]);
+        Engine.ResourcesRoot = res;
         Host.Start(g);
         Host.Frames(10);
         Assert.IsType<SCG>(OVal.scene);
@@ -212,6 +223,7 @@ public class ScreenTests
         Host.Tap(50, 70);
         Assert.True(bgm.isPlaying);
         Assert.Equal("t1", bgm.clip.name);
+        Engine.ResourcesRoot = root;
     }
 
     [Theory]
@@ -219,13 +231,19 @@ public class ScreenTests
     [InlineData(true)]
     public void CustomScreenButtonsRunTheirEvents(bool byEvent)
     {
-        GameFile g = Game(byEvent ? GameFile.Ev(214, "0") : T("Hi"), T("After"));
+        GameFile g = Game(T("Hi"), byEvent ? GameFile.Ev(214, "0") : T("After"), T("After"));
         g.MenuIndex = byEvent ? 10001 : 0;
         g.CustomUIs.Add(g.CustomUI(new DEvent[0], new DEvent[0], g.Item(0, 300, 100, 0, 0, "", Var(2, 7), GameFile.Ev(150)),
-            g.Item(2, 300, 200, 2, 0, ""), g.Item(0, 300, 300, 0, 0, "", GameFile.Ev(151))));
+            g.Item(2, 300, 200, 2, 0, ""), g.Item(0, 300, 300, 0, 0, "", GameFile.Ev(151)), g.Item(0, 300, 400, 0, 0, "", GameFile.Ev(214, "10005"))));
         Host.Start(g);
         Host.Frames(10);
-        if (!byEvent) Menu();
+        if (byEvent) Host.Tap(500, 300); else Menu();
+        Assert.IsType<SCUI>(OVal.scene);
+        Assert.Equal("Hi", OVal.canvas.message.Args[2]);
+        // a save made from the screen returns to it
+        Host.Tap(350, 420);
+        Slot(0);
+        Assert.True(File.Exists(OVal.GetSaveFilePath(0, false)));
         Assert.IsType<SCUI>(OVal.scene);
         Host.Tap(350, 120);
         Host.Frames(5);
@@ -247,7 +265,9 @@ public class ScreenTests
         Assert.True(OVal.canvas.sFloatButton.isVisible);
         Host.Tap(650, 120);
         Assert.Equal(4, Var(3));
+        Assert.Equal("Hi", OVal.canvas.message.Args[2]);
         OVal.system.vars.SetVar(3, 0);
+        Host.Tap(500, 300);
         Host.Tap(500, 300);
         Assert.Equal("Bye", OVal.canvas.message.Args[2]);
         Host.Tap(650, 120);

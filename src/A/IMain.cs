@@ -109,6 +109,9 @@ public class IMain
                 {
                     if (IsEnd || SubStory != null)
                         return;
+                    // a screen an event opened over the game holds the story until the game comes back
+                    if (OVal.scene != scene && !(OVal.scene is SGame))
+                        return;
                     if (++Pos >= Story.Length)
                     {
                         IsEnd = true;

@@ -62,8 +62,11 @@ namespace UnityEngine
                 try { return Scene.Prefab(name); }
                 finally { Engine.building--; }
             }
-            if (path.IndexOf("audio/", StringComparison.OrdinalIgnoreCase) >= 0) return new AudioClip { name = name };
             string file = Path.Combine(Engine.ResourcesRoot, path);
+            // a sound file of that name, any extension and case (as Unity's Resources), else no clip
+            if (path.IndexOf("audio/", StringComparison.OrdinalIgnoreCase) >= 0)
+                return Directory.EnumerateFiles(Engine.ResourcesRoot, "*", new EnumerationOptions { RecurseSubdirectories = true })
+                    .Any(f => string.Equals(Path.ChangeExtension(f, null), file, StringComparison.OrdinalIgnoreCase)) ? new AudioClip { name = name } : null;
             foreach (var f in new[] { file + ".txt", file + ".bytes", file + ".json" })
                 if (File.Exists(f)) return new TextAsset(File.ReadAllText(f)) { name = name };
             foreach (var ext in images)

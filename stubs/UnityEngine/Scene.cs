@@ -44,9 +44,10 @@ namespace UnityEngine
             crt.localScale = new Vector3(w / 960f, w / 960f, 1f);
             crt.sizeDelta = new Vector2(960f, h * 960f / w);
             crt.pivot = crt.anchorMin = crt.anchorMax = new Vector2(0.5f, 0.5f);
+            // UIRoot's children bottom to top: the story's layers (pictures, flash, message boxes, chat, choices), then the
+            // screens' background, their lists (the replay glyph pools CN and TW, then the slots) and the mall
             var ui = N(canvas, "UIRoot", null);
-            var content = N(N(ui, "Viewport", null), "Content", null);
-            N(content, "CN", "ReplayText"); N(content, "TW", "ReplayText");
+            N(ui, "ImgLayer", null); N(ui, "Flickers", null);
             foreach (var name in new[] { "MessageBox", "DoubleMessageBoxTop", "DoubleMessageBoxMid", "DoubleMessageBoxBot" })
             {
                 var mb = N(ui, name, null);
@@ -56,8 +57,13 @@ namespace UnityEngine
                 N(mb, "MessageText", null);
                 N(mb, "NameText", null);
             }
+            N(ui, "ChatLayer", null); N(ui, "ChoiceManage", null); N(ui, "Sliders", null);
             var bg = N(ui, "SenceBG", null);
             N(bg, "TempSenceBG", "BG", typeof(RawImage)); N(bg, "SenceBG", "BG", typeof(RawImage));
+            var content = N(N(ui, "Viewport", null), "Content", null);
+            GameObject cn = N(content, "CN", "ReplayText"), tw = N(content, "TW", "ReplayText");
+            for (int i = 0; i < 2000; i++) { Off(N(cn, "Font", null, typeof(Image), "TShodow", "TOutline")); Off(N(tw, "DynamicText", null, typeof(Text))); }
+            N(ui, "MallRoot", null); N(ui, "TvButtonSelect", null);
             int products = (Resources.Load("haha") as TextAsset)?.text.Split(',').Length ?? 6;
             foreach (var name in new[] { "recharge", "recharge_en" })
             {
@@ -166,6 +172,9 @@ namespace UnityEngine
                     var bgEvent = Btn(scroll, "BgEvent");
                     var sr = scroll.GetComponent<ScrollRect>();
                     sr.content = (RectTransform)N(scroll, "Content", null, typeof(VerticalLayoutGroup)).transform;
+                    // across the scroll (a scroll view's Content stretches), the bubbles on its middle line: UChatItem pads from there
+                    sr.content.anchorMax = Vector2.one;
+                    sr.content.GetComponent<VerticalLayoutGroup>().childAlignment = TextAnchor.UpperCenter;
                     var drag = Resolve("UDragEvent");
                     if (drag != null) drag.GetField("rect").SetValue(bgEvent.AddComponent(drag), sr);
                     AddNamed(g, "UChat");

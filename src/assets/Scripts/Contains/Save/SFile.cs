@@ -975,9 +975,9 @@ public class SFile : SBase
 				{
 					OVal.scene = new SGame();
 				}
-				if (!OVal.isEnd && OVal.CUIFromIndex != -1)
+				if (!OVal.isEnd && CUIIndex != -1)
 				{
-					OVal.scene = new SCUI(OVal.CUIFromIndex);
+					OVal.scene = new SCUI(CUIIndex);
 				}
 			}
 		}

@@ -4011,6 +4011,8 @@ public class IEventMaker
             else
             {
                 DSaveFile.LoadData(saveNum, false);
+                if (OVal.scene is SGame)
+                    OVal.scene = new SGame();
             }
 
             //云存档
