@@ -69,11 +69,18 @@ public static class Host
     // settings point at it, cloud saves on if asked. Gives back the shipped resources' folder, to put back after.
     public static string Online(string url, string token, bool cloud)
     {
-        string root = Engine.ResourcesRoot, dir = Folder();
-        foreach (string f in Directory.GetFiles(root)) File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
+        string root = CopyResources(), dir = Engine.ResourcesRoot;
         string set = File.ReadAllText(Path.Combine(root, "settings.txt")).Replace("isNormalGame=false", "isNormalGame=true")
             .Replace("http://127.0.0.1:8080", url).Replace("userId=guest", "userId=10001").Replace("token=\n", "token=" + token + "\n").Replace("gindex=0", "gindex=123");
         File.WriteAllText(Path.Combine(dir, "settings.txt"), cloud ? set.Replace("CloseCloud=true", "CloseCloud=false") : set);
+        return root;
+    }
+
+    // The player's resources from a copy of the shipped ones. Gives back the shipped resources' folder, to put back after.
+    public static string CopyResources()
+    {
+        string root = Engine.ResourcesRoot, dir = Folder();
+        foreach (string f in Directory.GetFiles(root)) File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
         Engine.ResourcesRoot = dir;
         return root;
     }

@@ -200,11 +200,9 @@ public class ScreenTests
         g.Tracks = new[] { "t0.ogg", "t1.ogg" };
         g.Pictures = new[] { "/background/cg1.png", "/system/cg1_S.png", "/background/cg2.png", "/system/cg2_S.png" };
         // t1's sound among (a copy of) the player's resources
-        string root = Engine.ResourcesRoot, res = Host.Folder();
-        foreach (string f in Directory.GetFiles(root)) File.Copy(f, Path.Combine(res, Path.GetFileName(f)));
-        Directory.CreateDirectory(Path.Combine(res, "Game", "Audio", "BGM"));
-        File.WriteAllBytes(Path.Combine(res, "Game", "Audio", "BGM", "t1.ogg"), new byte[0]);
-        Engine.ResourcesRoot = res;
+        string root = Host.CopyResources(), bgms = Path.Combine(Engine.ResourcesRoot, "Game", "Audio", "BGM");
+        Directory.CreateDirectory(bgms);
+        File.WriteAllBytes(Path.Combine(bgms, "t1.ogg"), new byte[0]);
         Host.Start(g);
         Host.Frames(10);
         Assert.IsType<SCG>(OVal.scene);
