@@ -81,14 +81,17 @@ public class ChatTests
         Assert.NotNull(Large());
         Has(2);
         Vector2 large = Middle(Large().transform.Find("Image"));
-        Host.Tap(large.x, large.y);
+        Assert.Equal(new Vector2(OVal.GameWidth / 2, OVal.GameHeight / 2), large);
+        Host.Tap(900, 500);
         Assert.Null(Large());
-        Host.Tap(200, 300);
         Host.Frames(10);
         Has(3);
         Assert.Equal(0, OVal.system.vars.GetVar(1));
-        Host.Tap(200, 300);
+        Host.Tap(picture.x, picture.y);
         Assert.Equal(1, OVal.system.vars.GetVar(1));
+        Assert.NotNull(Large());
+        Host.Tap(large.x, large.y);
+        Assert.Null(Large());
         Application.logMessageReceived -= hook;
         Assert.Empty(log);
     }

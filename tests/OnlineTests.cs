@@ -85,9 +85,11 @@ public class OnlineTests : IDisposable
     public void HpLockPassesWhileTheDaysStaminaLasts()
     {
         server.Lock("1001", 100);
-        Start(GameFile.Ev(252, "1001", "100"), GameFile.Ev(207, "1", "0", "0", "5"), GameFile.Ev(252, "1001", "100"), GameFile.Ev(207, "2", "0", "0", "5"));
-        Assert.Equal(5, OVal.system.vars.GetVar(1));
-        Assert.Equal(0, OVal.system.vars.GetVar(2));
+        Start(GameFile.Ev(252, "1001", "100"), GameFile.Ev(207, "1", "0", "0", "5"), GameFile.Ev(252, "1001", "100"), GameFile.Ev(207, "2", "0", "0", "5"),
+            GameFile.Ev(252, "1001", "100"), GameFile.Ev(207, "3", "0", "0", "5"));
+        Assert.Equal(5, OVal.system.vars.GetVar(2));
+        Assert.Equal(0, server.Users[Token].Hp);
+        Assert.Equal(0, OVal.system.vars.GetVar(3));
         Assert.NotNull(((SHpLock)OVal.scene).uHpLock);
         Assert.Contains("体力不足！\n购买item6可以解锁体力锁哦~", Texts());
     }

@@ -153,7 +153,7 @@ public partial class Server
         int id = int.Parse(q["goods_id"]), n = int.Parse(q["buy_num"]), price;
         if (!Prices.TryGetValue(id, out price)) return Fail("商品不存在");
         if (n < 1) return Fail("购买数量错误");
-        if (u.Coins < price * 100 * n) return Fail("鲜花不足");
+        if (u.Coins < (long)price * 100 * n) return Fail("鲜花不足");
         u.Coins -= price * 100 * n;
         u.Owned[id] = Count(u, id) + n;
         return Ok(new { goods_id = id, buy_num = u.Owned[id] });
@@ -168,7 +168,7 @@ public partial class Server
         return Ok(new { using_num = n, expire_time = u.FreeUntil, md5 = Md5(u.Uid + id + Md5("" + u.FreeUntil + q["gindex"])) });
     }
 
-    // 200 stamina a day; a lock passes while the day's stamina exceeds its cost, or free with an HP item.
+    // 200 stamina a day; a lock passes while the day's stamina covers its cost, or free with an HP item.
     [Get("/HpSys/engine/v1/user/un_lock")]
     object UnLock(User u, NameValueCollection q)
     {
@@ -182,7 +182,7 @@ public partial class Server
         }
         if (!u.Owned.Any(p => p.Value > 0 && HpItems.Contains(p.Key)))
         {
-            if (u.Hp <= cost) return Fail("体力不足");
+            if (u.Hp < cost) return Fail("体力不足");
             u.Hp -= cost;
         }
         long t = Unix(DateTime.Today.AddDays(1));

@@ -180,8 +180,9 @@ namespace UnityEngine
                     AddNamed(g, "UChat");
                     break;
                 case "ShowImage":
-                    g.AddComponent<Button>();
-                    N(g, "Image", null, typeof(Image), typeof(Button));
+                    game = ((RectTransform)Engine.Find("Canvas/UIRoot").transform).sizeDelta;
+                    At(g, 0, 0, game.x, game.y).AddComponent<Button>();
+                    At(N(g, "Image", null, typeof(Image), typeof(Button)), 0, 0, 0, 0);
                     break;
             }
             return g;
