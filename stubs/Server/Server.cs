@@ -153,8 +153,9 @@ public partial class Server
         int id = int.Parse(q["goods_id"]), n = int.Parse(q["buy_num"]), price;
         if (!Prices.TryGetValue(id, out price)) return Fail("商品不存在");
         if (n < 1) return Fail("购买数量错误");
-        if (u.Coins < (long)price * 100 * n) return Fail("鲜花不足");
-        u.Coins -= price * 100 * n;
+        long cost = (long)price * 100 * n;
+        if (u.Coins < cost) return Fail("鲜花不足");
+        u.Coins -= (int)cost;
         u.Owned[id] = Count(u, id) + n;
         return Ok(new { goods_id = id, buy_num = u.Owned[id] });
     }

@@ -94,6 +94,12 @@ namespace UnityEngine
             return g;
         }
 
+        // the game area: UIRoot's size
+        static Vector2 GameArea()
+        {
+            return ((RectTransform)Engine.Find("Canvas/UIRoot").transform).sizeDelta;
+        }
+
         internal static GameObject Prefab(string name)
         {
             var g = N(null, name, null);
@@ -123,8 +129,7 @@ namespace UnityEngine
                 case "StoryLock": case "StoryLock1": case "HpLock": case "HpLock1":
                     if (name.StartsWith("Story")) g.AddComponent<RawImage>();
                     // centred on the game area, where Unity's SetParent (world position kept, origin = camera centre) puts it
-                    var game = ((RectTransform)Engine.Find("Canvas/UIRoot").transform).sizeDelta;
-                    At(g, game.x / 2, -game.y / 2, 500, 300);
+                    At(g, GameArea().x / 2, -GameArea().y / 2, 500, 300);
                     Texts(At(Btn(g, "BtSave"), -162, -94, 138, 45), "Text");
                     Texts(At(Btn(g, "BtShop"), 0, -94, 138, 45), "Text");
                     At(Btn(g, "BtX"), 220, 120, 40, 40);
@@ -138,8 +143,7 @@ namespace UnityEngine
                 case "FailTip": Btn(g, "Button"); Texts(g, "Text"); break;
                 case "FreeLimitTip": Btn(g, "BtnCancel"); Btn(g, "BtnOK"); Texts(g, "Info", "Title"); break;
                 case "FreeLimit":
-                    var area = ((RectTransform)Engine.Find("Canvas/UIRoot").transform).sizeDelta;
-                    At(g, area.x / 2, -area.y / 2, area.x, area.y);
+                    At(g, GameArea().x / 2, -GameArea().y / 2, GameArea().x, GameArea().y);
                     At(N(g, "clock", null, typeof(Image)), -150, 60, 60, 60);
                     var num = N(g, "num", null);
                     for (int i = 1; i <= 4; i++) At(N(num, "num" + i, null, typeof(Image)), -100 + 40 * i, 60, 36, 60);
@@ -149,7 +153,7 @@ namespace UnityEngine
                     AddNamed(g, "UFreeLimit");
                     break;
                 case "LeftTimeTip":
-                    At(g, ((RectTransform)Engine.Find("Canvas/UIRoot").transform).sizeDelta.x / 2, -40, 480, 40);
+                    At(g, GameArea().x / 2, -40, 480, 40);
                     At(Btn(g, "BtnCancel"), 220, 0, 40, 40);
                     At(N(g, "info", null, typeof(Text)), 0, 0, 400, 40);
                     AddNamed(g, "ULeftTimeTip");
@@ -180,8 +184,7 @@ namespace UnityEngine
                     AddNamed(g, "UChat");
                     break;
                 case "ShowImage":
-                    game = ((RectTransform)Engine.Find("Canvas/UIRoot").transform).sizeDelta;
-                    At(g, 0, 0, game.x, game.y).AddComponent<Button>();
+                    At(g, 0, 0, GameArea().x, GameArea().y).AddComponent<Button>();
                     At(N(g, "Image", null, typeof(Image), typeof(Button)), 0, 0, 0, 0);
                     break;
             }
