@@ -41,7 +41,7 @@ public class DMain
         for (int i = 0; i < updatefilesCout; i++) {
             //判断文件中是否有这里的字符串
             //以一定的顺序放入剩余的更新文件
-            Regex regex = new Regex(FindName);
+            Regex regex = new Regex(Regex.Escape(FindName));
             if (regex.IsMatch(strs[i])) {
                 //获取文件名
                 string filename = Path.GetFileNameWithoutExtension(strs[i]);
@@ -137,7 +137,7 @@ public class DMain
     {
         for (int i = 0; i < Stories.Length; i++) {
             if (Stories[i] == null) continue;
-            for (int j = 0; j < Stories[i].Events.Length; j++) {
+            for (int j = 0; Stories[i].Events != null && j < Stories[i].Events.Length; j++) {
                 if (Stories[i].Events == null) continue;
                 try {
                     if (Stories[i].Events != null && Stories[i].Events[j].Argv != null) {

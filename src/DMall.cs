@@ -82,7 +82,7 @@ public class DMall
                 hpitem.itemid = read.ReadInt();
                 hpitem.IsUnLockHp = read.ReadInt();
                 hpitem.info = read.ReadString();
-                if (!hpitems.Contains(hpitem)) {
+                if (!hpitems.Exists(h => h.itemid == hpitem.itemid && h.IsUnLockHp == hpitem.IsUnLockHp && h.info == hpitem.info)) {
                     hpitems.Add(hpitem);
                 }
                 

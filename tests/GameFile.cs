@@ -20,6 +20,8 @@ public class GameFile
     public string Bar = "";
     public bool SaveMinPic;
     public string[] CGs = new string[0], Tracks = new string[0], Pictures = new string[0];
+    // The bytes of a picture by its name (lower case), else Png.
+    public Dictionary<string, byte[]> Data = new Dictionary<string, byte[]>();
     // Chat characters: name, head, frame each (written only when set).
     public string[][] ChatCharacters;
     public List<byte[]> CustomUIs = new List<byte[]>(), FloatGroups = new List<byte[]>();
@@ -87,7 +89,7 @@ public class GameFile
     const string Glyphs = "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ";
 
     // The game folder: Game.oge, the bitmap font (the letters, 4 glyph cells of 24x24 a page) and Resources.oge
-    // with a 100x40 picture for the title, each font page and each button.
+    // with a 100x40 picture (or its Data) for the title, each font page, each button and each picture.
     public void WriteFolder(string dir)
     {
         List<byte> g = new List<byte>(Header());
@@ -109,10 +111,12 @@ public class GameFile
         int offset = 8;
         foreach (string n in names) offset += 12 + n.Length;
         b.Clear(); I(names.Count); I(offset - 8);
-        foreach (string n in names) { S(n); I(offset); I(Png.Length); offset += Png.Length; }
-        foreach (string n in names) b.AddRange(Png);
+        foreach (string n in names) { S(n); I(offset); I(Bytes(n).Length); offset += Bytes(n).Length; }
+        foreach (string n in names) b.AddRange(Bytes(n));
         OWriteData.writeFile(b.ToArray(), Path.Combine(dir, "Resources.oge"));
     }
+
+    byte[] Bytes(string n) { return Data.ContainsKey(n) ? Data[n] : Png; }
 
     void Evs(DEvent[] es)
     {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using UnityEngine;
 
 // Starts the program as the Player does, in a fresh process state, and plays it frame by frame.
@@ -54,7 +55,7 @@ public static class Host
         Application.persistentDataPath = save;
         Screen.SetResolution(game.Width, game.Height, false);
         new GameObject("OMain").AddComponent<OMain>();
-        for (int i = 0; i < 600 && (OVal.scene == null || OVal.scene.GetType().Name == "NewSFL"); i++) Engine.Frame();
+        for (int i = 0; i < 600 && (OVal.scene == null || OVal.scene.GetType().Name == "NewSFL"); i++) Frame();
         Frames(1);
     }
 
@@ -87,7 +88,18 @@ public static class Host
 
     public static void Frames(int n)
     {
-        for (int i = 0; i < n; i++) Engine.Frame();
+        for (int i = 0; i < n; i++) Frame();
+    }
+
+    // A frame, then the player's requests in flight are waited for: the server here answers within a frame, so an
+    // answer reaches the game on the next frame.
+    static void Frame()
+    {
+        Engine.Frame();
+        if (OMain.GetInstance() == null) return;
+        foreach (Tuple<float, Task<byte[]>, Action<byte[], int>> r in (List<Tuple<float, Task<byte[]>, Action<byte[], int>>>)typeof(OMain)
+            .GetField("requests", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(OMain.GetInstance()))
+            Task.WhenAny(r.Item2).Wait();
     }
 
     public static void Tap(float x, float y)

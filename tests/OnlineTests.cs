@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -24,9 +28,10 @@ public class OnlineTests : IDisposable
         server.Stop();
     }
 
-    static void Start(params DEvent[] events)
+    static void Start(params DEvent[] events) { Start(new GameFile { SkipTitle = true }, events); }
+
+    static void Start(GameFile game, params DEvent[] events)
     {
-        GameFile game = new GameFile { SkipTitle = true };
         game.Stories.Add(game.Story("start", 1, events));
         string dir = Host.Folder(), save = Host.Folder();
         File.WriteAllBytes(Path.Combine(dir, "Mall.oge"), ShopTests.Mall());
@@ -94,12 +99,29 @@ public class OnlineTests : IDisposable
         Assert.Contains("体力不足！\n购买item6可以解锁体力锁哦~", Texts());
     }
 
+    // A server that does not answer holds no frame: the lock waits; once the server is gone the retry tip shows, and
+    // after an answer that cannot be read it shows again and retries the same lock.
     [Fact]
     public void HpLockShowsTheRetryTipWhenTheServerIsDown()
     {
         Start(GameFile.Ev(210, "30"), GameFile.Ev(252, "1001", "100"), GameFile.Ev(207, "1", "0", "0", "5"));
         server.Stop();
-        Host.Frames(40);
+        TcpListener silent = new TcpListener(IPAddress.Loopback, new Uri(server.Url).Port);
+        silent.Start();
+        Stopwatch watch = Stopwatch.StartNew();
+        for (int i = 0; i < 40; i++) Engine.Frame();
+        Assert.InRange(watch.Elapsed.TotalSeconds, 0, 5);
+        Assert.IsType<SHpLock>(OVal.scene);
+        Assert.DoesNotContain("网络连接错误，请重试", Texts());
+        silent.Stop();
+        Host.Frames(5);
+        Assert.Contains("网络连接错误，请重试", Texts());
+        HttpListener bad = new HttpListener();
+        bad.Prefixes.Add(server.Url + "/");
+        bad.Start();
+        Task.Run(() => { HttpListenerResponse r = bad.GetContext().Response; r.OutputStream.Write(new byte[] { 60 }, 0, 1); r.Close(); });
+        Click("FailTip(Clone)/Button");
+        bad.Close();
         Assert.Contains("网络连接错误，请重试", Texts());
         Server again = Server.Start(new Uri(server.Url).Port);
         again.AddUser(Token, "10001");
@@ -107,6 +129,22 @@ public class OnlineTests : IDisposable
         Click("FailTip(Clone)/Button");
         again.Stop();
         Assert.Equal(5, OVal.system.vars.GetVar(1));
+    }
+
+    // Online the sound plays on the native side: after the settings screen's music slider (100..200 at y 300) is set
+    // to 40 and the screen closed (800,480), the music's fade lowers an audible volume, not silence.
+    [Fact]
+    public void AfterTheMusicSliderTheNativeFadeStartsAudible()
+    {
+        GameFile game = new GameFile { SkipTitle = true, Close = new DButtonIndex(0, 800, 480), Sliders = new[] { 100, 300, 100, 350, 100, 400 }, Bar = "bar.png", Pictures = new[] { "/ui/bar.png" } };
+        game.SettingButtons = new[] { game.Close, game.Close, game.Close, game.Close, game.Close, game.Close };
+        Start(game, GameFile.Ev(501, "town.ogg", "100"), GameFile.Ev(214, "10007"), GameFile.Ev(505, "1"), GameFile.Ev(210, "600"));
+        Assert.IsType<SSystem>(OVal.scene);
+        Host.Tap(140, 320);
+        Host.Tap(850, 500);
+        Host.Frames(10);
+        (string Target, string Method, object[] Args) fade = AndroidJavaObject.Calls.FindLast(c => c.Method == "setVolume" && "bgm".Equals(c.Args[0]));
+        Assert.InRange((float)fade.Args[1], 0.05f, 0.4f);
     }
 
     [Theory]

@@ -33,33 +33,41 @@ public static class Player
         {
             string[] a = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             if (a.Length == 0) continue;
-            switch (a[0])
+            try
             {
-                case "tap":
-                    Press(a, 1);
-                    Frames(5);
-                    break;
-                case "hold":
-                    Press(a, int.Parse(a[3]));
-                    break;
-                case "back":
-                    Input.SetKey(KeyCode.Escape, true);
-                    Frames(1);
-                    Input.SetKey(KeyCode.Escape, false);
-                    Frames(5);
-                    break;
-                case "frames":
-                    Frames(int.Parse(a[1]));
-                    break;
-                case "show":
-                    Show();
-                    break;
-                case "quit":
-                    Application.Quit();
-                    return;
-                default:
-                    Console.WriteLine("commands: tap X Y | hold X Y N | back | frames N | show | quit");
-                    continue;
+                switch (a[0])
+                {
+                    case "tap":
+                        Press(a, 1);
+                        Frames(5);
+                        break;
+                    case "hold":
+                        Press(a, int.Parse(a[3]));
+                        break;
+                    case "back":
+                        Input.SetKey(KeyCode.Escape, true);
+                        Frames(1);
+                        Input.SetKey(KeyCode.Escape, false);
+                        Frames(5);
+                        break;
+                    case "frames":
+                        Frames(int.Parse(a[1]));
+                        break;
+                    case "show":
+                        Show();
+                        break;
+                    case "quit":
+                        Application.Quit();
+                        return;
+                    default:
+                        Console.WriteLine("commands: tap X Y | hold X Y N | back | frames N | show | quit");
+                        continue;
+                }
+            }
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is OverflowException)
+            {
+                Console.WriteLine("commands: tap X Y | hold X Y N | back | frames N | show | quit");
+                continue;
             }
             PrintScene();
         }

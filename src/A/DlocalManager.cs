@@ -169,7 +169,7 @@ public class DlocalManager {
         string[] strArray = str.Split(new string[] { "+" }, StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i < strArray.Length; i++)
         {
-            HpidList.Add(strArray[i]);
+            if (!HpidList.Contains(strArray[i])) HpidList.Add(strArray[i]);
         }
         if(HpidList.Contains(id))
         {   

@@ -73,7 +73,8 @@ public partial class Server
             HttpListenerContext c;
             try { c = listener.GetContext(); }
             catch (Exception) { return; }
-            ThreadPool.QueueUserWorkItem(_ => Serve(c));
+            // a client gone before its answer, or the server stopped meanwhile, ends that answer only
+            ThreadPool.QueueUserWorkItem(_ => { try { Serve(c); } catch (HttpListenerException) { } catch (ObjectDisposedException) { } });
         }
     }
 

@@ -245,7 +245,7 @@ public class OAudio
 		{
 			float volume = v / 100.0f;
 			if (volume > 1.0f) volume = 1.0f;
-			BgmV = (int)(volume + 0.5f);
+			BgmV = (int)(volume * 100 + 0.5f);
 			androidObj.Call("setVolume", "bgm", volume);
 		}
 		else
@@ -293,6 +293,7 @@ public class OAudio
         {
             return;
         }
+        PlayBGS = fileName;
 		if (OVal.isNormalGame)
 		{
 			androidObj.Call("stopAudio", "bgs");

@@ -209,7 +209,7 @@ public class OBitmap
 
                                     int oldWidth = texture.width;
                                     texture = ScaleTexture(texture, 2048, sourceHeight);
-                                    OVal.texRadio = oldWidth / texture.width;
+                                    OVal.texRadio = (float)oldWidth / texture.width;
                                 }
 
                                 if (texture.height > 4096)
@@ -348,16 +348,16 @@ public class OBitmap
             if (OVal.hashResources.Contains(fileName))
             {
                 local = (int[])OVal.hashResources[fileName];
+                FileStream fsres = local[2] <= 0 ? OVal.fileResources : new FileStream(System.IO.Path.GetDirectoryName(OVal.ResourcesPath) + "/UpdateResources+" + local[2] + ".oge", FileMode.Open, FileAccess.Read, FileShare.Read);
 
-                if (OVal.fileResources.CanRead)
+                if (fsres.CanRead)
                 {
-                    OVal.fileResources.Seek(local[0], SeekOrigin.Begin);
-                    int length = (int)OVal.fileResources.Length;
+                    fsres.Seek(local[0], SeekOrigin.Begin);
+                    int length = (int)fsres.Length;
                     if ((local[0] + local[1]) <= length)
                     {
                         buffer = new byte[local[1]];
-                        OVal.fileResources.Read(buffer, 0, local[1]);
-                        return buffer;
+                        fsres.Read(buffer, 0, local[1]);
                     }
                     else
                     {
@@ -368,7 +368,7 @@ public class OBitmap
                 {
                     OVal.print(">>> OBitmap：File Cannot be Read!");
                 }
-                FileStream fsres = new FileStream(OVal.ResourcesPath, FileMode.Open, FileAccess.Read, FileShare.Read);
+                if (fsres != OVal.fileResources) fsres.Close();
             }
         }
         else//默认游戏中的文件是按照文件字节加载的

@@ -174,7 +174,7 @@ public class OMain : MonoBehaviour
     }
 
     //url's scheme and host replaced by serverAddress; form null: GET, else POST. The answer (null, errorcode 1:
-    //the server not reached) reaches callBack from Update on a later frame.
+    //the server not reached) reaches callBack from Update on the first later frame after the request is done.
     public void Request(string url, Dictionary<string, string> form, Action<byte[], int> callBack)
     {
         url = OVal.BaseUrl + new Uri(url).PathAndQuery;
@@ -192,7 +192,7 @@ public class OMain : MonoBehaviour
     {
         foreach (Tuple<float, Task<byte[]>, Action<byte[], int>> r in requests.ToArray())
         {
-            if (r.Item1 >= Time.time) continue;
+            if (r.Item1 >= Time.time || !r.Item2.IsCompleted) continue;
             requests.Remove(r);
             byte[] b = null;
             try { b = r.Item2.Result; } catch (Exception) { }

@@ -268,7 +268,9 @@ public class SHpLock : SBase
             catch
             {
                 isHpLocked = false;
+                string id = hpEventId;
                 dispose();
+                hpEventId = id;
                 CreateFailTip();
             }
 
@@ -384,6 +386,7 @@ public class SHpLock : SBase
         if (failTip != null)
         {
             failTip.Dispose();
+            failTip = null;
         }
 
     }
