@@ -52,7 +52,7 @@ public class DGameString
                 }
             }
         sysStr = cnt + sysStr + "|";
-        dSystemDefine.String = sysStr.Split("\\|".ToCharArray());
+        dSystemDefine.String = sysStr.Split('|');
         dSystemDefine.varString = varString;
         }
     public void LoadData(OReadData read, bool isold = false)

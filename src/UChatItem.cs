@@ -178,6 +178,8 @@ public class UChatItem : MonoBehaviour
             if (data.GetItemType() == 1)
             {
                 frameImg.enabled = true;
+                if (frameImg.sprite != null)
+                    Destroy(frameImg.sprite.texture);
                 frameImg.sprite = GetFramePic(frame,chatData.GetWidth());
                 frameImg.type = Image.Type.Tiled;
                 frameImg.fillCenter = true;
@@ -361,8 +363,12 @@ public class UChatItem : MonoBehaviour
 
                 headTex.SetPixels(rings);
                 headTex.Apply();
+                if (headBg.sprite != null)
+                    Destroy(headBg.sprite.texture);
                 headBg.sprite = Sprite.Create(headTex, new Rect(0f, 0f, headTex.width, headTex.height), new Vector2(0.5f, 0.5f));
 
+                if (headImg.sprite != null)
+                    Destroy(headImg.sprite.texture);
                 headImg.sprite = Sprite.Create(faceTex, new Rect(0f, 0f, faceTex.width, faceTex.height), new Vector2(0.5f, 0.5f));
 
                 headImg.GetComponent<RectTransform>().sizeDelta = new Vector2(faceTex.width, faceTex.height);
@@ -673,6 +679,8 @@ public class UChatItem : MonoBehaviour
 
                 if (picTex != null)
                 {
+                    if (msgImg.sprite != null)
+                        Destroy(msgImg.sprite.texture);
                     msgImg.sprite = Sprite.Create(picTex, new Rect(0f, 0f, picTex.width, picTex.height), new Vector2(.5f, .5f));
                     //set content size
                     msgImg.GetComponent<RectTransform>().sizeDelta = new Vector2(picTex.width, picTex.height);
@@ -683,6 +691,8 @@ public class UChatItem : MonoBehaviour
                 this.tag = "ChatMsg";
 
                 voiceBg.gameObject.SetActive(true);
+                if (voiceBg.sprite != null)
+                    Destroy(voiceBg.sprite.texture);
                 voiceBg.sprite = GetFramePic(itemData.GetFramePic(), width);
                 voiceBg.type = Image.Type.Tiled;
                 voiceBg.fillCenter = true;

@@ -155,6 +155,30 @@ public class ChatTests
     }
 
     [Fact]
+    public void AChatReopenedAtAnotherWidthRedrawsItsBubblesAndDropsTheirOldPictures()
+    {
+        Host.Start(Game(Open, Three[0], Three[1], E(220, "1", "0", "0", "0", "0", "0", "0", "0,0,360,540"), Three[2], E(210, "600")));
+        Host.Frames(20);
+        Host.Tap(200, 300);
+        Host.Frames(20);
+        Has(2);
+        string[] paths = { "HeadBg", "HeadBg/Head", "Right/ChatMsgBg", "Right/ChatMsgBg/ChatMsgImg" };
+        Image[] images = new Image[4];
+        Texture2D[] old = new Texture2D[4];
+        for (int i = 0; i < 4; i++)
+        {
+            images[i] = Items()[i / 3].transform.Find(paths[i]).GetComponent<Image>();
+            old[i] = images[i].sprite.texture;
+        }
+        Host.Tap(200, 300);
+        Host.Frames(20);
+        Has(3);
+        Assert.Equal(48, images[0].sprite.texture.width);
+        for (int i = 0; i < 4; i++)
+            Assert.True(old[i] == null && images[i].sprite.texture != null, paths[i]);
+    }
+
+    [Fact]
     public void ATapOverTheWindowGoesOnByOneBubble()
     {
         Host.Start(Game(Open, Bubble("1", "1", "", "a", "0"), Bubble("1", "1", "", "b", "0"), Bubble("1", "1", "", "c", "0"), E(210, "600")));

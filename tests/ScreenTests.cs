@@ -256,8 +256,12 @@ public class ScreenTests
     public void FloatButtonRunsItsGroupEventsUntilHidden()
     {
         GameFile g = Game(GameFile.Ev(112, "1"), T("Hi"), T("Two"), GameFile.Ev(112, "0"), T("Bye"));
-        g.Pictures = new[] { "/other/fb.png" };
-        g.FloatGroups.Add(g.FloatGroup(600, 100, new[] { Var(3, 4) }, g.FloatElement(0, 0, 0, "fb.png", 0)));
+        g.Pictures = new[] { "/other/fb.png", "/other/clear.png" };
+        // a group without pictures, then fb.png under a see-through picture: the tap goes through to fb.png
+        g.FloatGroups.Add(g.FloatGroup(0, 0, new[] { Var(3, 9) }));
+        g.FloatGroups.Add(g.FloatGroup(0, 0, new[] { Var(3, 4) }, g.FloatElement(0, 600, 100, "fb.png", 0)));
+        g.FloatGroups.Add(g.FloatGroup(0, 0, new[] { Var(3, 5) }, g.FloatElement(0, 600, 100, "clear.png", 0)));
+        g.Data["/other/clear.png"] = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAGQAAAAoCAYAAAAIeF9DAAAAJklEQVR42u3BgQAAAADDoPlTX+EAVQEAAAAAAAAAAAAAAAAAAMBvPqgAAbYZnrcAAAAASUVORK5CYII=");
         Host.Start(g);
         Host.Frames(10);
         Assert.True(OVal.canvas.sFloatButton.isVisible);

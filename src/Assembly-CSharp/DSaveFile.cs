@@ -632,6 +632,8 @@ public class DSaveFile
             Texture2D txThumb = new Texture2D((int)((w) / 4.0f + 0.5f), (int)((h) / 4.0f + 0.5f), TextureFormat.RGB24, false);
             CompressThumb(screenShot, txThumb);
             byte[] bytes = txThumb.EncodeToJPG();
+            UnityEngine.Object.Destroy(screenShot);
+            UnityEngine.Object.Destroy(txThumb);
 
             string filename = OVal.GetSavePicPath(OVal.savePicIndex, false);
 
@@ -646,7 +648,7 @@ public class DSaveFile
 
     public static IEnumerator CaptureCloudScreenShot(Rect rect)
     {
-        yield return 0;
+        yield return new WaitForEndOfFrame();
         try
         {
             int w = (int)rect.width;
@@ -658,6 +660,8 @@ public class DSaveFile
             Texture2D txThumb = new Texture2D((int)((w) / 4.0f + 0.5f), (int)((h) / 4.0f + 0.5f), TextureFormat.RGB24, false);
             CompressThumb(screenShot, txThumb);
             byte[] bytes = txThumb.EncodeToJPG();
+            UnityEngine.Object.Destroy(screenShot);
+            UnityEngine.Object.Destroy(txThumb);
             screenShotTex = Convert.ToBase64String(bytes);
         }
         catch

@@ -99,6 +99,7 @@ public class UChat : MonoBehaviour
    
     public void Fresh(DChatData data)
     {
+        chatData = data;
         bool isWidthChange = SetData(data);
         if (!isWidthChange)
         {
@@ -269,6 +270,7 @@ public class UChat : MonoBehaviour
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = Vector3.zero;
         UChatItem newChatItem = go.GetComponent<UChatItem>();
+        newChatItem.Init(item, chatData);
         Debug.Log("xxxxxxxxxxxxxxxxxxxxxxxAddChatItemAtEnd");
     }
 
@@ -400,6 +402,7 @@ public class UChat : MonoBehaviour
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = Vector3.zero;
         UChatItem newChatItem = go.GetComponent<UChatItem>();
+        newChatItem.Init(item, chatData);
 
         float contentPoor = LayoutUtility.GetPreferredHeight(go.GetComponent<RectTransform>()) + 10;
         Content.GetComponent<RectTransform>().anchoredPosition += new Vector2(0, contentPoor); //会影响滚动

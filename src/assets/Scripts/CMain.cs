@@ -541,7 +541,7 @@ public class CMain
             String layer = string.Empty;
             int v = rimgLayer.Visible ? 1 : 0;
             layer = path.ToLower() + "|" + (int)rimgLayer.X + "|" + -(int)rimgLayer.Y + "|" + (int)rimgLayer.Opacity + "|" + v + "|" + (int)(rimgLayer.ZoomX * 100) + "|" + (int)(rimgLayer.ZoomY * 100);
-            layersList.Add(layer);
+            layersList.AddRange(layer.Split('|'));
             if (rimgLayer.Mirror)
             {
                 dCanvas.LayerMirrorInfo.Add(i + "", "true");

@@ -78,7 +78,7 @@ public class SCUI : SBase
         }
         for(int i =0; i < OVal.canvas.message.Dmessageboxlis.Length; i++)
         {
-            if (OVal.canvas.message.Dmessageboxlis[OVal.canvas.message.currentMessage].MessageRootDisplay)
+            if (OVal.canvas.message.Dmessageboxlis[i].MessageRootDisplay)
             {
                 OVal.canvas.message.isShowMessageBox = true;
                 OVal.canvas.message.AllMsgFadeOut();
@@ -172,6 +172,9 @@ public class SCUI : SBase
                     tts[0] = OBitmap.LoadBitmap(string.Empty);
                     tts[1] = OBitmap.LoadBitmap(string.Empty);
                     btn.SetBtnBG(tts);
+                    btn.iIndex = index;
+                    btn.item = c;
+                    btns.Add(btn);
                 }
                 else
                 {

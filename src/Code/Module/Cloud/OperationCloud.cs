@@ -103,7 +103,6 @@ namespace Assets.A.Module.Cloud
                 return;
             }
             frame.index = index;
-            frame.Canvas.Layers = string.Join("|", frame.Canvas.Layers).Split('|');
             frame.Thumbnail = new DThumbnail { base64 = index + "_" + GameVersion + ".jpg", screenShot = string.Empty };
             LocalClouds[index] = frame;
             SaveLocal();

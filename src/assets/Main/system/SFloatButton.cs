@@ -407,8 +407,9 @@ public class SFloatButton : SBase
 						OInput.SendValidClickToIOS ();
 
 						buttonInter = new IMain ();
-						buttonInter.JumpStory (OVal.data.flaotButtonDatas[j].eventList);
+						buttonInter.JumpStory (OVal.data.flaotButtonDatas[Array.FindIndex (controlFathers, f => f.btns.Contains (btnsTex[j]))].eventList);
 						buttonInter.Update ();
+						break;
 					}
 				}
 			}

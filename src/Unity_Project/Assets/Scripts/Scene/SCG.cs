@@ -152,6 +152,7 @@ public class SCG : SBase
 		if(isExit && !UCanvas.isFade)
 		{
 			dispose();
+			return;
 		}
 		updateKey();
 		if(IsShow && OInput.OnTouchClick())

@@ -909,6 +909,10 @@ public class SFile : SBase
 
 	public void CloseTips()
 	{
+		if (isShowTips)
+		{
+			UnityEngine.Object.Destroy(maskBackground.rImg.texture);
+		}
 		foreach (Transform item in tipsParent.transform)
 		{
 			UnityEngine.Object.Destroy(item.gameObject);
