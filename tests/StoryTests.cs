@@ -183,8 +183,8 @@ public class StoryTests
     {
         Play(Set(0, 0, 5), E(207, 0, "0", "1", "0", "3"), E(207, 0, "1", "0", "1", "0"), E(213, 0, "2", "0", "0", "7"),
             E(216, 0, "3", "0", "0", "5", "x", "0", "0", "0", "3"), E(215, 0, "4", "hello"), Set(0, 5, 2), E(3001, 0, "6", "bye"),
-            E(107, 0, "@i~207|4|6|0|0|9"), E(210, 0, "600"));
-        Assert.Equal(new[] { 8, 8, 8, 9 }, new[] { V(0), V(1), V(3), V(6) });
+            E(107, 0, "@i~207|4|6|0|0|9"), E(207, 0, "7", "0", "0", "2.5"), E(210, 0, "600"));
+        Assert.Equal(new[] { 8, 8, 8, 9, 2 }, new[] { V(0), V(1), V(3), V(6), V(7) });
         Assert.Equal(7, OVal.system.varsEx.GetExVar(2));
         Assert.Equal("hello", OVal.system.strGame.GetString(4));
         Assert.Equal("bye", OVal.system.strGame.GetString(1));
@@ -370,5 +370,63 @@ public class StoryTests
     {
         Play(E(207, 0, "x"), E(107, 0, "just a comment"), Set(0, 1, 1), E(210, 0, "600"));
         Assert.Equal(1, V(1));
+    }
+
+    // Touch-rectangle conditions "MO,0,x,y,w,h,end,else" of the choices: with no touch on it, the option is hidden.
+    [Theory]
+    [InlineData(1010)]
+    [InlineData(1011)]
+    public void ATouchRectConditionHidesItsOptionWithoutATouch(int code)
+    {
+        string rect = "MO,0,100,100,50,50,1,0";
+        PlayChoice(code == 1010 ? E(1010, 0, "ORGTEXT|2", "1", "0", "0", "0", "", "", "0", "0", "A", rect, "B", "")
+            : E(1011, 0, "2", "1", "0", "0", "0", "", "", "0", "0", "0", "", "0", "0", "", "0", "A", rect, "", "B", "", ""), 2);
+        Assert.Single(OVal.canvas.TextChoice.listUBtn);
+        Tap(OVal.canvas.TextChoice.listUBtn[0]);
+        Assert.Equal(2, V(1));
+    }
+
+    [Fact]
+    public void AnAdvancedIfTouchRectTakesOnlyTapsInsideIt()
+    {
+        Play(E(202, 0), E(217, 1, "0", "0", "", "1", "MO&0&100,100,50,50&1&0"), E(207, 2, "1", "1", "0", "1"), E(201, 1), E(210, 1, "2"), E(203, 0));
+        Host.Tap(200, 120);
+        Assert.Equal(0, V(1));
+        Host.Tap(120, 120);
+        Assert.Equal(1, V(1));
+    }
+
+    [Fact]
+    public void TheReturnToGameMenuCallGoesOnWithoutTheIOSHost()
+    {
+        List<string> log = new List<string>();
+        Application.LogCallback hook = (c, s, t) => { if (c.StartsWith(">>> IMain")) log.Add(c); };
+        Application.logMessageReceived += hook;
+        Play(E(214, 0, "10008"), Set(0, 1, 1), E(210, 0, "600"));
+        Application.logMessageReceived -= hook;
+        Assert.Empty(log);
+        Assert.Equal(1, V(1));
+    }
+
+    // The traditional/simplified button (TW) re-texts the shown choices, by list and by option.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ChangingTheLanguageKeepsEachChoiceButtonOnce(bool byOption)
+    {
+        string root = Host.CopyResources(), set = Path.Combine(Engine.ResourcesRoot, "settings.txt");
+        try
+        {
+            File.WriteAllText(set, File.ReadAllText(set).Replace("haveJianFanMenu=0", "haveJianFanMenu=1").Replace("language=CN", "language=TW"));
+            File.WriteAllBytes(Path.Combine(Engine.ResourcesRoot, "btntw.png"), GameFile.Png);
+            PlayChoice(byOption ? TimedChoice(0) : E(101, 0, "A", "B"), byOption ? 3 : 2);
+            Vector3 p = UCanvas.UIRoot.transform.InverseTransformPoint(OVal.canvas.langButton.btn.transform.position);
+            Host.Tap(p.x + 10, -p.y + 10);
+            Assert.Equal(LangType.CN, LocalLang.preLang);
+            Assert.Equal(2, OVal.canvas.TextChoice.listUBtn.Count);
+            Tap(OVal.canvas.TextChoice.listUBtn[1]);
+            Assert.Equal(byOption ? 3 : 2, V(1));
+        }
+        finally { Engine.ResourcesRoot = root; }
     }
 }

@@ -740,6 +740,7 @@ public class CMessage
 	public string GetChatMessage(string str)
 	{
 		str = CMessage.MadeStringForBlock(str, 0, 0);
+		string text3 = string.Empty;
 		if (str.Length >= 0)
 		{
 			while (str.Length > 0)
@@ -754,32 +755,41 @@ public class CMessage
 				if (c == '\u00ca')
 				{
 					string text2 = string.Empty;
-					OColor color = new OColor(this.TextToTemp("[", "]", "\\[([0-9| ]+[，,][0-9| ]+[，,][0-9| ]+)]"));
+					string[] array = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+[，,][0-9| ]+[，,][0-9| ]+)]");
+					str = array[1];
+					OColor color = new OColor(array[0]);
 					text2 += color.R.ToString("x8");
 					Debug.Log("XXXXXXXXXXXXXXXXXXXXX=" + text2);
 					continue;
 				}
 				if (c == '\u00d0')
 				{
-					int num = Convert.ToInt32(this.TextToTemp("[", "]", "\\[([0-9| ]+)]"));
+					string[] array2 = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
+					str = array2[1];
+					int num = Convert.ToInt32(array2[0]);
 					str = OVal.system.vars.GetVar(num - 1) + str;
 					continue;
 				}
 				if (c == '\u00d1')
 				{
-					int num2 = Convert.ToInt32(this.TextToTemp("[", "]", "\\[([0-9| ]+)]"));
+					string[] array3 = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
+					str = array3[1];
+					int num2 = Convert.ToInt32(array3[0]);
 					str = OVal.system.varsEx.GetExVar(num2 - 1) + str;
 					continue;
 				}
 				if (c == '\u00d2')
 				{
-					int num3 = Convert.ToInt32(this.TextToTemp("[", "]", "\\[([0-9| ]+)]"));
+					string[] array4 = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
+					str = array4[1];
+					int num3 = Convert.ToInt32(array4[0]);
 					str = CMessage.MadeStringForBlock(OVal.system.strGame.GetString(num3 - 1), 0, 210) + str;
 					continue;
 				}
+				text3 += text;
 			}
 		}
-		return str;
+		return text3;
 	}
 
 	private bool IsNewLineAuto(string smin, int TDrawX)

@@ -502,7 +502,7 @@ public class IEventMaker
 				this.IsRect = array[1].Equals("0");
 				if (this.IsRect)
 				{
-					string[] array2 = array[2].Split(new char[]
+					string[] array2 = string.Join(",", array, 2, 4).Split(new char[]
 					{
 						','
 					});
@@ -516,8 +516,8 @@ public class IEventMaker
 				{
 					this.picId = Convert.ToInt32(array[2]);
 				}
-				this.endType = Convert.ToInt32(array[3]);
-				this.haveElse = (Convert.ToInt32(array[4]) != 0);
+				this.endType = Convert.ToInt32(array[this.IsRect ? 6 : 3]);
+				this.haveElse = (Convert.ToInt32(array[this.IsRect ? 7 : 4]) != 0);
 				return;
 			}
 			if (array[0].IndexOf("FL") > -1)
@@ -873,7 +873,7 @@ public class IEventMaker
 				this.IsRect = array[1].Equals("0");
 				if (this.IsRect)
 				{
-					string[] array2 = array[2].Split(new char[]
+					string[] array2 = string.Join(",", array, 2, 4).Split(new char[]
 					{
 						','
 					});
@@ -887,8 +887,8 @@ public class IEventMaker
 				{
 					this.picId = Convert.ToInt32(array[2]);
 				}
-				this.endType = Convert.ToInt32(array[3]);
-				this.haveElse = (Convert.ToInt32(array[4]) != 0);
+				this.endType = Convert.ToInt32(array[this.IsRect ? 6 : 3]);
+				this.haveElse = (Convert.ToInt32(array[this.IsRect ? 7 : 4]) != 0);
 				return;
 			}
 			if (array[0].IndexOf("FL") > -1)
@@ -1774,7 +1774,7 @@ public class IEventMaker
             else if (type == 2)
             {
                 int dvalue = randB - randA;
-                valueB = UnityEngine.Random.Range(randA, randB);
+                valueB = UnityEngine.Random.Range(randA, randB + 1);
             }
             else if (type == 3)
             {
@@ -2047,7 +2047,6 @@ public class IEventMaker
 	        {
 				float tmpFloat = float.Parse(iem.eventd.Argv[3]);
 				this.idOrValue = Convert.ToInt32 ((int)tmpFloat);
-				this.idOrValue = Convert.ToInt32(iem.eventd.Argv[3]);
 				 
 	        }
 
@@ -2241,7 +2240,7 @@ public class IEventMaker
             else if (type == 2)
             {
                 int dvalue = randA - randB;
-                valueB = UnityEngine.Random.Range(randA, randB);
+                valueB = UnityEngine.Random.Range(randA, randB + 1);
             }
             else if (type == 3)
             {
@@ -2576,7 +2575,8 @@ public class IEventMaker
                     {
                         OVal.scene.dispose();
                     }
-                    iOSAlertEndMes();
+                    if ((int)Application.platform == (int)RuntimePlatform.IPhonePlayer)
+                        iOSAlertEndMes();
                     break;
                 //自动模式
                 case 10009:
@@ -3908,7 +3908,7 @@ public class IEventMaker
                     int y = (int)(Convert.ToInt32(tmp1[1]) * OVal.zoomScene);
                     int width = (int)(Convert.ToInt32(tmp1[2]) * OVal.zoomScene);
                     int height = (int)(Convert.ToInt32(tmp1[3]) * OVal.zoomScene);
-                    this.rect = new Rect(x, y, x + width, y + height);
+                    this.rect = new Rect(x, y, width, height);
                 }
                 else
                 {

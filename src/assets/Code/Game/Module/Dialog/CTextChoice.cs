@@ -165,13 +165,7 @@ public class CTextChoice : CChoiceBase
 			
 			int choiceIndex = selectedNum;
 			
-			btn.btn.onClick.AddListener (delegate {
-				ChoiceClick (btn, choiceIndex);
-			});
-			
 			btn.SetDisplay(true);
-			
-			listUBtn.Add (btn);
 			
 			selectedNum++;
 		}
@@ -202,13 +196,7 @@ public class CTextChoice : CChoiceBase
 			
 			int choiceIndex = key;
 			
-			btn.btn.onClick.AddListener (delegate {
-				ChoiceClick (btn, choiceIndex);
-			});
-			
 			btn.SetDisplay(true);
-			
-			listUBtn.Add (btn);
 			
 			selectedNum++;
 		}
@@ -431,7 +419,7 @@ public class CTextChoice : CChoiceBase
 			this.CloseChoice();
 		} else {
 			int i_n = this.listUBtn.FindIndex( (i) => {return i == btn;} );
-			for (int i = i_n - 1; i > 0; i--) {
+			for (int i = i_n - 1; i >= 0; i--) {
 				if (listUBtn[i].isInRange()) {
 					if (listUBtn[i].IsClickEffective()) {
 						OInput.SendValidClickToIOS();
