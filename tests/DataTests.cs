@@ -106,8 +106,7 @@ public class DataTests
         GameFile game = new GameFile { SkipTitle = true, Pictures = new[] { "/bg/wide.jpg" } };
         game.Data["/bg/wide.jpg"] = new Texture2D(5000, 8).EncodeToJPG();
         game.Stories.Add(game.Story("s", 1, GameFile.Ev(400, "1", "bg/wide.jpg", "0", "0", "0", "100", "100", "255", "0"), GameFile.Ev(210, "600")));
-        string dir = Host.Folder(), save = Host.Folder();
-        for (int i = 0; i < 4; i++) Host.Start(game, dir, save);
+        Host.Start(game);
         Assert.Equal(2048, OVal.canvas.GamePictrue[1].rImg.texture.width);
         Assert.Equal(5000f, 2048 * OVal.canvas.GgamePicParent[1].rImg_rt.localScale.x, 0);
     }

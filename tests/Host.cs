@@ -93,12 +93,13 @@ public static class Host
 
     // A frame, then the player's requests in flight are waited for: the server here answers within a frame, so an
     // answer reaches the game on the next frame.
+    static readonly FieldInfo requests = typeof(OMain).GetField("requests", BindingFlags.Instance | BindingFlags.NonPublic);
+
     static void Frame()
     {
         Engine.Frame();
         if (OMain.GetInstance() == null) return;
-        foreach (Tuple<float, Task<byte[]>, Action<byte[], int>> r in (List<Tuple<float, Task<byte[]>, Action<byte[], int>>>)typeof(OMain)
-            .GetField("requests", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(OMain.GetInstance()))
+        foreach (Tuple<float, Task<byte[]>, Action<byte[], int>> r in (List<Tuple<float, Task<byte[]>, Action<byte[], int>>>)requests.GetValue(OMain.GetInstance()))
             Task.WhenAny(r.Item2).Wait();
     }
 

@@ -163,8 +163,6 @@ public class CTextChoice : CChoiceBase
 			btn.SetText( tmp_text, OVal.data.system.FontUiColor);
 			btn.SetTextCenter();
 			
-			int choiceIndex = selectedNum;
-			
 			btn.SetDisplay(true);
 			
 			selectedNum++;
@@ -193,8 +191,6 @@ public class CTextChoice : CChoiceBase
 			btn.SetBG( new Texture2D[]{bmp1, bmp2} );
 			btn.SetText( tmp_text, OVal.data.system.FontUiColor);
 			btn.SetTextCenter();
-			
-			int choiceIndex = key;
 			
 			btn.SetDisplay(true);
 			
