@@ -99,13 +99,14 @@ public class DataTests
         Assert.Equal(new[] { 1 }, other.cg_index);
     }
 
-    // A picture wider than 4096 is scaled to 2048 wide and shown at its own width.
+    // A picture wider than 4096 is scaled to 2048 wide and shown at its own width, also while it moves at its zoom.
     [Fact]
     public void WidePictureKeepsItsWidth()
     {
         GameFile game = new GameFile { SkipTitle = true, Pictures = new[] { "/bg/wide.jpg" } };
         game.Data["/bg/wide.jpg"] = new Texture2D(5000, 8).EncodeToJPG();
-        game.Stories.Add(game.Story("s", 1, GameFile.Ev(400, "1", "bg/wide.jpg", "0", "0", "0", "100", "100", "255", "0"), GameFile.Ev(210, "600")));
+        game.Stories.Add(game.Story("s", 1, GameFile.Ev(400, "1", "bg/wide.jpg", "0", "0", "0", "100", "100", "255", "0"),
+            GameFile.Ev(402, "1", "", "0", "100", "0", "100", "100", "255", "0", "40"), GameFile.Ev(210, "600")));
         Host.Start(game);
         Assert.Equal(2048, OVal.canvas.GamePictrue[1].rImg.texture.width);
         Assert.Equal(5000f, 2048 * OVal.canvas.GgamePicParent[1].rImg_rt.localScale.x, 0);

@@ -276,10 +276,13 @@ public class StoryTests
         Assert.Equal("", OVal.canvas.GamePictrue[1].path);
     }
 
-    [Fact]
-    public void DynamicPictureSwitchesItsFrames()
+    // A looping part, and a part played once, which stops on its last frame.
+    [Theory]
+    [InlineData("0,0")]
+    [InlineData("0,1")]
+    public void DynamicPictureSwitchesItsFrames(string partType)
     {
-        GameFile game = Game(E(406, 0, "2", "Oafs/hero.ofa", "0", "10", "10", "100", "100", "255", "0", "", "", "0", "", "bg/a.png", "0,0"), E(210, 0, "600"));
+        GameFile game = Game(E(406, 0, "2", "Oafs/hero.ofa", "0", "10", "10", "100", "100", "255", "0", "", "", "0", "", "bg/a.png", partType), E(210, 0, "600"));
         string dir = Host.Folder(), save = Host.Folder();
         List<byte> o = new List<byte>();
         OWriteData.writeString(o, "OFA"); OWriteData.writeInt(o, 0); OWriteData.writeString(o, "hero"); OWriteData.writeInt(o, 0);
@@ -428,5 +431,34 @@ public class StoryTests
             Assert.Equal(byOption ? 3 : 2, V(1));
         }
         finally { Engine.ResourcesRoot = root; }
+    }
+
+    // Names in the advanced text's top box and the usual one, the traditional/simplified button, then a name in the top
+    // box again: each box draws its own name glyphs, of the new kind.
+    [Fact]
+    public void NamesShowInEachMessageBoxAcrossALanguageSwitch()
+    {
+        string root = Host.CopyResources(), set = Path.Combine(Engine.ResourcesRoot, "settings.txt");
+        List<string> log = new List<string>();
+        Application.LogCallback hook = (c, s, t) => { if (c.StartsWith(">>> IMain")) log.Add(c); };
+        try
+        {
+            File.WriteAllText(set, File.ReadAllText(set).Replace("haveJianFanMenu=0", "haveJianFanMenu=1").Replace("language=CN", "language=TW"));
+            File.WriteAllBytes(Path.Combine(Engine.ResourcesRoot, "btntw.png"), GameFile.Png);
+            Application.logMessageReceived += hook;
+            string[] top = { "Amy", "", "Hi", "", "0", "2", "", "1", "", "", "", "", "", "", "", "", "0|0|0|1,0,0" };
+            Play(new DEvent(100, 0, top.Length, top), E(100, 0, T("Yo", "Bob")), new DEvent(100, 0, top.Length, top), Set(0, 1, 1), E(210, 0, "600"));
+            Host.Tap(480, 300);
+            Vector3 p = UCanvas.UIRoot.transform.InverseTransformPoint(OVal.canvas.langButton.btn.transform.position);
+            Host.Tap(p.x + 10, -p.y + 10);
+            Host.Tap(480, 300);
+            Transform name = OVal.canvas.message.Dmessageboxlis[0].nameTxt.transform;
+            Assert.Equal(0, OVal.canvas.message.currentMessage);
+            Assert.True(name.GetChild(0).GetComponent<Image>() != null && name.GetChild(2).GetComponent<Image>() != null);
+            Host.Tap(480, 300);
+        }
+        finally { Engine.ResourcesRoot = root; Application.logMessageReceived -= hook; }
+        Assert.Empty(log);
+        Assert.Equal(1, V(1));
     }
 }

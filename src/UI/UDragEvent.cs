@@ -47,7 +47,7 @@ public class UDragEvent : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
         rect.OnDrag(eventData);
         if (eventData.delta.y-preY >10)
              chat.SetMoveDown();
-        else if( eventData.delta.y - preY < 10)
+        else if( eventData.delta.y - preY < -10)
              chat.SetMoveUp();
         preY = eventData.delta.y;
 	}

@@ -218,10 +218,12 @@ public class ULayerImage
     public void MoveAnimation(float startX, float startY, float endX, float endY, int frames)
     {
         endY = -endY;
+        startY = -startY;
         changeX = (endX - startX) / frames;
         changeY = (endY - startY) / frames;
         currentLocation = new Vector3(startX, startY, 0.0f);
         moveFrames = frames;
+        isMove = true;
     }
 
     //只需定义终点坐标，起点为当前位置
@@ -273,9 +275,9 @@ public class ULayerImage
     {
         SetRation();
 
-        changeZoomX = (endZoomX - rImg_rt.localScale.x) / frames;
-        changeZoomY = (endZoomY - rImg_rt.localScale.y) / frames;
-        currentScale = rImg_rt.localScale;
+        changeZoomX = (endZoomX - zoomX) / frames;
+        changeZoomY = (endZoomY - zoomY) / frames;
+        currentScale = new Vector3(zoomX, zoomY, 1.0f);
         zoomFrames = frames;
         isZoom = true;
     }

@@ -54,9 +54,8 @@ public class UButtonFont
 
         btn.onClick.AddListener(() =>
         {
-            IsClickEffective();
-
-            OVal.data.system.SEClick.Play();
+            if (IsClickEffective())
+                OVal.data.system.SEClick.Play();
         });
     }
 

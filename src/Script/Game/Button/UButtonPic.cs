@@ -89,29 +89,29 @@ public class UButtonPic
     {
         pUButtonPic.btn_obj = pTransform.gameObject;
 
-        pUButtonPic.btn = btn_obj.GetComponent<Button>();
-        pUButtonPic.btn_bg = btn_obj.GetComponent<Image>();
-        pUButtonPic.btn_rt = btn_obj.GetComponent<RectTransform>();
+        pUButtonPic.btn = pUButtonPic.btn_obj.GetComponent<Button>();
+        pUButtonPic.btn_bg = pUButtonPic.btn_obj.GetComponent<Image>();
+        pUButtonPic.btn_rt = pUButtonPic.btn_obj.GetComponent<RectTransform>();
 
-        pUButtonPic.pic_obj = btn_obj.transform.GetChild(0).gameObject;
-        pUButtonPic.pic_rt = pic_obj.GetComponent<RectTransform>();
-        pUButtonPic.pic = pic_obj.GetComponent<RawImage>();
-
-
-        pUButtonPic.nameText = btn_obj.transform.GetChild(1).gameObject;
-        pUButtonPic.nameText_rt = nameText.GetComponent<RectTransform>();
+        pUButtonPic.pic_obj = pUButtonPic.btn_obj.transform.GetChild(0).gameObject;
+        pUButtonPic.pic_rt = pUButtonPic.pic_obj.GetComponent<RectTransform>();
+        pUButtonPic.pic = pUButtonPic.pic_obj.GetComponent<RawImage>();
 
 
-        pUButtonPic.dateText = btn_obj.transform.GetChild(2).gameObject;
-        pUButtonPic.dataText_rt = dateText.GetComponent<RectTransform>();
+        pUButtonPic.nameText = pUButtonPic.btn_obj.transform.GetChild(1).gameObject;
+        pUButtonPic.nameText_rt = pUButtonPic.nameText.GetComponent<RectTransform>();
+
+
+        pUButtonPic.dateText = pUButtonPic.btn_obj.transform.GetChild(2).gameObject;
+        pUButtonPic.dataText_rt = pUButtonPic.dateText.GetComponent<RectTransform>();
 
         pUButtonPic.btn.onClick.AddListener(() =>
         {
             OVal.data.system.SEClick.Play();
         });
 
-        pUButtonPic.timeLimitFreeIcon = btn_obj.transform.Find("TimeLimitIcon").GetComponent<Image>();
-        pUButtonPic.timeLimitFreeIcon_rt = timeLimitFreeIcon.gameObject.GetComponent<RectTransform>();
+        pUButtonPic.timeLimitFreeIcon = pUButtonPic.btn_obj.transform.Find("TimeLimitIcon").GetComponent<Image>();
+        pUButtonPic.timeLimitFreeIcon_rt = pUButtonPic.timeLimitFreeIcon.gameObject.GetComponent<RectTransform>();
 
     }
 

@@ -69,6 +69,8 @@ public class URawImage
     public bool isRotation;
     /// <summary>角度の変形量</summary>
     private float changeR;
+    /// <summary>1フレームの角度の変形量</summary>
+    private float stepR;
     /// <summary>現在の角度</summary>
     private Vector3 currentAngle;
     private Vector3 _poivt;
@@ -98,7 +100,7 @@ public class URawImage
     /// <summary>動的効果画像のリスト</summary>
     public List<Texture2D> piclis = new List<Texture2D>();
     /// <summary>現在の画像</summary>
-    private int currentTexture = 1;
+    private int currentTexture = 0;
     /// <summary>現在のフレーム</summary>
     private int frame;
 
@@ -608,10 +610,12 @@ public class URawImage
     {
         SetRation();
         endY = -endY; //Y座標逆
+        startY = -startY;
         changeX = (endX - startX) / frames; //増減X
         changeY = (endY - startY) / frames; //増減Y
         currentLocation = new Vector3(startX, startY, 0);
         moveFrames = frames;
+        isMove = true;
     }
 
     /// <summary>移動開始</summary>
@@ -654,6 +658,7 @@ public class URawImage
     {
         SetRation();
         changeR = (angle - rImg_rt.eulerAngles.z) / frame;
+        stepR = changeR;
         rotateFrames = frame;
         currentAngle = rImg_rt.eulerAngles;
         switch ((Rotatetype)type)
@@ -693,7 +698,7 @@ public class URawImage
         if (!firstRotate)
         {
             rImg_rt.transform.RotateAround(rImg_rt.transform.TransformPoint(_poivt), new Vector3(0f, 0f, 1f), -changeR);
-            changeR = changeR + changeR;
+            changeR = changeR + stepR;
         }
         else
         {

@@ -356,7 +356,7 @@ public class UCanvas
                 }
             }
 
-            if (fadeFrames-- <= 0)
+            if (--fadeFrames <= 0)
             {
                 isFade = false;
             }
@@ -414,6 +414,7 @@ public class UCanvas
         }
 
         TvButtonList.Sort(TvButtonSort);
+        int tries = 0;
 
         if (direction == 1)
         {
@@ -422,6 +423,8 @@ public class UCanvas
                 TvButtonListIndex = 0;
             while (!TvButtonList[TvButtonListIndex].gameObject.activeInHierarchy)
             {
+                if (++tries >= TvButtonList.Count)
+                    return;
                 TvButtonListIndex++;
                 if (TvButtonListIndex > TvButtonList.Count - 1)
                     TvButtonListIndex = 0;
@@ -444,6 +447,8 @@ public class UCanvas
                 TvButtonListIndex = TvButtonList.Count - 1;
             while (!TvButtonList[TvButtonListIndex].gameObject.activeInHierarchy)
             {
+                if (++tries >= TvButtonList.Count)
+                    return;
                 TvButtonListIndex--;
                 if (TvButtonListIndex < 0)
                     TvButtonListIndex = TvButtonList.Count - 1;

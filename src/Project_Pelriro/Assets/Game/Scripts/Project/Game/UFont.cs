@@ -3,7 +3,6 @@ using System.IO;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
-using System.Threading;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
@@ -99,7 +98,7 @@ public static class UFont
         BitmapFontS bmpf = BFH[s];
 
         fontNode = fontNode = OVal.canvas.message.Dmessageboxlis[OVal.canvas.message.currentMessage].messageText;
-        if (index < messageBoxNum)
+        if (index < messageBoxNum && index < fontNode.transform.childCount)
         {
             font = fontNode.transform.GetChild(index).gameObject;
         }
@@ -189,7 +188,7 @@ public static class UFont
     public static void SetDynamicMessageBoxFont(string s, OColor c, int index, ref Vector2 writePoint)
     {
         fontNode = fontNode = OVal.canvas.message.Dmessageboxlis[OVal.canvas.message.currentMessage].messageText;
-        if (index < messageBoxNum)
+        if (index < messageBoxNum && index < fontNode.transform.childCount)
         {
             font = fontNode.transform.GetChild(index).gameObject;
         }
@@ -340,7 +339,7 @@ public static class UFont
 
             fontNode = OVal.canvas.message.Dmessageboxlis[OVal.canvas.message.currentMessage].nameTxt;
 
-            if (i < nameBoxNum)
+            if (i < nameBoxNum && i < fontNode.transform.childCount)
             {
                 font = fontNode.transform.GetChild(i).gameObject;
             }
@@ -434,7 +433,7 @@ public static class UFont
 
             fontNode = OVal.canvas.message.Dmessageboxlis[OVal.canvas.message.currentMessage].nameTxt;
 
-            if (i < nameBoxNum)
+            if (i < nameBoxNum && i < fontNode.transform.childCount)
             {
                 font = fontNode.transform.GetChild(i).gameObject;
             }
@@ -592,6 +591,7 @@ public static class UFont
                     catch
                     {
                         OVal.print(string.Format("{0}字体资源丢失", ch.ToString()));
+                        continue;
                     }
                 }
 
@@ -1036,7 +1036,7 @@ public static class UFont
     {
         ClearMessageBoxFont(true);
         ClearAllMessageBoxFont(true);
-        ClearNameBoxFont(true);
+        ClearAllNameBoxFont(true);
         messageBoxNum = 0;
         nameBoxNum = 0;
     }
@@ -1073,9 +1073,7 @@ public static class UFont
             return;
         }
 
-        ThreadStart threadStart = new ThreadStart(loadXFIlist);
-        Thread thread = new Thread(threadStart);
-        thread.Start();
+        loadXFIlist();
 
     }
 
@@ -1274,7 +1272,7 @@ public static class UFont
                     bmpf.fontSprite = Sprite.Create(fontImage, new Rect((int)bmpf.X, (int)((fontImage.height - bmpf.Y) - bmpf.Height), (int)bmpf.Width, (int)bmpf.Height), new Vector2(0.5f, 0.5f));
                 }
                                                                                                                                                
-                BFH.Add(bmpf.Key, bmpf);
+                BFH.TryAdd(bmpf.Key, bmpf);
                 //读取新的大图
                 if ((bmpf.Index + 1) % (rows * cols) == 0)
                 {
