@@ -411,20 +411,33 @@ public class StoryTests
         Assert.Equal(1, V(1));
     }
 
+    // The player's resources in a copy set to traditional Chinese with the traditional/simplified button. Gives back the
+    // shipped resources' folder, to put back after.
+    static string InTraditionalWithTheLanguageButton()
+    {
+        string root = Host.CopyResources(), set = Path.Combine(Engine.ResourcesRoot, "settings.txt");
+        File.WriteAllText(set, File.ReadAllText(set).Replace("haveJianFanMenu=0", "haveJianFanMenu=1").Replace("language=CN", "language=TW"));
+        File.WriteAllBytes(Path.Combine(Engine.ResourcesRoot, "btntw.png"), GameFile.Png);
+        return root;
+    }
+
+    static void TapTheLanguageButton()
+    {
+        Vector3 p = UCanvas.UIRoot.transform.InverseTransformPoint(OVal.canvas.langButton.btn.transform.position);
+        Host.Tap(p.x + 10, -p.y + 10);
+    }
+
     // The traditional/simplified button (TW) re-texts the shown choices, by list and by option.
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
     public void ChangingTheLanguageKeepsEachChoiceButtonOnce(bool byOption)
     {
-        string root = Host.CopyResources(), set = Path.Combine(Engine.ResourcesRoot, "settings.txt");
+        string root = InTraditionalWithTheLanguageButton();
         try
         {
-            File.WriteAllText(set, File.ReadAllText(set).Replace("haveJianFanMenu=0", "haveJianFanMenu=1").Replace("language=CN", "language=TW"));
-            File.WriteAllBytes(Path.Combine(Engine.ResourcesRoot, "btntw.png"), GameFile.Png);
             PlayChoice(byOption ? TimedChoice(0) : E(101, 0, "A", "B"), byOption ? 3 : 2);
-            Vector3 p = UCanvas.UIRoot.transform.InverseTransformPoint(OVal.canvas.langButton.btn.transform.position);
-            Host.Tap(p.x + 10, -p.y + 10);
+            TapTheLanguageButton();
             Assert.Equal(LangType.CN, LocalLang.preLang);
             Assert.Equal(2, OVal.canvas.TextChoice.listUBtn.Count);
             Tap(OVal.canvas.TextChoice.listUBtn[1]);
@@ -438,19 +451,16 @@ public class StoryTests
     [Fact]
     public void NamesShowInEachMessageBoxAcrossALanguageSwitch()
     {
-        string root = Host.CopyResources(), set = Path.Combine(Engine.ResourcesRoot, "settings.txt");
+        string root = InTraditionalWithTheLanguageButton();
         List<string> log = new List<string>();
         Application.LogCallback hook = (c, s, t) => { if (c.StartsWith(">>> IMain")) log.Add(c); };
         try
         {
-            File.WriteAllText(set, File.ReadAllText(set).Replace("haveJianFanMenu=0", "haveJianFanMenu=1").Replace("language=CN", "language=TW"));
-            File.WriteAllBytes(Path.Combine(Engine.ResourcesRoot, "btntw.png"), GameFile.Png);
             Application.logMessageReceived += hook;
             string[] top = { "Amy", "", "Hi", "", "0", "2", "", "1", "", "", "", "", "", "", "", "", "0|0|0|1,0,0" };
             Play(new DEvent(100, 0, top.Length, top), E(100, 0, T("Yo", "Bob")), new DEvent(100, 0, top.Length, top), Set(0, 1, 1), E(210, 0, "600"));
             Host.Tap(480, 300);
-            Vector3 p = UCanvas.UIRoot.transform.InverseTransformPoint(OVal.canvas.langButton.btn.transform.position);
-            Host.Tap(p.x + 10, -p.y + 10);
+            TapTheLanguageButton();
             Host.Tap(480, 300);
             Transform name = OVal.canvas.message.Dmessageboxlis[0].nameTxt.transform;
             Assert.Equal(0, OVal.canvas.message.currentMessage);
