@@ -79,7 +79,7 @@ public class OMain : MonoBehaviour
         OVal.scene = new NewSFL();
         if (OVal.isNormalGame)
         {
-            GameXeTenSion.Instance.GetGameExtension();
+            GameExtension.Instance.GetGameExtension();
             GetServertime();
         }
     }

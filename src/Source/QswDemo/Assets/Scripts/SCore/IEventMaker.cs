@@ -3872,7 +3872,7 @@ public class IEventMaker
                 else if (this.type == 7)
                 {
                     cmpRet = false;
-                    int temp = GameXeTenSion.Instance.GetIndex();
+                    int temp = GameExtension.Instance.GetIndex();
                     if (temp == 1)
                     {
                         cmpRet = true;

@@ -2,28 +2,28 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Security.Cryptography;
-public class GameXeTenSion
+public class GameExtension
 {
 	
 	private int mIndex;//request server then get index;
 
-	private static GameXeTenSion mInstance = null;
+	private static GameExtension mInstance = null;
 	
 	
-	public static GameXeTenSion Instance
+	public static GameExtension Instance
 	{
 		get
 		{
 			if( mInstance == null )
 			{
-				mInstance = new GameXeTenSion();
+				mInstance = new GameExtension();
 			}
 			return mInstance;
 		}
 	}
 	
 	/// <summary>
-	/// Gets the game exten sion.
+	/// Gets the game extension.
 	/// </summary>
 	public void GetGameExtension()
 	{
@@ -42,7 +42,7 @@ public class GameXeTenSion
 	}
 	
 	/// <summary>
-	/// Gets the game exten sion back.
+	/// Gets the game extension back.
 	/// </summary>
 	/// <param name='pNotify'>
 	/// P notify.
