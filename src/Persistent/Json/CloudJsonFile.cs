@@ -12,12 +12,12 @@ public class CloudJsonFile
     /// <summary>
     /// 读取cloud json文件
     /// </summary>
-    public static string ReadCloundFile()
+    public static string ReadCloudFile()
     {
-        FileInfo fileCloundJson = new FileInfo(OVal.cloudJsonPath);
-        if (!fileCloundJson.Exists)
+        FileInfo fileCloudJson = new FileInfo(OVal.cloudJsonPath);
+        if (!fileCloudJson.Exists)
         {
-            fileCloundJson.CreateText().Dispose();
+            fileCloudJson.CreateText().Dispose();
             return string.Empty;
         }
 
@@ -37,10 +37,10 @@ public class CloudJsonFile
 	/// </summary>
 	public static string ReadLocalSaveFile()
 	{
-		FileInfo fileCloundJson = new FileInfo(OVal.localSaveJsonPath);
-		if (!fileCloundJson.Exists)
+		FileInfo fileCloudJson = new FileInfo(OVal.localSaveJsonPath);
+		if (!fileCloudJson.Exists)
 		{
-			fileCloundJson.CreateText().Dispose();
+			fileCloudJson.CreateText().Dispose();
 			return string.Empty;
 		}
 		
@@ -72,7 +72,7 @@ public class CloudJsonFile
     /// <summary>
     /// 写入cloud文件
     /// </summary>
-    public static void WriteCloundFile(string sFrameInfo,int i_Index=1)
+    public static void WriteCloudFile(string sFrameInfo,int i_Index=1)
     {
         using (FileStream fileStream = new FileStream(OVal.cloudJsonPath, FileMode.Create))
         {
@@ -86,12 +86,12 @@ public class CloudJsonFile
     /// <summary>
     /// 读取EX文件
     /// </summary>
-    public static string ReadCloundNormalExFile()
+    public static string ReadCloudNormalExFile()
     {
-        FileInfo fileCloundJson = new FileInfo(OVal.cloudNormalEXJsonPath);
-        if (!fileCloundJson.Exists)
+        FileInfo fileCloudJson = new FileInfo(OVal.cloudNormalEXJsonPath);
+        if (!fileCloudJson.Exists)
         {
-            fileCloundJson.CreateText().Dispose();
+            fileCloudJson.CreateText().Dispose();
             return string.Empty;
         }
 
@@ -109,12 +109,12 @@ public class CloudJsonFile
     /// <summary>
     /// 读取Free EX
     /// </summary>
-    public static string ReadCloundFreeExFile()
+    public static string ReadCloudFreeExFile()
     {
-		FileInfo fileCloundJson = new FileInfo(OVal.cloudFreeEXJsonPath);
-		if (!fileCloundJson.Exists)
+		FileInfo fileCloudJson = new FileInfo(OVal.cloudFreeEXJsonPath);
+		if (!fileCloudJson.Exists)
 		{
-			fileCloundJson.CreateText().Dispose();
+			fileCloudJson.CreateText().Dispose();
 			return string.Empty;
 		}
 		
@@ -132,7 +132,7 @@ public class CloudJsonFile
     /// <summary>
     /// 写入EX文件
     /// </summary>
-    public static void WriteCloundEXFile(string sEX,bool isNormal)
+    public static void WriteCloudEXFile(string sEX,bool isNormal)
     {
         if(isNormal){
             using (FileStream fileStream = new FileStream(OVal.cloudNormalEXJsonPath, FileMode.Create))

@@ -64,7 +64,7 @@ namespace Assets.A.Module.Cloud
                 }
             }
             keptFreeLimit = string.Join(",", LocalFreeLimitArray);
-            string cloud = CloudJsonFile.ReadCloundFile();
+            string cloud = CloudJsonFile.ReadCloudFile();
             if (cloud != string.Empty)
             {
                 using (JsonDocument d = JsonDocument.Parse(cloud))
@@ -72,7 +72,7 @@ namespace Assets.A.Module.Cloud
                     GameClouds = Frames(d.RootElement);
                 }
             }
-            string ex = CloudJsonFile.ReadCloundNormalExFile();
+            string ex = CloudJsonFile.ReadCloudNormalExFile();
             if (ex != string.Empty)
             {
                 ExString = JsonSerializer.Deserialize<DEXData>(ex, json).exString;
@@ -134,7 +134,7 @@ namespace Assets.A.Module.Cloud
             ex.isLimitFree = isTimeLimitFree;
             ex.isNew = true;
             string text = JsonSerializer.Serialize(ex, json);
-            CloudJsonFile.WriteCloundEXFile(text, true);
+            CloudJsonFile.WriteCloudEXFile(text, true);
             Send(54, "exupload", new Dictionary<string, string> { { "data", text } });
         }
 
@@ -212,7 +212,7 @@ namespace Assets.A.Module.Cloud
             }
             int index = Convert.ToInt32(((Hashtable)h["data"])["index"]);
             GameClouds[index] = LocalClouds[index];
-            CloudJsonFile.WriteCloundFile(JsonSerializer.Serialize(GameClouds, json));
+            CloudJsonFile.WriteCloudFile(JsonSerializer.Serialize(GameClouds, json));
             //the one-slot right's save screen stays open after a save (SFile.FileSave): it shows the slot
             if (cloudState == 2 && OVal.scene is SFile)
             {
@@ -227,7 +227,7 @@ namespace Assets.A.Module.Cloud
                 using (JsonDocument d = JsonDocument.Parse((string)notify))
                 {
                     GameClouds = Frames(d.RootElement.GetProperty("data"));
-                    CloudJsonFile.WriteCloundFile(d.RootElement.GetProperty("data").GetRawText());
+                    CloudJsonFile.WriteCloudFile(d.RootElement.GetProperty("data").GetRawText());
                 }
             }
             NotifySystem.Notify(52, null);
