@@ -11,7 +11,7 @@ public class DMall
     public int RemainFlowerFontSize;
     public PicPos FlowerPic;
     public int RemainFlowerNumPosX;
-    public int RemainFlowerNumPoxY;
+    public int RemainFlowerNumPosY;
     public MallButton RechargeButton;
     public MallButton PrizeButt;
     public MallButton CloseButton;
@@ -54,7 +54,7 @@ public class DMall
         RemainFlowerFontSize = read.ReadInt();
         FlowerPic = new PicPos(read);
         RemainFlowerNumPosX = read.ReadInt();
-        RemainFlowerNumPoxY = read.ReadInt();
+        RemainFlowerNumPosY = read.ReadInt();
         RechargeButton = new MallButton(read);
         PrizeButt = new MallButton(read);
         CloseButton = new MallButton(read);

@@ -26,7 +26,7 @@ public class SMall : SBase
 	private GameObject confirmPanel;
 
 	private string UIPath = "Game/Graphics/UI/".ToLower();
-	private string HlafPath = "game/graphics/half/";
+	private string HalfPath = "game/graphics/half/";
 
 	/// <summary>
 	/// 管理button列表
@@ -245,7 +245,7 @@ public class SMall : SBase
         }
 
         URawImage RightPic = new URawImage(UCanvas.MallRoot);
-        RightPic.SetRImgPic(OBitmap.LoadBitmap(HlafPath + data.RightPic.Name));
+        RightPic.SetRImgPic(OBitmap.LoadBitmap(HalfPath + data.RightPic.Name));
         RightPic.SetRImgLocation((int)(mallbg.Width - RightPic.Width), (int)(mallbg.Height - RightPic.Height));
         if (!rImgs.Contains(RightPic))
         {
@@ -326,12 +326,9 @@ public class SMall : SBase
         }
 
         //可购买的商品栏
-        int column = data.ItemNum;
-        DMall.ShopItem tempItem;
-        for (int loop = 0; loop < column; loop++)
+        for (int loop = 0; loop < data.ItemNum; loop++)
         {
-            tempItem = data.ShopItemList[loop];
-            CreateButton(tempItem, loop);
+            CreateButton(data.ShopItemList[loop], loop);
         }
 
         tip = new UTip(UCanvas.MallRoot, string.Empty);
@@ -357,7 +354,7 @@ public class SMall : SBase
             remainFlower.transform.SetParent(UCanvas.MallRoot.transform);
             remainFlower.transform.localScale = new Vector3(1, 1, 1);
             remainFlower.alignment = TextAnchor.UpperLeft;
-            remainFlower.transform.localPosition = new Vector3(data.RemainFlowerNumPosX, -data.RemainFlowerNumPoxY, 0);
+            remainFlower.transform.localPosition = new Vector3(data.RemainFlowerNumPosX, -data.RemainFlowerNumPosY, 0);
             remainFlower.text = flowerNum + "朵";
             remainFlower.fontSize = data.RemainFlowerFontSize;
             remainFlower.color = OVal.data.system.FontUiColor.GetUnityColor();
@@ -490,10 +487,10 @@ public class SMall : SBase
             
         }else
         {
-            Recharge handel = GameObject.Find("Canvas").GetComponentInChildren<Recharge>(true);
-            if (handel != null)
+            Recharge handle = GameObject.Find("Canvas").GetComponentInChildren<Recharge>(true);
+            if (handle != null)
             {
-                handel.gameObject.SetActive(!handel.gameObject.activeInHierarchy);
+                handle.gameObject.SetActive(!handle.gameObject.activeInHierarchy);
             }
         }
         
@@ -506,10 +503,10 @@ public class SMall : SBase
     {
         if(!OVal.isNormalGame)
         {
-            Award handel = GameObject.Find("Canvas").GetComponentInChildren<Award>(true);
-            if (handel != null)
+            Award handle = GameObject.Find("Canvas").GetComponentInChildren<Award>(true);
+            if (handle != null)
             {
-                handel.gameObject.SetActive(!handel.gameObject.activeInHierarchy);
+                handle.gameObject.SetActive(!handle.gameObject.activeInHierarchy);
             }
         }
         
@@ -520,7 +517,6 @@ public class SMall : SBase
     /// </summary>
     void CreateButton(DMall.ShopItem _data, int id)
     {
-        DMall.ShopItem _temp = _data;
         MallItemUI item = new MallItemUI(_data, id);
         if (!items.Contains(item))
         {
@@ -563,7 +559,7 @@ public class SMall : SBase
                     remainFlower.transform.SetParent(UCanvas.MallRoot.transform);
                     remainFlower.transform.localScale = new Vector3(1, 1, 1);
                     remainFlower.alignment = TextAnchor.UpperLeft;
-                    remainFlower.transform.localPosition = new Vector3(data.RemainFlowerNumPosX , -data.RemainFlowerNumPoxY, 0);
+                    remainFlower.transform.localPosition = new Vector3(data.RemainFlowerNumPosX , -data.RemainFlowerNumPosY, 0);
                     int count = int.Parse(((Hashtable)json["data"])["coin_count"].ToString()) / 100;
                     remainFlower.text = count + "朵";
                     remainFlower.fontSize = data.RemainFlowerFontSize;
@@ -797,18 +793,18 @@ public class SMall : SBase
             UButton UB = new UButton(confirmPanelbg.gameObject) { };
             UB.btn.onClick.AddListener (() =>
             {
-                ConfirmCLick();
+                ConfirmClick();
             });
             UB.SetBtnLocation(data.BuyConfirmButton.PosX, data.BuyConfirmButton.PosY);
             UB.SetBtnBG(ConfirmButt.LoadAllImage());
             //创建取消按钮
-            DButton CancleButton = OVal.data.system.Buttons[data.BuyCancelButton.index];
+            DButton CancelButton = OVal.data.system.Buttons[data.BuyCancelButton.index];
             UButton UB2 = new UButton(confirmPanelbg.gameObject);
             UB2.SetBtnLocation(data.BuyCancelButton.PosX, data.BuyCancelButton.PosY);
-            UB2.SetBtnBG(CancleButton.LoadAllImage());
+            UB2.SetBtnBG(CancelButton.LoadAllImage());
             UB2.btn.onClick.AddListener(() =>
             {
-                CancalClick();
+                CancelClick();
             });
             //标题
             GameObject txtObj = UnityEngine.Object.Instantiate(Resources.Load("Prefab/UGUIText")) as GameObject;
@@ -895,7 +891,7 @@ public class SMall : SBase
         }
     }
 
-    void ConfirmCLick()
+    void ConfirmClick()
     {
         //confirm方法
         if(OVal.isNormalGame)
@@ -906,7 +902,7 @@ public class SMall : SBase
         {
             if(LocalBuyItem(_goods_id))
             {
-                LocalBuyItemCallBcak(_goods_id);
+                LocalBuyItemCallBack(_goods_id);
                 SetLocalFlower(OVal.curentOwnFlowerNum);
             }
             else
@@ -916,7 +912,7 @@ public class SMall : SBase
         }
     }
 
-    void BtnCLick()
+    void BtnClick()
     {
         if(paySuccess.btn.gameObject.activeInHierarchy)
         {
@@ -924,7 +920,7 @@ public class SMall : SBase
         }
     }
 
-    void LocalBuyItemCallBcak(int itemid)
+    void LocalBuyItemCallBack(int itemid)
     {
         if(paySuccess == null)
         {
@@ -932,7 +928,7 @@ public class SMall : SBase
             paySuccess.SetBtnBG(new Texture2D[] { OBitmap.LoadBitmap(UIPath + data.BuySuccessPic.Name), OBitmap.LoadBitmap(UIPath + data.BuySuccessPic.Name) });
             paySuccess.btn.onClick.AddListener(() =>
             {
-                BtnCLick();
+                BtnClick();
             });
             if (!btns.Contains(paySuccess))
             {
@@ -1079,7 +1075,7 @@ public class SMall : SBase
         return false;
     }
 
-    void CancalClick()
+    void CancelClick()
     {
         if (confirmPanel != null)
         {
