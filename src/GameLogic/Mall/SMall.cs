@@ -790,19 +790,19 @@ public class SMall : SBase
             }
             //创建确认按键
             DButton ConfirmButt = OVal.data.system.Buttons[data.BuyConfirmButton.index];
-            UButton UB = new UButton(confirmPanelbg.gameObject) { };
-            UB.btn.onClick.AddListener (() =>
+            UButton confirmBtn = new UButton(confirmPanelbg.gameObject) { };
+            confirmBtn.btn.onClick.AddListener (() =>
             {
                 ConfirmClick();
             });
-            UB.SetBtnLocation(data.BuyConfirmButton.PosX, data.BuyConfirmButton.PosY);
-            UB.SetBtnBG(ConfirmButt.LoadAllImage());
+            confirmBtn.SetBtnLocation(data.BuyConfirmButton.PosX, data.BuyConfirmButton.PosY);
+            confirmBtn.SetBtnBG(ConfirmButt.LoadAllImage());
             //创建取消按钮
             DButton CancelButton = OVal.data.system.Buttons[data.BuyCancelButton.index];
-            UButton UB2 = new UButton(confirmPanelbg.gameObject);
-            UB2.SetBtnLocation(data.BuyCancelButton.PosX, data.BuyCancelButton.PosY);
-            UB2.SetBtnBG(CancelButton.LoadAllImage());
-            UB2.btn.onClick.AddListener(() =>
+            UButton cancelBtn = new UButton(confirmPanelbg.gameObject);
+            cancelBtn.SetBtnLocation(data.BuyCancelButton.PosX, data.BuyCancelButton.PosY);
+            cancelBtn.SetBtnBG(CancelButton.LoadAllImage());
+            cancelBtn.btn.onClick.AddListener(() =>
             {
                 CancelClick();
             });
@@ -879,8 +879,8 @@ public class SMall : SBase
             }
 
             //层次位置设置
-            UB2.btn.transform.SetAsLastSibling();
-            UB.btn.transform.SetAsLastSibling();
+            cancelBtn.btn.transform.SetAsLastSibling();
+            confirmBtn.btn.transform.SetAsLastSibling();
         }
         else
         {
