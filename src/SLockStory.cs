@@ -12,18 +12,17 @@ using XUPorterJSON;
 public class SLockStory : SBase
 {
 
-    public bool BTXisInRange()
+    public bool BtXIsInRange()
     {
         float x, y;
         x = Input.mousePosition.x;
         y = Input.mousePosition.y;
         Vector3 mouseWorldPosition = Camera.main.ScreenToWorldPoint(new Vector3(x, y, Input.mousePosition.z));
         Vector3 localPoint = this.lockstoryobj.transform.InverseTransformPoint(mouseWorldPosition);
-        Vector3 localpoint_temp = new Vector3(localPoint.x, localPoint.y, 0);
         float btxwidth = btX.image.rectTransform.sizeDelta.x;
         float btxheight = btX.image.rectTransform.sizeDelta.y;
 
-        if (localpoint_temp.x < (btX.image.transform.localPosition.x - btxwidth * 2) || localpoint_temp.x > (btX.image.transform.localPosition.x + btxwidth * 2) || localpoint_temp.y < (btX.image.transform.localPosition.y - btxheight * 2) || localpoint_temp.y > (btX.image.transform.localPosition.y + btxheight * 2))
+        if (localPoint.x < (btX.image.transform.localPosition.x - btxwidth * 2) || localPoint.x > (btX.image.transform.localPosition.x + btxwidth * 2) || localPoint.y < (btX.image.transform.localPosition.y - btxheight * 2) || localPoint.y > (btX.image.transform.localPosition.y + btxheight * 2))
         {
             return false;
         }

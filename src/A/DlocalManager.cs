@@ -28,7 +28,7 @@ public class DlocalManager {
     /// </summary>
     /// <param name="key"></param>
     /// <param name="value"></param>
-    public static void SetLoacalData(string key,string value)
+    public static void SetLocalData(string key,string value)
     {
         if (key.Contains(mallItemName))
         {
@@ -73,7 +73,7 @@ public class DlocalManager {
     /// <param name="nums">道具数量</param>
     public static void SetMallItem(int itemid,int nums)
     {
-        SetLoacalData(mallItemName+itemid.ToString(), nums.ToString());
+        SetLocalData(mallItemName+itemid.ToString(), nums.ToString());
     }
     /// <summary>
     /// 通过道具ID找到购买的道具数量
@@ -123,13 +123,13 @@ public class DlocalManager {
     public static void SetHp(int hp)
     {
         string str = hp.ToString();
-        SetLoacalData(hpName,str);
+        SetLocalData(hpName,str);
     }
 
     public static void SetTime(DateTime nowtime)
     { 
         long str = nowtime.Ticks;
-        SetLoacalData(Nowtime, str.ToString());
+        SetLocalData(Nowtime, str.ToString());
     }
 
     public static string GetTime()
@@ -152,7 +152,7 @@ public class DlocalManager {
           {
               str += HpidList[i].ToString() + "+";
           }
-          SetLoacalData(HpId, str);
+          SetLocalData(HpId, str);
     }
     /// <summary>
     /// 当前故事是否被扣除过体力了

@@ -30,7 +30,7 @@ public class UFailTip
         
     public void SetBtnLocation(int left, int top)
     {
-        rect.localPosition = new Vector3((float)(left), (float)(top * -1), 0);
+        rect.localPosition = new Vector3(left, top * -1, 0);
     }
 
     public void BtTip()
