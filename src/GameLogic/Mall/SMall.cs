@@ -5,7 +5,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using System.Drawing;
 using System.IO;
 using HighlightingSystem;
 using XUPorterJSON;

@@ -1,7 +1,6 @@
 using System.Linq;
 using System.IO;
 using System;
-using System.Drawing;
 using UnityEngine;
 
 public class OBitmap

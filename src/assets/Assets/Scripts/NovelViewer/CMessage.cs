@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;

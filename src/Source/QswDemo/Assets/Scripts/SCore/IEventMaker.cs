@@ -9,7 +9,6 @@ using System.Text;
 using Assets.A.Module.Cloud;
 
 
-using System.Drawing;
 
 
 public class IEventMaker
