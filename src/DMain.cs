@@ -19,7 +19,7 @@ public class DMain
     public Hashtable updateFiles = new Hashtable();//支持更新时hash队列加载.oge
     public Hashtable mapOge;
     public OReadData read;
-    public DFloatButtonData[] flaotButtonDatas;
+    public DFloatButtonData[] floatButtonDatas;
     public DCharacter chatCharacter;
 
     public DMain() { }
@@ -35,10 +35,10 @@ public class DMain
         }
         string[] strs = Directory.GetFiles(OVal.ResourcesPathBase, "*.oge");
 
-        int updatefilesCout = strs.Length;
+        int fileCount = strs.Length;
         string FindName = "UpdateResources+";
         updateFiles = new Hashtable();
-        for (int i = 0; i < updatefilesCout; i++) {
+        for (int i = 0; i < fileCount; i++) {
             //判断文件中是否有这里的字符串
             //以一定的顺序放入剩余的更新文件
             Regex regex = new Regex(Regex.Escape(FindName));
@@ -47,8 +47,8 @@ public class DMain
                 string filename = Path.GetFileNameWithoutExtension(strs[i]);
                 //截取数字,作为文件顺序
                 int pos = filename.IndexOf("+");
-                int cout = Convert.ToInt32(filename.Substring(pos + 1));
-                updateFiles.Add(cout, strs[i]);
+                int number = Convert.ToInt32(filename.Substring(pos + 1));
+                updateFiles.Add(number, strs[i]);
             }
         }
     }
@@ -73,17 +73,17 @@ public class DMain
             for (int j = 0; j < iUpdateResourceNum; j++) {
                 //读取文件名
                 string fileName = updateData.ReadString().ToLower();
-                int[] lgOffest = new int[3];
+                int[] lgOffset = new int[3];
                 //读取偏移量
-                lgOffest[0] = updateData.ReadInt();
+                lgOffset[0] = updateData.ReadInt();
                 //读取长度
-                lgOffest[1] = updateData.ReadInt();
+                lgOffset[1] = updateData.ReadInt();
                 //存储文件为第几个更新档//是哪个更新档
-                lgOffest[2] = i;
+                lgOffset[2] = i;
                 if (!OVal.hashResources.ContainsKey(fileName)) {
-                    OVal.hashResources.Add(fileName, lgOffest);
+                    OVal.hashResources.Add(fileName, lgOffset);
                 } else {
-                    OVal.hashResources[fileName] = lgOffest;
+                    OVal.hashResources[fileName] = lgOffset;
                 }
             }
         }

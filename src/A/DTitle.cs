@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class DTitle {
 	public bool showLogo;
-	public bool drawTite;
+	public bool drawTitle;
 	public DFileName logoImage;
 	public DFileName titleImage;
 	public DMusicItem bgm;
@@ -13,7 +13,7 @@ public class DTitle {
 		showLogo = read.ReadBool();
 		logoImage = new DFileName(read);
 		titleImage = new DFileName(read);
-		drawTite = read.ReadBool();
+		drawTitle = read.ReadBool();
 		bgm = new DMusicItem(read);
 		int b_amount = read.ReadInt();
 		buttons = new DButtonIndex[b_amount];

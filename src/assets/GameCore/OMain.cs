@@ -151,9 +151,9 @@ public class OMain : MonoBehaviour
         }
         if (OVal.DataVersion >= 104)
         {
-            d.flaotButtonDatas = new DFloatButtonData[read.ReadInt()];
-            for (int i = 0; i < d.flaotButtonDatas.Length; i++)
-                d.flaotButtonDatas[i] = new DFloatButtonData(read);
+            d.floatButtonDatas = new DFloatButtonData[read.ReadInt()];
+            for (int i = 0; i < d.floatButtonDatas.Length; i++)
+                d.floatButtonDatas[i] = new DFloatButtonData(read);
         }
         if (read.Length() > read.Position()) d.chatCharacter = new DCharacter(read);
         d.ProjectName = d.headr.title;

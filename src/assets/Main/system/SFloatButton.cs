@@ -28,11 +28,11 @@ public class SFloatButton : SBase
 		isVisible = false; //是否显示
 		
 		/* 控件实例化 */
-		controlFathers = new ControlFather[OVal.data.flaotButtonDatas.Length];
-		for (int i = 0; i < OVal.data.flaotButtonDatas.Length; i++)
+		controlFathers = new ControlFather[OVal.data.floatButtonDatas.Length];
+		for (int i = 0; i < OVal.data.floatButtonDatas.Length; i++)
 		{
 			//读取父亲节点
-			loadControlsFather(OVal.data.flaotButtonDatas[i], i);
+			loadControlsFather(OVal.data.floatButtonDatas[i], i);
 		}
 	}
 
@@ -390,7 +390,7 @@ public class SFloatButton : SBase
 			OInput.SendValidClickToIOS ();
 
 			buttonInter = new IMain ();
-			buttonInter.JumpStory (OVal.data.flaotButtonDatas[i].eventList);
+			buttonInter.JumpStory (OVal.data.floatButtonDatas[i].eventList);
 			buttonInter.Update ();
 		}
 		//否则在下面的区域寻找是否有可以点击的按钮
@@ -407,7 +407,7 @@ public class SFloatButton : SBase
 						OInput.SendValidClickToIOS ();
 
 						buttonInter = new IMain ();
-						buttonInter.JumpStory (OVal.data.flaotButtonDatas[Array.FindIndex (controlFathers, f => f.btns.Contains (btnsTex[j]))].eventList);
+						buttonInter.JumpStory (OVal.data.floatButtonDatas[Array.FindIndex (controlFathers, f => f.btns.Contains (btnsTex[j]))].eventList);
 						buttonInter.Update ();
 						break;
 					}
