@@ -12,7 +12,7 @@ public class DMusicItem
 
     public void Play()
     {
-        OAudio.PalyerSE(FileName.strName, Volume);
+        OAudio.PlaySE(FileName.strName, Volume);
     }
     public void Play(string type)
     {

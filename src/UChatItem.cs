@@ -126,7 +126,7 @@ public class UChatItem : MonoBehaviour
                 else
                 {
                     //开始播放
-                    OAudio.PalyerVoice(itemData.GetContent(), 100);
+                    OAudio.PlayVoice(itemData.GetContent(), 100);
 
                     OVal.canvas.chat.ResetItem();
                     isClicked = true;
@@ -135,7 +135,7 @@ public class UChatItem : MonoBehaviour
             else
             {
                 //开始播放
-                OAudio.PalyerVoice(itemData.GetContent(), 100);
+                OAudio.PlayVoice(itemData.GetContent(), 100);
 
                 OVal.canvas.chat.ResetItem();
                 isClicked = true;

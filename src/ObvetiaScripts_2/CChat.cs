@@ -32,9 +32,9 @@ public class CChat
         uchat.AddChatItemAtEnd(item, data);
         data.AddItem(item);
         if (item.voicepath != string.Empty)
-            OAudio.PalyerVoice(item.voicepath, item.voicevolume);
+            OAudio.PlayVoice(item.voicepath, item.voicevolume);
         if (item.incorrectsw == "1")
-            OAudio.PalyerSE(item.inc_sePath, 100);
+            OAudio.PlaySE(item.inc_sePath, 100);
     }
 
     public void Clear()

@@ -149,7 +149,7 @@ public class OAudio
 			fileName = s_AudioPath + "BGM/" + fileName;
 			BGMFade = false;
 			audioBGM.clip = Resources.Load(fileName) as AudioClip;
-			SetBgmVolumeGame(GetCurrentVoice(OVal.system.BgmV, Volume));
+			SetBgmVolumeGame(GetCurrentVolume(OVal.system.BgmV, Volume));
 			audioBGM.Play();
 
 		}
@@ -274,7 +274,7 @@ public class OAudio
 	/// <returns>The current voice.</returns>
 	/// <param name="per">Per.</param>
 	/// <param name="volume">Volume.</param>
-	public static int GetCurrentVoice(int per, int volume)
+	public static int GetCurrentVolume(int per, int volume)
 	{
 		float f1 = per * 1.0f / 100;
 		return (int)(f1 * volume * 1.0f);
@@ -432,7 +432,7 @@ public class OAudio
 		return (BgsV / 100.0f);
 	}
 
-	public static void PalyerSE(string fileName,int Volume)
+	public static void PlaySE(string fileName,int Volume)
 	{
         SeV = Volume;
 		if(fileName.Equals(string.Empty))
@@ -445,13 +445,13 @@ public class OAudio
 		}
 		else
 		{
-            UnitySelfPalyerSE(fileName, Volume);
+            UnitySelfPlaySE(fileName, Volume);
 
 		}
 	}
 
 	//Unity中播放SE
-	public static void UnitySelfPalyerSE(string fileName, int Volume)
+	public static void UnitySelfPlaySE(string fileName, int Volume)
 	{
 		try
 		{
@@ -475,7 +475,7 @@ public class OAudio
 			{
 				fileName = fileName.Replace(".wav", string.Empty);
 			}
-            SetSeVolumeGame(GetCurrentVoice(OVal.system.SeV, Volume));
+            SetSeVolumeGame(GetCurrentVolume(OVal.system.SeV, Volume));
 			audioSE.clip = Resources.Load(fileName) as AudioClip;
 			audioSE.Play();
 		}
@@ -514,7 +514,7 @@ public class OAudio
 	}
 
 
-	public static void PalyerVoice(string fileName,int Volume)
+	public static void PlayVoice(string fileName,int Volume)
 	{
         VoiceV = Volume;
 		if(fileName.Equals(string.Empty))
@@ -527,13 +527,13 @@ public class OAudio
 		}
 		else
 		{
-			PalyerVoiceDuLiBao(fileName, Volume);
+			PlayVoiceDuLiBao(fileName, Volume);
 
 		}
 	}
 
 	//Unity中播放配音
-	public static void PalyerVoiceDuLiBao(string fileName, int Volume)
+	public static void PlayVoiceDuLiBao(string fileName, int Volume)
 	{
 		try
 		{
@@ -541,7 +541,7 @@ public class OAudio
 			fileName = System.IO.Path.GetFileNameWithoutExtension(fileName);//去路径
 			fileName = s_AudioPath + "Voice/" + fileName;
 
-            SetVoiceVolumeGame(GetCurrentVoice(OVal.system.VoiceV, Volume));
+            SetVoiceVolumeGame(GetCurrentVolume(OVal.system.VoiceV, Volume));
 			audioVoice.clip = Resources.Load(fileName.ToLower()) as AudioClip;
 			audioVoice.Play();
 

@@ -60,7 +60,7 @@ public class OBitmap
         return null;
     }
 
-    public static System.Drawing.Bitmap LoadBitmap(UnityEngine.Resources res, int redId)
+    public static System.Drawing.Bitmap LoadBitmap(UnityEngine.Resources res, int resId)
     {
         return null;
     }
@@ -74,22 +74,18 @@ public class OBitmap
         // 去除png后缀名
         if (fileName.Contains(".png"))
         {
-            int index = fileName.IndexOf(".png");
             fileName = fileName.Replace(".png", string.Empty);
         }
 
         // 去除jpg后缀名
         if (fileName.Contains(".jpg"))
         {
-            int index = fileName.IndexOf(".jpg");
             fileName = fileName.Replace(".jpg", string.Empty);
         }
 
         fileName = fileName.ToLower();
 
-        Texture2D texture = new Texture2D(0, 0, TextureFormat.ARGB32, false);
-
-        texture = Resources.Load(fileName) as Texture2D;
+        Texture2D texture = Resources.Load(fileName) as Texture2D;
 
 
         if (texture != null)
@@ -110,7 +106,7 @@ public class OBitmap
     public static Texture2D LoadBitmap(string fileName)
     {
         Texture2D texture = null;
-        fileName = PathHelper.ReplaceAllSlashAsBackslash(fileName).ToLower();
+        fileName = PathHelper.ReplaceAllBackslashWithSlash(fileName).ToLower();
 
         if (fileName.Contains(".png"))
         {
@@ -280,12 +276,10 @@ public class OBitmap
         {
             if (fileName.Contains(".png"))
             {
-                int index = fileName.IndexOf(".png");
                 fileName = fileName.Replace(".png", string.Empty);
             }
             if (fileName.Contains(".jpg"))
             {
-                int index = fileName.IndexOf(".jpg");
                 fileName = fileName.Replace(".jpg", string.Empty);
             }
             texture = Resources.Load(fileName) as Texture2D;
@@ -374,12 +368,10 @@ public class OBitmap
         {
             if (fileName.Contains(".png"))
             {
-                int index = fileName.IndexOf(".png");
                 fileName = fileName.Replace(".png", string.Empty);
             }
             if (fileName.Contains(".jpg"))
             {
-                int index = fileName.IndexOf(".jpg");
                 fileName = fileName.Replace(".jpg", string.Empty);
             }
         }
@@ -392,7 +384,7 @@ public class OBitmap
     }
 
     //普通方式加载
-    public static System.Drawing.Bitmap LoadBitampAllPath(string fileName)
+    public static System.Drawing.Bitmap LoadBitmapAllPath(string fileName)
     {
         return null;
     }

@@ -63,7 +63,6 @@ public class OColor
     //获取Unity的颜色类型
     public UnityEngine.Color GetUnityColor()
     {
-        UnityEngine.Color color = new UnityEngine.Color((R / 255.0f), (G / 255.0f), (B / 255.0f), (A / 255.0f));
-        return color;
+        return new UnityEngine.Color((R / 255.0f), (G / 255.0f), (B / 255.0f), (A / 255.0f));
     }
 }

@@ -4,20 +4,20 @@ public static class PathHelper
 {
     public static string GetUIPath(string name)
     {
-        return ReplaceAllSlashAsBackslash("Game/Graphics/UI/" + name);
+        return ReplaceAllBackslashWithSlash("Game/Graphics/UI/" + name);
     }
 
     public static string GetOtherPath(string name)
     {
-        return ReplaceAllSlashAsBackslash("Game/Graphics/Other/" + name);
+        return ReplaceAllBackslashWithSlash("Game/Graphics/Other/" + name);
     }
 
     public static string GetButtonPath(string name)
     {
-        return ReplaceAllSlashAsBackslash("Game/Graphics/Button/" + name);
+        return ReplaceAllBackslashWithSlash("Game/Graphics/Button/" + name);
     }
 
-    public static string ReplaceAllSlashAsBackslash(string path)
+    public static string ReplaceAllBackslashWithSlash(string path)
     {
         path = path.Replace('\\', '/');
         while (path.Contains("//"))

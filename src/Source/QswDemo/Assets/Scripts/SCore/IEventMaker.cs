@@ -4954,7 +4954,7 @@ public class IEventMaker
             {
                 volume = Convert.ToInt32(iem.eventd.Argv[1]);
             }
-            OAudio.PalyerSE(iem.eventd.Argv[0], volume);
+            OAudio.PlaySE(iem.eventd.Argv[0], volume);
             return false;
         }
     }
@@ -4972,7 +4972,7 @@ public class IEventMaker
 
         public override bool Init()
         {
-            OAudio.PalyerVoice(iem.eventd.Argv[0], Convert.ToInt32(iem.eventd.Argv[1]));
+            OAudio.PlayVoice(iem.eventd.Argv[0], Convert.ToInt32(iem.eventd.Argv[1]));
             return false;
         }
     }
