@@ -52,7 +52,7 @@ public class SLockStory : SBase
 
     private void SetPath()
     {
-        if (OVal.environment!=_environment.Online)
+        if (OVal.environment!=GameEnvironment.Online)
         {
             InitUrl = "https://test-www.prop-shop.example/PropShop/engine/v1/user/getUserHaveAllPropNum";
             CreatOrderUrl = "https://test-www.prop-shop.example/PropShop/engine/v1/PropOrder/createBuyOrder";

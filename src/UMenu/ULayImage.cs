@@ -148,7 +148,7 @@ public class ULayerImage
     {
         get { return _factor; }
         set { this._factor = value;
-            OVal.texRadio = 1.0f;
+            OVal.texRatio = 1.0f;
         }
     }
 

@@ -66,12 +66,12 @@ public class SMall : SBase
     {
         switch (OVal.environment)
         {
-            case _environment.Release:
+            case GameEnvironment.Release:
                 InitUrl = "https://www.shop.example/PropShop/engine/v1/user/getUserHaveAllPropNum";
                 CreatOrderUrl = "https://www.shop.example/PropShop/engine/v1/PropOrder/createBuyOrder";
                 GetFlowerUrl = "https://www.shop.example/PropShop/engine/v1/user/getMyAccountMoney";
                 break;
-            case _environment.Debug:
+            case GameEnvironment.Debug:
                 InitUrl = "https://debug-www.shop.example/PropShop/engine/v1/user/getUserHaveAllPropNum";
                 CreatOrderUrl = "https://debug-www.shop.example/PropShop/engine/v1/PropOrder/createBuyOrder";
                 GetFlowerUrl = "https://debug-www.shop.example/PropShop/engine/v1/user/getMyAccountMoney";

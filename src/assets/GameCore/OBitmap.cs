@@ -204,7 +204,7 @@ public class OBitmap
 
                                     int oldWidth = texture.width;
                                     texture = ScaleTexture(texture, 2048, sourceHeight);
-                                    OVal.texRadio = (float)oldWidth / texture.width;
+                                    OVal.texRatio = (float)oldWidth / texture.width;
                                 }
 
                                 if (texture.height > 4096)
@@ -213,7 +213,7 @@ public class OBitmap
 
                                     int oldHeight = texture.height;
                                     texture = ScaleTexture(texture, sourceWidth, 2048);
-                                    OVal.texRadio = OVal.texRadio * oldHeight / texture.height;
+                                    OVal.texRatio = OVal.texRatio * oldHeight / texture.height;
                                 }
 
                                 if (texture.width > 1500 && texture.height > 1500)

@@ -40,7 +40,7 @@ public class OMain : MonoBehaviour
         OVal.CloseCloud = bool.Parse(set["CloseCloud"]);
         OVal.haveOrgMenu = int.Parse(set["haveOrgMenu"]);
         OVal.haveJianFanMenu = int.Parse(set["haveJianFanMenu"]);
-        OVal.environment = (_environment)Enum.Parse(typeof(_environment), set["environment"]);
+        OVal.environment = (GameEnvironment)Enum.Parse(typeof(GameEnvironment), set["environment"]);
         OVal.BaseUrl = set["serverAddress"];
         LocalLang.curLang = LocalLang.preLang = (LangType)Enum.Parse(typeof(LangType), set["language"]);
         OVal.FPS = OVal.GameFPS = Application.targetFrameRate = int.Parse(set["frameRate"]);

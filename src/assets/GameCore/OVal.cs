@@ -16,8 +16,8 @@ public static class OVal
 
     public static int GameWidth, GameHeight, iosToUnityGameWidth, iosToUnityGameHeight;
     public static int ScreenWidth, ScreenHeight;
-    public static float marginTB, marginTB2, marginTB3, ratioRoom, GameCavasZoom;
-    public static float zoomScene = 1, zoomSceneF = 1, texRadio = 1;
+    public static float marginTB, marginTB2, marginTB3, ratioRoom, GameCanvasZoom;
+    public static float zoomScene = 1, zoomSceneF = 1, texRatio = 1;
     public static int iGamePicNum, GameFPS, FPS, DataVersion, orgFontSize, ReadSpeed;
     public static int haveOrgMenu, haveJianFanMenu;
 
@@ -33,7 +33,7 @@ public static class OVal
     public static string cloudJsonPath, cloudNormalEXJsonPath, cloudFreeEXJsonPath, localSaveJsonPath;
 
     public static string BaseUrl, token, version, gindex, uid, userId;
-    public static _environment environment;
+    public static GameEnvironment environment;
     public static bool isNormalGame, isDianTangGame, CloseCloud, isOpenChat, isFreeUser, IsOldSaveData, isCompatibleOldAndroid;
     public static int MaxFlower, uflowerNum, startOwnFlowerNum, curentOwnFlowerNum;
     public static string flag_1_8_1 = "0", flag_1_8_2 = "0";
@@ -45,7 +45,7 @@ public static class OVal
 
     public static int CUIFromIndex = -1, savePicIndex = -1, unusedTexNum, iMovePicFrame;
     public static bool inSCui, inSCuiOpenScui, isEnd, isFirst, isTouch, bTextVisible, bIsNeedPicPause;
-    public static bool bOpenCapturePic, bLoadPre, isShackRunning, bMovePic;
+    public static bool bOpenCapturePic, bLoadPre, isShakeRunning, bMovePic;
     public static bool isFirstLoadData = true, isOrgClick = true;
 
     public static void print(object o)

@@ -375,7 +375,7 @@ public class CMain
         ShakeDuration = duration;
         if (duration > 2)
         {//只有大于3才记录shack状态,避免快速通道时造成的影响 
-            OVal.isShackRunning = true;
+            OVal.isShakeRunning = true;
         }
 
     }
@@ -706,7 +706,7 @@ public class CMain
                         rimg.Visible = true;
                         rimgLayer.Visible = rimg.Visible;
                     }
-                    rimgLayer.Factor = OVal.texRadio;
+                    rimgLayer.Factor = OVal.texRatio;
                     rimgLayer.ZoomX = read.ReadInt() * 1.0f / 100;
                     rimgLayer.ZoomY = read.ReadInt() * 1.0f / 100;
                     if (!OVal.isCompatibleOldAndroid)
@@ -761,7 +761,7 @@ public class CMain
                 rimgLayer.Opacity = float.Parse(layers[i * 7 + 3]) * 1;
                 rimg.Visible = (Convert.ToInt32(layers[i * 7 + 4]) == 0) ? false : true;
                 rimgLayer.Visible = rimg.Visible;
-                rimgLayer.Factor = OVal.texRadio;
+                rimgLayer.Factor = OVal.texRatio;
                 rimgLayer.ZoomX = 1;
                 rimgLayer.ZoomY = 1;
                 rimgLayer.ZoomX = float.Parse(layers[i * 7 + 5]) * 1.0f / 100;

@@ -103,8 +103,8 @@ public class UButton
             return false;
         }
 
-        float posX = (Input.mousePosition.x - Camera.main.WorldToScreenPoint(btn_rt.position).x) / OVal.GameCavasZoom;
-        float posY = (hot_pot.height + (Input.mousePosition.y - Camera.main.WorldToScreenPoint(btn_rt.position).y) / OVal.GameCavasZoom);
+        float posX = (Input.mousePosition.x - Camera.main.WorldToScreenPoint(btn_rt.position).x) / OVal.GameCanvasZoom;
+        float posY = (hot_pot.height + (Input.mousePosition.y - Camera.main.WorldToScreenPoint(btn_rt.position).y) / OVal.GameCanvasZoom);
         float alpha = hot_pot.GetPixel((int)posX, (int)posY).a;
         return (alpha > 0);
     }

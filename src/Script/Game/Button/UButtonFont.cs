@@ -177,9 +177,9 @@ public class UButtonFont
             return false;
         }
 
-        float posX = (Input.mousePosition.x - Camera.main.WorldToScreenPoint(btn_rt.position).x) / OVal.GameCavasZoom;
+        float posX = (Input.mousePosition.x - Camera.main.WorldToScreenPoint(btn_rt.position).x) / OVal.GameCanvasZoom;
         //Input.mousePosition.x为鼠标位置,Camera.main.WorldToScreenPoint(btn_rt.position).x
-        float posY = (hot_pot.height + (Input.mousePosition.y - Camera.main.WorldToScreenPoint(btn_rt.position).y) / OVal.GameCavasZoom);
+        float posY = (hot_pot.height + (Input.mousePosition.y - Camera.main.WorldToScreenPoint(btn_rt.position).y) / OVal.GameCanvasZoom);
         //Input.mousePosition.y为鼠标位置,disp_button.position.y
         float alpha = hot_pot.GetPixel((int)posX, (int)posY).a;
         return (alpha > 0);

@@ -175,7 +175,7 @@ public class UButtonPic
         if (pic_rt != null)
         {
             DSaveData dataSave = OVal.data.system.SaveData;
-            float scale = dataSave.zoom / 25.0f / OVal.GameCavasZoom;
+            float scale = dataSave.zoom / 25.0f / OVal.GameCanvasZoom;
 
             //只有缩小过画面才能保存截图。
             pic_rt.localPosition = new Vector3(dataSave.picX, -dataSave.picY, 0);

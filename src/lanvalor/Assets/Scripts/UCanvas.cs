@@ -49,13 +49,13 @@ public class UCanvas
     {
         //调整补黑
         Camera.main.orthographicSize = OVal.iosToUnityGameHeight / 2;
-        OVal.GameCavasZoom = (float)Screen.width / OVal.iosToUnityGameWidth;
-        float height = OVal.iosToUnityGameHeight * OVal.GameCavasZoom;
+        OVal.GameCanvasZoom = (float)Screen.width / OVal.iosToUnityGameWidth;
+        float height = OVal.iosToUnityGameHeight * OVal.GameCanvasZoom;
         OVal.marginTB2 = (Screen.height - height) / 2; //上下黑边宽度
 
         UIRoot = GameObject.Find("Canvas").transform.GetChild(0).gameObject;
         UIRoot.GetComponent<RectTransform>().anchoredPosition =
-            new Vector2(0, -OVal.marginTB2 / OVal.GameCavasZoom);
+            new Vector2(0, -OVal.marginTB2 / OVal.GameCanvasZoom);
         UIRoot.GetComponent<RectTransform>().sizeDelta =
             new Vector2(OVal.iosToUnityGameWidth, OVal.iosToUnityGameHeight);
         OVal.print("ScreenWidth = " + Screen.width);

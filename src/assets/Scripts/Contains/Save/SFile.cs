@@ -249,7 +249,7 @@ public class SFile : SBase
 				}
 				if (texture2D != null)
 				{
-					float zoom = (float)data.zoom / 25f / OVal.GameCavasZoom;
+					float zoom = (float)data.zoom / 25f / OVal.GameCanvasZoom;
 					uButtonPic.SetPic(texture2D, data.picX, data.picY, zoom);
 				}
 			}
@@ -719,7 +719,7 @@ public class SFile : SBase
 				}
 				if (texture2D != null)
 				{
-					float zoom = (float)data.zoom / 25f / OVal.GameCavasZoom;
+					float zoom = (float)data.zoom / 25f / OVal.GameCanvasZoom;
 					uButtonPic2.SetPic(texture2D, data.picX, data.picY, zoom);
 				}
 			}

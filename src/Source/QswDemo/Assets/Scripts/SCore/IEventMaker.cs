@@ -4292,7 +4292,7 @@ public class IEventMaker
 			}
 			pic.SetRImgPic(OBitmap.LoadBitmap("Game/" + path));
             uriPic.path = path;
-            pic.Factor = OVal.texRadio;
+            pic.Factor = OVal.texRatio;
             #region 坐标
             //是否绑定变量
             if (iem.eventd.Argv[2].Equals("1"))

@@ -1,4 +1,4 @@
-public enum _environment
+public enum GameEnvironment
 {
     Release,
     Debug,
