@@ -40,7 +40,7 @@ public class OMain : MonoBehaviour
         OVal.CloseCloud = bool.Parse(set["CloseCloud"]);
         OVal.haveOrgMenu = int.Parse(set["haveOrgMenu"]);
         OVal.haveJianFanMenu = int.Parse(set["haveJianFanMenu"]);
-        OVal.environment = (_environment)Enum.Parse(typeof(_environment), set["environment"]);
+        OVal.environment = (GameEnvironment)Enum.Parse(typeof(GameEnvironment), set["environment"]);
         OVal.BaseUrl = set["serverAddress"];
         LocalLang.curLang = LocalLang.preLang = (LangType)Enum.Parse(typeof(LangType), set["language"]);
         OVal.FPS = OVal.GameFPS = Application.targetFrameRate = int.Parse(set["frameRate"]);
@@ -151,9 +151,9 @@ public class OMain : MonoBehaviour
         }
         if (OVal.DataVersion >= 104)
         {
-            d.flaotButtonDatas = new DFloatButtonData[read.ReadInt()];
-            for (int i = 0; i < d.flaotButtonDatas.Length; i++)
-                d.flaotButtonDatas[i] = new DFloatButtonData(read);
+            d.floatButtonDatas = new DFloatButtonData[read.ReadInt()];
+            for (int i = 0; i < d.floatButtonDatas.Length; i++)
+                d.floatButtonDatas[i] = new DFloatButtonData(read);
         }
         if (read.Length() > read.Position()) d.chatCharacter = new DCharacter(read);
         d.ProjectName = d.headr.title;

@@ -9,7 +9,6 @@ using System.Text;
 using Assets.A.Module.Cloud;
 
 
-using System.Drawing;
 
 
 public class IEventMaker
@@ -4293,7 +4292,7 @@ public class IEventMaker
 			}
 			pic.SetRImgPic(OBitmap.LoadBitmap("Game/" + path));
             uriPic.path = path;
-            pic.Factor = OVal.texRadio;
+            pic.Factor = OVal.texRatio;
             #region 坐标
             //是否绑定变量
             if (iem.eventd.Argv[2].Equals("1"))
@@ -4955,7 +4954,7 @@ public class IEventMaker
             {
                 volume = Convert.ToInt32(iem.eventd.Argv[1]);
             }
-            OAudio.PalyerSE(iem.eventd.Argv[0], volume);
+            OAudio.PlaySE(iem.eventd.Argv[0], volume);
             return false;
         }
     }
@@ -4973,7 +4972,7 @@ public class IEventMaker
 
         public override bool Init()
         {
-            OAudio.PalyerVoice(iem.eventd.Argv[0], Convert.ToInt32(iem.eventd.Argv[1]));
+            OAudio.PlayVoice(iem.eventd.Argv[0], Convert.ToInt32(iem.eventd.Argv[1]));
             return false;
         }
     }
