@@ -69,8 +69,3 @@ namespace UnityEngine
         public AndroidJavaClass(string className) : base(className) { }
     }
 }
-
-namespace UnityEngine.SceneManagement
-{
-    static class NamespaceAnchor { }
-}
