@@ -19,7 +19,7 @@ namespace UnityEngine
             {
                 var src = original as GameObject ?? ((Component)original).gameObject;
                 Engine.building++;
-                var root = Tree(src, null, map);
+                var root = CopyTree(src, null, map);
                 Engine.building--;
                 foreach (var p in new List<KeyValuePair<object, object>>(map))
                     if (p.Key is Component c && !(c is Transform)) CopyFields(c, p.Value, map);
@@ -34,7 +34,7 @@ namespace UnityEngine
             return copy;
         }
 
-        static GameObject Tree(GameObject src, Transform parent, Dictionary<object, object> map)
+        static GameObject CopyTree(GameObject src, Transform parent, Dictionary<object, object> map)
         {
             var g = new GameObject(src.name) { tag = src.tag };
             map[src] = g;
@@ -50,7 +50,7 @@ namespace UnityEngine
                     map[c] = n;
                 }
             if (parent != null) g.transform.SetParent(parent, false);
-            foreach (var t in src.transform.children) if (!t.destroyed) Tree(t.gameObject, g.transform, map);
+            foreach (var t in src.transform.children) if (!t.destroyed) CopyTree(t.gameObject, g.transform, map);
             return g;
         }
 
