@@ -41,9 +41,9 @@ public class OnlineTests : IDisposable
 
     static List<string> Texts()
     {
-        List<string> l = new List<string>();
-        foreach (Text t in GameObject.Find("Canvas").GetComponentsInChildren<Text>()) if (t.gameObject.activeInHierarchy) l.Add(t.text);
-        return l;
+        List<string> shown = new List<string>();
+        foreach (Text t in GameObject.Find("Canvas").GetComponentsInChildren<Text>()) if (t.gameObject.activeInHierarchy) shown.Add(t.text);
+        return shown;
     }
 
     static void Click(string path)

@@ -284,13 +284,13 @@ public class StoryTests
     {
         GameFile game = Game(E(406, 0, "2", "Oafs/hero.ofa", "0", "10", "10", "100", "100", "255", "0", "", "", "0", "", "bg/a.png", partType), E(210, 0, "600"));
         string dir = Host.Folder(), save = Host.Folder();
-        List<byte> o = new List<byte>();
-        OWriteData.writeString(o, "OFA"); OWriteData.writeInt(o, 0); OWriteData.writeString(o, "hero"); OWriteData.writeInt(o, 0);
-        OWriteData.writeInt(o, 1); OWriteData.writeString(o, "eyes"); OWriteData.writeInt(o, 2);
-        OWriteData.writeInt(o, 3); OWriteData.writeInt(o, 0); OWriteData.writeInt(o, 3); OWriteData.writeInt(o, 1);
-        OWriteData.writeInt(o, 2);
-        for (int i = 0; i < 2; i++) { OWriteData.writeInt(o, GameFile.Png.Length); o.AddRange(GameFile.Png); }
-        OWriteData.writeFile(o.ToArray(), Path.Combine(dir, "Oafs", "hero.ofa"));
+        List<byte> ofa = new List<byte>();
+        OWriteData.writeString(ofa, "OFA"); OWriteData.writeInt(ofa, 0); OWriteData.writeString(ofa, "hero"); OWriteData.writeInt(ofa, 0);
+        OWriteData.writeInt(ofa, 1); OWriteData.writeString(ofa, "eyes"); OWriteData.writeInt(ofa, 2);
+        OWriteData.writeInt(ofa, 3); OWriteData.writeInt(ofa, 0); OWriteData.writeInt(ofa, 3); OWriteData.writeInt(ofa, 1);
+        OWriteData.writeInt(ofa, 2);
+        for (int i = 0; i < 2; i++) { OWriteData.writeInt(ofa, GameFile.Png.Length); ofa.AddRange(GameFile.Png); }
+        OWriteData.writeFile(ofa.ToArray(), Path.Combine(dir, "Oafs", "hero.ofa"));
         for (int i = 0; i < 4; i++) Host.Start(game, dir, save);
         Assert.True(OVal.canvas.GgamePicParent[2].isDynamic);
         RawImage part = OVal.canvas.GamePictrue[2].rImg.transform.GetChild(0).GetComponent<RawImage>();
