@@ -21,7 +21,7 @@ public class UEmpty : object{
 
 	public void SetLocation(int left, int top)
 	{
-		empty_rt.localPosition = new Vector3((float)(left), (float)(top*-1), 0);
+		empty_rt.localPosition = new Vector3(left, -top, 0);
 	}
 
 	public void SetDisplay(bool isShow){

@@ -150,7 +150,7 @@ public class UButtonFont
         txt_rt.localPosition = new Vector3(sizeDelta.x / 2 - textX, -sizeDelta.y / 2 + textY, 0);
     }
 
-    public void SetSzieFitText()
+    public void SetSizeFitText()
     {
         btn_rt.sizeDelta = new Vector2(writeX, UFont.fontHeight);
     }

@@ -28,7 +28,7 @@ public class UButtonPic
     private RectTransform btn_rt;
     private RectTransform pic_rt;
     private RectTransform nameText_rt;
-    private RectTransform dataText_rt;
+    private RectTransform dateText_rt;
     private RectTransform timeLimitFreeIcon_rt;
 
     private float nameWriteX = 0;
@@ -66,7 +66,7 @@ public class UButtonPic
 
 
         dateText = btn_obj.transform.GetChild(2).gameObject;
-        dataText_rt = dateText.GetComponent<RectTransform>();
+        dateText_rt = dateText.GetComponent<RectTransform>();
 
         btn.onClick.AddListener(() =>
         {
@@ -103,7 +103,7 @@ public class UButtonPic
 
 
         pUButtonPic.dateText = pUButtonPic.btn_obj.transform.GetChild(2).gameObject;
-        pUButtonPic.dataText_rt = pUButtonPic.dateText.GetComponent<RectTransform>();
+        pUButtonPic.dateText_rt = pUButtonPic.dateText.GetComponent<RectTransform>();
 
         pUButtonPic.btn.onClick.AddListener(() =>
         {
@@ -252,7 +252,7 @@ public class UButtonPic
 
     public void SetDateText(string date, int txt_offsetX, int txt_offsetY, OColor color = null)
     {
-        dataText_rt.localPosition = new Vector3(txt_offsetX, -txt_offsetY, 0);
+        dateText_rt.localPosition = new Vector3(txt_offsetX, -txt_offsetY, 0);
 
         if (color != null)
         {

@@ -152,7 +152,7 @@ public class SFloatButton : SBase
 			//字符串为语言文本
 			var t = CMessage.TextAnalysis (OVal.system.strGame.GetString (c.stringIndex));
 			btn.SetText (t, fc);
-			btn.SetSzieFitText ();
+			btn.SetSizeFitText ();
 
 			btn.SetDisplay (true);
 			point = GetContrlPoint (c);
@@ -174,7 +174,7 @@ public class SFloatButton : SBase
 			btn = new UButtonFont (cFather.father.empty);
 
 			btn.SetText (OVal.system.vars.GetVar (c.varIndex).ToString (), c.fontColor);
-			btn.SetSzieFitText ();
+			btn.SetSizeFitText ();
 
 			btn.SetDisplay (true);
 			point = GetContrlPoint (c);
@@ -259,7 +259,7 @@ public class SFloatButton : SBase
 					{
 						var t = CMessage.TextAnalysis (ftx);
 						btn.SetText (t, c.fontColor);
-						btn.SetSzieFitText ();
+						btn.SetSizeFitText ();
 
 						btn.tag["text"] = ftx;
 					}
@@ -273,7 +273,7 @@ public class SFloatButton : SBase
 					if (fVar != text2)
 					{
 						btn.SetText (fVar.ToString (), c.fontColor);
-						btn.SetSzieFitText ();
+						btn.SetSizeFitText ();
 
 						btn.tag["text"] = fVar;
 					}

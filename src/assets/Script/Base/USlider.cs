@@ -59,11 +59,11 @@ public class USlider
 		slider_rt.sizeDelta = new Vector2(backPic.width, backPic.height);
 	}	
 	/// <summary>Val設定</summary>
-	public void SetValue(float currnet,float max=1, float min=0)
+	public void SetValue(float current,float max=1, float min=0)
     {
 		slider.maxValue = max;
 		slider.minValue = min;
-		slider.value = currnet;
+		slider.value = current;
 
 	}
 
