@@ -28,7 +28,7 @@ public class ULayerImage
     public bool isRotation = false;    //对象是否正在旋转
     private float changeR ;
     private Vector3 currentAngle;//当前角度
-    private Vector3 _poivt;
+    private Vector3 _pivot;
     private int rotateFrames;//完成圆周运动所需帧数
 
     private float zoomX = 1f;    //x放大倍数
@@ -114,7 +114,7 @@ public class ULayerImage
     //设置缩放后，根据放大倍率设置显示效果
     private void SetScale()
     {
-        SetRation();
+        SetRotation();
         rImg_rt.localScale = new Vector3(zoomX * Factor, zoomY * Factor, 1);
     }
     public void SetColor(OColor c)
@@ -165,10 +165,10 @@ public class ULayerImage
     {
         get { return this.mirror; }
         set { this.mirror = value;
-            SetRation();
+            SetRotation();
         }
     }
-    private void SetRation()
+    private void SetRotation()
     {
         if (mirror)
         {
@@ -261,7 +261,7 @@ public class ULayerImage
     //缩放
     public void ZoomAnimation(float startZoomX, float startZoomY, float endZoomX, float endZoomY, int frames)
     {
-        SetRation();
+        SetRotation();
 
         changeZoomX = (endZoomX - startZoomX) / frames;
         changeZoomY = (endZoomY - startZoomY) / frames;
@@ -273,7 +273,7 @@ public class ULayerImage
     //只需定义终点缩放，起点为当前缩放
     public void ZoomAnimation(float endZoomX, float endZoomY, int frames)
     {
-        SetRation();
+        SetRotation();
 
         changeZoomX = (endZoomX - zoomX) / frames;
         changeZoomY = (endZoomY - zoomY) / frames;
@@ -305,9 +305,9 @@ public class ULayerImage
         get { return rImg.isDynamic; }
         set { rImg.isDynamic = value; }
     }
-    public void UpdateAnimalis()
+    public void UpdateAnimList()
     {
-        rImg.UpdateAnimalis();
+        rImg.UpdateAnimList();
     }
 
     //自定义设置贴图
@@ -319,7 +319,7 @@ public class ULayerImage
 
     public void RotateAnimation(int angle, int frame, int type,int x=0,int y=0)
     {
-            SetRation();
+            SetRotation();
         //变向问题
             if (rotateFrames > 0 && lasttype != 0)
             {//把剩余的转完
@@ -329,12 +329,12 @@ public class ULayerImage
             //更改角速度
             if (!lastangle.ContainsKey(type))
             {
-                changeR = (float)angle / (float)frame;
+                changeR = (float)angle / frame;
                 lastangle.Add(type, angle);
             }
             else
             {//中途变向，最终角度为数值绝对角度，例如30度到10度其实是30度顺时针到10度
-                changeR = ((float)angle - (float)lastangle[type]) / (float)frame;
+                changeR = ((float)angle - lastangle[type]) / frame;
                 lastangle[type] = angle;
             }
 
@@ -354,27 +354,27 @@ public class ULayerImage
                     //中心旋转
                     if (!Mirror)
                     {
-                    _poivt=new Vector3(rImg.rImg_rt.sizeDelta.x / 2, -rImg.rImg_rt.sizeDelta.y / 2, 0);
+                    _pivot=new Vector3(rImg.rImg_rt.sizeDelta.x / 2, -rImg.rImg_rt.sizeDelta.y / 2, 0);
                     }
                     else
                     {
                         //镜像后
-                        _poivt = new Vector3(-rImg.rImg_rt.sizeDelta.x/2, -rImg.rImg_rt.sizeDelta.y / 2, 0);
+                        _pivot = new Vector3(-rImg.rImg_rt.sizeDelta.x/2, -rImg.rImg_rt.sizeDelta.y / 2, 0);
                     }
                     break;
                 case Rotatetype.leftop:
                     //左上角为原点
-                    _poivt=new Vector3(0,0,0);
+                    _pivot=new Vector3(0,0,0);
                     break;
                 case Rotatetype.point:
                     //左上角为原点
                     if(!Mirror)
                     {
-                       _poivt = new Vector3(x, -y, 0);
+                       _pivot = new Vector3(x, -y, 0);
                     }
                     else
                     {
-                       _poivt = new Vector3(-x, -y, 0);
+                       _pivot = new Vector3(-x, -y, 0);
                     }
                     break;
             }
@@ -391,7 +391,7 @@ public class ULayerImage
             isRotation = false;
         }
         //****千万注意单位统一为像素！并且Y轴方向与unity坐标轴方向一致！****
-        rImg.rImg_rt.transform.RotateAround(rImg_rt.transform.TransformPoint(_poivt), new Vector3(0, 0, 1), changeR);
+        rImg.rImg_rt.transform.RotateAround(rImg_rt.transform.TransformPoint(_pivot), new Vector3(0, 0, 1), changeR);
 
     }
 

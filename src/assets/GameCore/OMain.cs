@@ -103,7 +103,7 @@ public class OMain : MonoBehaviour
                 if (p.isMove) p.UpdateMove();
                 if (p.isZoom) p.UpdateZoom();
                 if (p.isRotation) p.UpdateRotate();
-                if (p.isDynamic) p.UpdateAnimalis();
+                if (p.isDynamic) p.UpdateAnimList();
             }
             OVal.UpdatePicList.RemoveAll(p => !p.isFade && !p.isMove && !p.isZoom && !p.isRotation && !p.isDynamic);
         }

@@ -73,7 +73,7 @@ public class URawImage
     private float stepR;
     /// <summary>現在の角度</summary>
     private Vector3 currentAngle;
-    private Vector3 _poivt;
+    private Vector3 _pivot;
     /// <summary>回転のフレーム</summary>
     private int rotateFrames;
     /// <summary>回転開始のフラグ</summary>
@@ -112,13 +112,13 @@ public class URawImage
     /// <summary>フレームの集合</summary>
     private List<int> PartsCount = new List<int>();
     /// <summary>移動リスト</summary>
-    private List<URawImage> animalis = new List<URawImage>();
+    private List<URawImage> animList = new List<URawImage>();
     /// <summary>フレーム時間</summary>
     public List<int> framespace = new List<int>();
     /// <summary>移動タイトル</summary>
     private string followname;
     /// <summary>動的画像の再生判定</summary>
-    private bool isstopDynamic = true;
+    private bool isPlayingDynamic = true;
     /// <summary>動的画像混合</summary>
     private bool MixPic = false;
 
@@ -200,12 +200,12 @@ public class URawImage
 
     private void SetScale()
     {
-        SetRation();
+        SetRotation();
         rImg_rt.localScale = new Vector3(zoomX, zoomY, 1);
     }
 
     /// <summary>RawImageの反転を行う</summary>
-    public void SetRation()
+    public void SetRotation()
     {
         if (mirror)
         {
@@ -220,11 +220,11 @@ public class URawImage
             rImg_rt.pivot = new Vector2(0f, 1);
         }
 
-        if (animalis.Count > 0 && isDynamic)
+        if (animList.Count > 0 && isDynamic)
         {
-            for (int i = 0; i < animalis.Count; i++)
+            for (int i = 0; i < animList.Count; i++)
             {
-                animalis[i].rImg_rt.pivot = new Vector2(0f, 1f);
+                animList[i].rImg_rt.pivot = new Vector2(0f, 1f);
             }
         }
 
@@ -267,7 +267,7 @@ public class URawImage
 
         Mirror = false; //反面を戻す
         isMirrored = false;
-        SetRation();
+        SetRotation();
         SetRImgLocation(0, 0);//位置戻す
 
         DynamicFade = false;
@@ -285,18 +285,18 @@ public class URawImage
         piclis = null;
 
         //被写体
-        if (animalis.Count > 0)
+        if (animList.Count > 0)
         {
-            for (int i = 0; i < animalis.Count; i++)
+            for (int i = 0; i < animList.Count; i++)
             {
-                if (animalis[i] != null)
+                if (animList[i] != null)
                 {
-                    animalis[i].DestroyRImg();
-                    animalis[i].Dispose();
+                    animList[i].DestroyRImg();
+                    animList[i].Dispose();
                 }
                 
             }
-            animalis.Clear();
+            animList.Clear();
         }
         
     }
@@ -383,15 +383,15 @@ public class URawImage
         {
             //RawImage
             rImg.color = new UnityEngine.Color(rImg.color.r, rImg.color.g, rImg.color.b, value / 255f);
-            if (isDynamic&&animalis.Count>=0)
+            if (isDynamic&&animList.Count>=0)
             {
-                for (int i = 0; i < animalis.Count; i++)
+                for (int i = 0; i < animList.Count; i++)
                 {
-                    animalis[i].rImg.color = new UnityEngine.Color(rImg.color.r, rImg.color.g, rImg.color.b, value / 255f);
-                    if (value < 255 && value > 0 && ofadata.PartsCount > 1 &&animalis[i].mixPicHandle==null)
+                    animList[i].rImg.color = new UnityEngine.Color(rImg.color.r, rImg.color.g, rImg.color.b, value / 255f);
+                    if (value < 255 && value > 0 && ofadata.PartsCount > 1 &&animList[i].mixPicHandle==null)
                     {
-                        animalis[i].mixPicHandle += SetPic;
-                        animalis[i].Visible = false;
+                        animList[i].mixPicHandle += SetPic;
+                        animList[i].Visible = false;
                     }
                 }
             }
@@ -401,9 +401,9 @@ public class URawImage
         {
             if (isDynamic)
             {
-                if (animalis.Count > 0)
+                if (animList.Count > 0)
                 {
-                    return animalis[0].rImg.color.a * 255f;
+                    return animList[0].rImg.color.a * 255f;
                 }
                 else
                 {
@@ -461,7 +461,7 @@ public class URawImage
         set
         {
             mirror = value;
-            SetRation();
+            SetRotation();
         }
         get
         {
@@ -489,10 +489,10 @@ public class URawImage
     {
         if (isDynamic)
         {
-            if (animalis.Count > 0)
+            if (animList.Count > 0)
             {
-                changeOpacity = (endOpacity / 255f - animalis[0].rImg.color.a) / frames;
-                currentOpacity = animalis[0].rImg.color.a;
+                changeOpacity = (endOpacity / 255f - animList[0].rImg.color.a) / frames;
+                currentOpacity = animList[0].rImg.color.a;
             }
             else
             {
@@ -509,29 +509,29 @@ public class URawImage
         fadeEnd = endOpacity / 255f;
         fadeFrames = frames;
         isFade = true;
-        if (isDynamic && animalis.Count >= 0 && ofadata.PartsCount > 1)
+        if (isDynamic && animList.Count >= 0 && ofadata.PartsCount > 1)
         {
             if (!DynamicFade && fadeEnd == 0)
             {
-                for (int i = 0; i < animalis.Count; i++)
+                for (int i = 0; i < animList.Count; i++)
                 {
-                    animalis[i].Visible = false;
+                    animList[i].Visible = false;
                 }
                 DynamicFade = true;
             }
             if (DynamicFade && fadeEnd > 0)
             {
-                for (int i = 0; i < animalis.Count; i++)
+                for (int i = 0; i < animList.Count; i++)
                 {
-                    animalis[i].Visible = true;
+                    animList[i].Visible = true;
                 }
                 DynamicFade = false;
             }
             if (Opacity / 255f < 1 && !DynamicFade)
             {
-                for (int i = 0; i < animalis.Count; i++)
+                for (int i = 0; i < animList.Count; i++)
                 {
-                    animalis[i].Visible = false;
+                    animList[i].Visible = false;
                 }
                 DynamicFade = true;
             }
@@ -554,9 +554,9 @@ public class URawImage
             
             if (fadeEnd == 1 && DynamicFade)
             {
-                for (int i = 0; i < animalis.Count; i++)
+                for (int i = 0; i < animList.Count; i++)
                 {
-                    animalis[i].Visible = true;
+                    animList[i].Visible = true;
                 }
                 DynamicFade = false;
             }
@@ -566,12 +566,12 @@ public class URawImage
         rImg.color = new Color(rImg.color.r, rImg.color.g, rImg.color.b, currentOpacity);
         if (isDynamic)
         {
-            if (animalis.Count >= 0)
+            if (animList.Count >= 0)
             {
 
-                for (int i = 0; i < animalis.Count; i++)
+                for (int i = 0; i < animList.Count; i++)
                 {
-                    animalis[i].rImg.color = new Color(rImg.color.r, rImg.color.g, rImg.color.b, currentOpacity);
+                    animList[i].rImg.color = new Color(rImg.color.r, rImg.color.g, rImg.color.b, currentOpacity);
                 }
 
             }
@@ -584,12 +584,12 @@ public class URawImage
             {
                 if (fadeEnd < 1 && fadeEnd > 0)
                 {
-                    for (int i = 0; i < animalis.Count; i++)
+                    for (int i = 0; i < animList.Count; i++)
                     {
-                        if (animalis[i].mixPicHandle == null)
+                        if (animList[i].mixPicHandle == null)
                         {
-                            animalis[i].mixPicHandle += SetPic;
-                            animalis[i].Visible = false;
+                            animList[i].mixPicHandle += SetPic;
+                            animList[i].Visible = false;
                         }
                     }
                 }
@@ -608,7 +608,7 @@ public class URawImage
     /// <param name="frames">フレーム数</param>
     public void MoveAnimation(float startX, float startY, float endX, float endY, int frames)
     {
-        SetRation();
+        SetRotation();
         endY = -endY; //Y座標逆
         startY = -startY;
         changeX = (endX - startX) / frames; //増減X
@@ -624,13 +624,13 @@ public class URawImage
     /// <param name="frames">フレーム数</param>
     public void MoveAnimation(float endX, float endY, int frames)
     {
-        SetRation();
+        SetRotation();
         endY = -endY; //Y座標逆
-        var se = UCanvas.UIRoot.transform.TransformPoint(rImg_rt.localPosition);
-        var op = UCanvas.UIRoot.transform.TransformPoint(new Vector3(endX, endY, 0f));
+        var start = UCanvas.UIRoot.transform.TransformPoint(rImg_rt.localPosition);
+        var end = UCanvas.UIRoot.transform.TransformPoint(new Vector3(endX, endY, 0f));
 
-        changeX = (op.x - se.x) / frames; //増減X
-        changeY = (op.y - se.y) / frames; //増減Y
+        changeX = (end.x - start.x) / frames; //増減X
+        changeY = (end.y - start.y) / frames; //増減Y
         currentLocation = rImg_rt.localPosition;
         moveFrames = frames;
         isMove = true;
@@ -656,7 +656,7 @@ public class URawImage
     /// <param name="frame">フレーム数</param>
     public void RotateAnimation(int angle, int frame, int type, int x = 0, int y = 0)
     {
-        SetRation();
+        SetRotation();
         changeR = (angle - rImg_rt.eulerAngles.z) / frame;
         stepR = changeR;
         rotateFrames = frame;
@@ -666,24 +666,24 @@ public class URawImage
             case Rotatetype.center:
                 if (!Mirror)
                 {
-                    _poivt = new Vector3(rImg_rt.sizeDelta.x / 2f, -rImg_rt.sizeDelta.y / 2f, 0);
+                    _pivot = new Vector3(rImg_rt.sizeDelta.x / 2f, -rImg_rt.sizeDelta.y / 2f, 0);
                 }
                 else
                 {
-                    _poivt = new Vector3(-rImg_rt.sizeDelta.x / 2f, -rImg_rt.sizeDelta.y / 2f, 0);
+                    _pivot = new Vector3(-rImg_rt.sizeDelta.x / 2f, -rImg_rt.sizeDelta.y / 2f, 0);
                 }
                 break;
             case Rotatetype.leftop:
-                _poivt = new Vector3(0, 0, 0);
+                _pivot = new Vector3(0, 0, 0);
                 break;
             case Rotatetype.point:
                 if (!Mirror)
                 {
-                    _poivt = new Vector3(x, -y, 0);
+                    _pivot = new Vector3(x, -y, 0);
                 }
                 else
                 {
-                    _poivt = new Vector3(-x, -y, 0);
+                    _pivot = new Vector3(-x, -y, 0);
                 }
                 break;
         }
@@ -697,7 +697,7 @@ public class URawImage
 
         if (!firstRotate)
         {
-            rImg_rt.transform.RotateAround(rImg_rt.transform.TransformPoint(_poivt), new Vector3(0f, 0f, 1f), -changeR);
+            rImg_rt.transform.RotateAround(rImg_rt.transform.TransformPoint(_pivot), new Vector3(0f, 0f, 1f), -changeR);
             changeR = changeR + stepR;
         }
         else
@@ -711,7 +711,7 @@ public class URawImage
             isRotation = false;
         }
 
-        rImg_rt.transform.RotateAround(rImg_rt.transform.TransformPoint(_poivt), new Vector3(0f, 0f, 1f), changeR);
+        rImg_rt.transform.RotateAround(rImg_rt.transform.TransformPoint(_pivot), new Vector3(0f, 0f, 1f), changeR);
     }
 
     /// <summary>拡大縮小開始</summary>
@@ -722,7 +722,7 @@ public class URawImage
     /// <param name="frames">フレーム数</param>
     public void ZoomAnimation(float startZoomX, float startZoomY, float endZoomX, float endZoomY, int frames)
     {
-        SetRation();
+        SetRotation();
         changeZoomX = (endZoomX - startZoomX) / frames;
         changeZoomY = (endZoomY - startZoomY) / frames;
         currentScale = new Vector3(startZoomX, startZoomY, 1);
@@ -736,7 +736,7 @@ public class URawImage
     /// <param name="frames">フレーム数</param>
     public void ZoomAnimation(float endZoomX, float endZoomY, int frames)
     {
-        SetRation();
+        SetRotation();
         changeZoomX = (endZoomX - rImg_rt.localScale.x) / frames;
         changeZoomY = (endZoomY - rImg_rt.localScale.y) / frames;
         currentScale = rImg_rt.localScale;
@@ -771,17 +771,17 @@ public class URawImage
         isRotation = false;
     }
     /// <summary>被写体動画開始</summary>
-    public void UpdateAnimalis()
+    public void UpdateAnimList()
     {
-        for (int i = 0; i < animalis.Count; i++)
+        for (int i = 0; i < animList.Count; i++)
         {
-            animalis[i].BegainDynamic();
+            animList[i].BeginDynamic();
         }
 
     }
 
     /// <summary>動的画像処理</summary>
-    public void BegainDynamic()
+    public void BeginDynamic()
     {
         if (isDynamic)
         {
@@ -793,7 +793,7 @@ public class URawImage
                     if (followname.Equals(OVal.canvas.message.currentName) && !OVal.canvas.message.WaitPress
                         && OVal.canvas.message.DrawWait == 0 && !OVal.canvas.message.pause && OVal.canvas.message.aniBegain)
                     {
-                        isstopDynamic = true;
+                        isPlayingDynamic = true;
                     }
                     else
                     {
@@ -803,7 +803,7 @@ public class URawImage
                         {
                             mixPicHandle(piclis[currentTexture]);
                         }
-                        isstopDynamic = false;
+                        isPlayingDynamic = false;
                     }
                 }
                 else
@@ -811,7 +811,7 @@ public class URawImage
                     if (!OVal.canvas.message.WaitPress && OVal.canvas.message.DrawWait == 0 &&
                         !OVal.canvas.message.pause && OVal.canvas.message.aniBegain)
                     {
-                        isstopDynamic = true;
+                        isPlayingDynamic = true;
                     }
                     else
                     {
@@ -821,12 +821,12 @@ public class URawImage
                         {
                             mixPicHandle(piclis[currentTexture]);
                         }
-                        isstopDynamic = false;
+                        isPlayingDynamic = false;
                     }
                 }
             }
 
-            if (isstopDynamic)
+            if (isPlayingDynamic)
             {
                 //まだ再生する
                 frame++;
@@ -847,7 +847,7 @@ public class URawImage
                             //最後尾になったら消す
                             if (dynamictype == Dynamictype.wholeonce)
                             {
-                                isstopDynamic = false;
+                                isPlayingDynamic = false;
                                 return;
                             }
                             else
@@ -892,26 +892,26 @@ public class URawImage
 
     private void InitDynamic()
     {
-        animalis.Clear();
+        animList.Clear();
         foreach (var item in ofadata.FrameDataIndex.Keys)
         {
             if (ofadata._anitype.ContainsKey(item))
             {
 
-                URawImage anli = new URawImage(gameObject);
-                if (!animalis.Contains(anli))
+                URawImage anim = new URawImage(gameObject);
+                if (!animList.Contains(anim))
                 {
-                    animalis.Add(anli);
-                    anli.isDynamic = true;
+                    animList.Add(anim);
+                    anim.isDynamic = true;
 
-                    anli.rImg_rt.pivot = new Vector2(0f, 1f);
-                    anli.SetRImgLocation(0, 0);
-                    anli.Opacity = Opacity;
-                    anli.dynamictype = (Dynamictype)ofadata._anitype[item];
-                    anli.framespace = ofadata.FrameTime[item];
-                    if (anli.dynamictype==Dynamictype.followText)
+                    anim.rImg_rt.pivot = new Vector2(0f, 1f);
+                    anim.SetRImgLocation(0, 0);
+                    anim.Opacity = Opacity;
+                    anim.dynamictype = (Dynamictype)ofadata._anitype[item];
+                    anim.framespace = ofadata.FrameTime[item];
+                    if (anim.dynamictype==Dynamictype.followText)
                     {
-                        anli.followname = ofadata.followname;
+                        anim.followname = ofadata.followname;
                     }
                 }
                 else
@@ -921,54 +921,54 @@ public class URawImage
 
                 for (int i = 0; i < ofadata.FrameDataIndex[item].Count; i++)
                 {
-                    anli.piclis.Add(ofadata.piclis[ofadata.FrameDataIndex[item][i]]);
+                    anim.piclis.Add(ofadata.piclis[ofadata.FrameDataIndex[item][i]]);
                 }
 
-                anli.SetRImgPic(ofadata.piclis[ofadata.FrameDataIndex[item][0]]);
+                anim.SetRImgPic(ofadata.piclis[ofadata.FrameDataIndex[item][0]]);
             }
         }
     }
 
     private void SetPic(Texture2D _tx)
     {
-        Texture2D _text = (Texture2D)rImg.texture;
+        Texture2D bgTex = (Texture2D)rImg.texture;
         int tx_width = _tx.width;
         int tx_height = _tx.height;
 
-        if (tx_width != _text.width || tx_height != _text.height)
+        if (tx_width != bgTex.width || tx_height != bgTex.height)
         {
-            bgpixels = _text.GetPixels(0, _text.height - tx_height, tx_width, tx_height);
+            bgpixels = bgTex.GetPixels(0, bgTex.height - tx_height, tx_width, tx_height);
         }
         else
         {
-            bgpixels = _text.GetPixels();
+            bgpixels = bgTex.GetPixels();
         }
 
-        var anli_pix = _tx.GetPixels();
+        var animPixels = _tx.GetPixels();
         for (int j = 0; j < tx_height; j++)
         {
             for (int k = 0; k < tx_width; k++)
             {
-                var kl = j * tx_width + k;
-                var c = anli_pix[kl];
+                var index = j * tx_width + k;
+                var c = animPixels[index];
 
                 if (c.a == 0)
                 {
                     continue;
                 }
 
-                if (c.a >= bgpixels[kl].a)
+                if (c.a >= bgpixels[index].a)
                 {
-                    bgpixels[kl].r = c.r;
-                    bgpixels[kl].g = c.g;
-                    bgpixels[kl].b = c.b;
+                    bgpixels[index].r = c.r;
+                    bgpixels[index].g = c.g;
+                    bgpixels[index].b = c.b;
                 }
             }
         }
 
-        _text.SetPixels(0, _text.height - tx_height, tx_width, tx_height, bgpixels);
-        _text.Apply();
-        SetRImgPic(_text);
+        bgTex.SetPixels(0, bgTex.height - tx_height, tx_width, tx_height, bgpixels);
+        bgTex.Apply();
+        SetRImgPic(bgTex);
     }
 
     public bool isInRange()
@@ -995,11 +995,11 @@ public class URawImage
 
     public void IDisposePic()
     {
-        if (animalis.Count>0)
+        if (animList.Count>0)
         {
-            for (int i = 0; i < animalis.Count; i++)
+            for (int i = 0; i < animList.Count; i++)
             {
-                animalis[i].Visible = false;
+                animList[i].Visible = false;
             }
         }
 
