@@ -11,8 +11,8 @@ public class UCanvas
     public static GameObject viewport;
     public static GameObject viewContent;
     public static GameObject CanvasMask;
-    public static RawImage tempSenceBG;
-    public static RawImage senceBG;
+    public static RawImage tempSceneBG;
+    public static RawImage sceneBG;
     public static GameObject Sliders;
     public static GameObject Flickers;
     public static GameObject TvButtonSelect;
@@ -113,8 +113,8 @@ public class UCanvas
         ImgLayer = UIRoot.transform.Find("ImgLayer").gameObject;
         ChatLayer = UIRoot.transform.Find("ChatLayer").gameObject;
         ChoiceManage = UIRoot.transform.Find("ChoiceManage").gameObject;
-        tempSenceBG = UIRoot.transform.Find("SenceBG").GetChild(0).GetComponent<RawImage>();
-        senceBG = UIRoot.transform.Find("SenceBG").GetChild(1).GetComponent<RawImage>();
+        tempSceneBG = UIRoot.transform.Find("SenceBG").GetChild(0).GetComponent<RawImage>();
+        sceneBG = UIRoot.transform.Find("SenceBG").GetChild(1).GetComponent<RawImage>();
         Sliders = UIRoot.transform.Find("Sliders").gameObject;
         Flickers = UIRoot.transform.Find("Flickers").gameObject;
         viewport = UIRoot.transform.Find("Viewport").gameObject;
@@ -137,16 +137,16 @@ public class UCanvas
     /// </summary>
     public static void UIInit()
     {
-        if (tempSenceBG != null)
+        if (tempSceneBG != null)
         {
-            tempSenceBG.texture = null;
-            tempSenceBG.gameObject.SetActive(false);
+            tempSceneBG.texture = null;
+            tempSceneBG.gameObject.SetActive(false);
         }
-        if (senceBG != null)
+        if (sceneBG != null)
         {
-            senceBG.texture = null;
-            senceBG.gameObject.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-            senceBG.gameObject.SetActive(false);
+            sceneBG.texture = null;
+            sceneBG.gameObject.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+            sceneBG.gameObject.SetActive(false);
         }
         if (viewport != null)
         {
@@ -157,16 +157,16 @@ public class UCanvas
 
     public static void SetTempBackground(Texture2D tx)
     {
-        tempSenceBG.texture = tx;
-        tempSenceBG.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(tx.width, tx.height);
-        tempSenceBG.gameObject.SetActive(true);
+        tempSceneBG.texture = tx;
+        tempSceneBG.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(tx.width, tx.height);
+        tempSceneBG.gameObject.SetActive(true);
     }
 
     public static void SetBackground(Texture2D tx)
     {
-        senceBG.texture = tx;
-        senceBG.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(tx.width, tx.height);
-        senceBG.gameObject.SetActive(true);
+        sceneBG.texture = tx;
+        sceneBG.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(tx.width, tx.height);
+        sceneBG.gameObject.SetActive(true);
     }
 
     /// <summary>
@@ -194,15 +194,13 @@ public class UCanvas
     public static void SetViewContentHeight(float height)
     {
         RectTransform rect = viewContent.GetComponent<RectTransform>();
-        Vector2 s = new Vector2(rect.sizeDelta.x, height);
-        rect.sizeDelta = s;
+        rect.sizeDelta = new Vector2(rect.sizeDelta.x, height);
     }
 
     public static void SetViewStart(float startHeight)
     {
         RectTransform rect = viewContent.GetComponent<RectTransform>();
-        Vector3 v3 = new Vector3(rect.localPosition.x, startHeight, rect.localPosition.z);
-        rect.localPosition = v3;
+        rect.localPosition = new Vector3(rect.localPosition.x, startHeight, rect.localPosition.z);
     }
 
     //----------------------------------------------------------------
@@ -268,8 +266,8 @@ public class UCanvas
                             Image targetButtonImage = targetObj.GetComponent<Image>();
                             targetButtonImage.color = OpacityChange(targetButtonImage.color);
                             //button
-                            RawImage buttonBaseRIamge = targetObj.transform.GetChild(0).GetComponent<RawImage>();
-                            buttonBaseRIamge.color = OpacityChange(buttonBaseRIamge.color);
+                            RawImage buttonBaseRImage = targetObj.transform.GetChild(0).GetComponent<RawImage>();
+                            buttonBaseRImage.color = OpacityChange(buttonBaseRImage.color);
                             //Texts
                             for (int i = 0; i < targetObj.transform.GetChild(1).childCount; i++)
                             {
@@ -322,8 +320,8 @@ public class UCanvas
                             Image targetButtonImage = targetObj.transform.GetChild(0).GetComponent<Image>();
                             targetButtonImage.color = OpacityChange(targetButtonImage.color);
 
-                            Image sliderIamge = targetObj.transform.GetChild(1).GetChild(0).GetComponent<Image>();
-                            sliderIamge.color = OpacityChange(sliderIamge.color);
+                            Image sliderImage = targetObj.transform.GetChild(1).GetChild(0).GetComponent<Image>();
+                            sliderImage.color = OpacityChange(sliderImage.color);
                             break;
                         }
                     case "ReplayText":
@@ -370,8 +368,7 @@ public class UCanvas
 
     private static Color OpacityChange(Color c)
     {
-        Color cc = new Color(c.r, c.g, c.b, currentOpacity / 255);
-        return cc;
+        return new Color(c.r, c.g, c.b, currentOpacity / 255);
     }
 
     public static void AdaptMask()
@@ -385,15 +382,15 @@ public class UCanvas
         height = OVal.marginTB3; //解決iphoneX黑邊問題
         width = OVal.GameWidth;
 
-        URawImage URPic1 = new URawImage(CanvasMask);
-        URPic1.SetSize(width, height);
-        URPic1.SetColor(new OColor(0, 0, 0));
-        URPic1.SetRImgLocation((int)-width / 2, (int)-(OVal.GameHeight / 2 + height));
+        URawImage topMask = new URawImage(CanvasMask);
+        topMask.SetSize(width, height);
+        topMask.SetColor(new OColor(0, 0, 0));
+        topMask.SetRImgLocation((int)-width / 2, (int)-(OVal.GameHeight / 2 + height));
 
-        URawImage URPic2 = new URawImage(CanvasMask);
-        URPic2.SetSize(width, height);
-        URPic2.SetColor(new OColor(0, 0, 0));
-        URPic2.SetRImgLocation((int)-width / 2, (int)(OVal.GameHeight / 2));
+        URawImage bottomMask = new URawImage(CanvasMask);
+        bottomMask.SetSize(width, height);
+        bottomMask.SetColor(new OColor(0, 0, 0));
+        bottomMask.SetRImgLocation((int)-width / 2, (int)(OVal.GameHeight / 2));
 
     }
 

@@ -111,7 +111,7 @@ public class SMenu : SBase
     public void FadeScene(int start, int end, bool isExit)
     {
         fadeList = new List<GameObject>();
-        fadeList.Add(UCanvas.senceBG.gameObject);
+        fadeList.Add(UCanvas.sceneBG.gameObject);
         foreach (UButton u in btns)
         {
             if (u != null)

@@ -304,7 +304,7 @@ public class SSystem : SBase
     public void FadeScene(int start, int end, bool isExit)
     {
         fadeList = new List<GameObject>();
-        fadeList.Add(UCanvas.senceBG.gameObject);
+        fadeList.Add(UCanvas.sceneBG.gameObject);
 
         fadeList.Add(btnClose.btn.gameObject);
         if (btnTitle != null)

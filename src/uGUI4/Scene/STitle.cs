@@ -121,7 +121,7 @@ public class STitle : SBase
     public void FadeScene(int start, int end, int frames)
     {
         fadeList = new List<GameObject>();
-        fadeList.Add(UCanvas.senceBG.gameObject);
+        fadeList.Add(UCanvas.sceneBG.gameObject);
         if (btns != null)
         {
             foreach (UButton u in btns)

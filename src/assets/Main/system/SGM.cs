@@ -28,7 +28,7 @@ public class SGM : SBase
 
 		//根据屏幕大小缩放图片
 		if (OVal.GameWidth > 960) {
-			UCanvas.senceBG.gameObject.GetComponent<RectTransform> ().localScale = new Vector3 (1.3333334f, 1.3333334f, 1f);
+			UCanvas.sceneBG.gameObject.GetComponent<RectTransform> ().localScale = new Vector3 (1.3333334f, 1.3333334f, 1f);
 		} else if (OVal.GameWidth == 800) {	//800*600分辨率测试
 			OVal.print ("800*600分辨率测试");
 			UCanvas.SetBackground (OBitmap.LoadBitmap ("GameStart8.jpg"));
@@ -56,7 +56,7 @@ public class SGM : SBase
 
 		if (bFadeIn) {//图片渐入
 			//鼠标单击开始游戏
-			if (OInput.OnTouchClick () && UCanvas.senceBG.texture != null) {
+			if (OInput.OnTouchClick () && UCanvas.sceneBG.texture != null) {
 				bFadeIn = false;
 				m_iWait = 40;
 				FadeScene(255, 0, m_iWait);
@@ -100,7 +100,7 @@ public class SGM : SBase
 	public void FadeScene(int start, int end, int frames)
 	{
 		fadeList = new List<GameObject> ();
-		fadeList.Add (UCanvas.senceBG.gameObject);
+		fadeList.Add (UCanvas.sceneBG.gameObject);
 		UCanvas.FadeInit (fadeList, start,end,frames);
 	}
 

@@ -126,7 +126,7 @@ public class SBGM : SBase
 	public void FadeScene(int start, int end,bool isExit)
 	{
 		fadeList = new List<GameObject>();
-		fadeList.Add(UCanvas.senceBG.gameObject);
+		fadeList.Add(UCanvas.sceneBG.gameObject);
 		foreach(UButtonFont btn in btns)
 		{
 			fadeList.Add(btn.btn.gameObject);

@@ -227,7 +227,7 @@ public class SCG : SBase
 	public void FadeScene(int start, int end,bool isExit)
 	{
 		fadeList = new List<GameObject>();
-		fadeList.Add(UCanvas.senceBG.gameObject);
+		fadeList.Add(UCanvas.sceneBG.gameObject);
 		foreach(UButtonPic btn in btns)
 		{
 			fadeList.Add(btn.btn.gameObject);

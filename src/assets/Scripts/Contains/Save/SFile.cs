@@ -896,7 +896,7 @@ public class SFile : SBase
 	public void FadeScene(int start, int end, bool isExit)
 	{
 		fadeList = new List<GameObject>();
-		fadeList.Add(UCanvas.senceBG.gameObject);
+		fadeList.Add(UCanvas.sceneBG.gameObject);
 		UButtonPic[] array = btns;
 		foreach (UButtonPic uButtonPic in array)
 		{
