@@ -34,7 +34,7 @@ public static class UFont
     private static RectTransform font_rt;
     private static int messageBoxNum = 0;
     private static int nameBoxNum = 0;
-    private static int replayNum = 2000;
+    private static int replayNum = preReplayNum;
 
     public static int fontWidth;
     public static int fontHeight;
@@ -97,7 +97,7 @@ public static class UFont
         }
         BitmapFontS bmpf = BFH[s];
 
-        fontNode = fontNode = OVal.canvas.message.Dmessageboxlis[OVal.canvas.message.currentMessage].messageText;
+        fontNode = OVal.canvas.message.Dmessageboxlis[OVal.canvas.message.currentMessage].messageText;
         if (index < messageBoxNum && index < fontNode.transform.childCount)
         {
             font = fontNode.transform.GetChild(index).gameObject;
@@ -187,7 +187,7 @@ public static class UFont
 
     public static void SetDynamicMessageBoxFont(string s, OColor c, int index, ref Vector2 writePoint)
     {
-        fontNode = fontNode = OVal.canvas.message.Dmessageboxlis[OVal.canvas.message.currentMessage].messageText;
+        fontNode = OVal.canvas.message.Dmessageboxlis[OVal.canvas.message.currentMessage].messageText;
         if (index < messageBoxNum && index < fontNode.transform.childCount)
         {
             font = fontNode.transform.GetChild(index).gameObject;
@@ -1315,7 +1315,7 @@ public static class UFont
 
     public static float GetReadProcessCount()
     {
-        return (float)nowProcessFontIndex / (float)count * 1.0f;
+        return (float)nowProcessFontIndex / count;
     }
 
     private static Texture2D ChangeColorToWhite(Texture2D t)
