@@ -248,7 +248,7 @@ public class IEventMaker
 				{
 					this.choiceTimeMax = (this.choiceTime = -200);
 				}
-				OVal.canvas.TextChoice.SetuptChoiceEX(choiceList, v1 ? -2001 : Convert.ToInt32(iem.eventd.Argv[2]), v1 ? -2001 : Convert.ToInt32(iem.eventd.Argv[3]));
+				OVal.canvas.TextChoice.SetupChoiceEX(choiceList, v1 ? -2001 : Convert.ToInt32(iem.eventd.Argv[2]), v1 ? -2001 : Convert.ToInt32(iem.eventd.Argv[3]));
 				if (iem.eventd.Argv[5].Length > 0 || iem.eventd.Argv[6].Length > 0)
 				{
 					if (this.choiceTimeMax > 0)
@@ -632,7 +632,7 @@ public class IEventMaker
 			{
 				this.choiceTimeMax = (this.choiceTime = -200);
 			}
-			OVal.canvas.TextChoice.SetuptChoiceEX2(list, list2, list3, v ? -2001 : Convert.ToInt32(iem.eventd.Argv[2]), v ? -2001 : Convert.ToInt32(iem.eventd.Argv[3]), this.isOpenBottomImg, this.bottomImgPath, this.b_x, this.b_y, this.bomImgTx, this.customPos);
+			OVal.canvas.TextChoice.SetupChoiceEX2(list, list2, list3, v ? -2001 : Convert.ToInt32(iem.eventd.Argv[2]), v ? -2001 : Convert.ToInt32(iem.eventd.Argv[3]), this.isOpenBottomImg, this.bottomImgPath, this.b_x, this.b_y, this.bomImgTx, this.customPos);
 			if (iem.eventd.Argv[5].Length > 0 || iem.eventd.Argv[6].Length > 0)
 			{
 				if (this.choiceTimeMax > 0 )

@@ -8,8 +8,8 @@ using UnityEngine.EventSystems;
 
 public class CTextChoice : CChoiceBase
 {
-	private Texture2D bmp1;
-	private Texture2D bmp2;
+	private Texture2D normalTexture;
+	private Texture2D hoverTexture;
 	private USlider timeBar;
 	private int choiceSpace;
 	private bool isBottomImg;
@@ -26,10 +26,10 @@ public class CTextChoice : CChoiceBase
 	public CTextChoice()
 	{
 		DButton dbtn = OVal.data.system.Buttons[OVal.data.system.MessageBox.ChoiceButtonIndex];
-		bmp1 = LoadButtonTexture(dbtn.dfnBtnNormal.strName);
-		bmp2 = LoadButtonTexture(dbtn.dfnBtnHover.strName);
-		if (bmp1 != null) {
-			this.choiceSpace = bmp1.height / 4;
+		normalTexture = LoadButtonTexture(dbtn.dfnBtnNormal.strName);
+		hoverTexture = LoadButtonTexture(dbtn.dfnBtnHover.strName);
+		if (normalTexture != null) {
+			this.choiceSpace = normalTexture.height / 4;
 		}
 		this.timeBar = null;
 	}
@@ -50,7 +50,7 @@ public class CTextChoice : CChoiceBase
 
 		CachCurList(list);
 
-		int allHeight = bmp1.height * list.Length + (list.Length - 1) * choiceSpace;
+		int allHeight = normalTexture.height * list.Length + (list.Length - 1) * choiceSpace;
 
 		int ch = OVal.canvas.message.IsShow() ? OVal.data.GHeight - OVal.canvas.message.GetHeight() : OVal.data.GHeight;
 		int dTopY = (ch - allHeight) / 2;
@@ -59,9 +59,9 @@ public class CTextChoice : CChoiceBase
 		for (int i = 0, count = list.Length; i < count; i++) {
 			UButtonFont btn = new UButtonFont( UCanvas.ChoiceManage );
 
-			btn.SetBG (new Texture2D[]{bmp1, bmp2});
+			btn.SetBG (new Texture2D[]{normalTexture, hoverTexture});
 
-			btn.SetLocation((OVal.data.GWidth - bmp1.width) / 2, dTopY + selectedNum * (bmp1.height + choiceSpace));
+			btn.SetLocation((OVal.data.GWidth - normalTexture.width) / 2, dTopY + selectedNum * (normalTexture.height + choiceSpace));
 
 			string tmp_text = TextChange (list[i]);
 
@@ -125,13 +125,13 @@ public class CTextChoice : CChoiceBase
 	{
 		if (this.cachList != null) 
 		{
-			InitChoiceButton2(this.cachList);
+			RefreshChoiceButton(this.cachList);
 			this.cachExList = null;
 		}
 
 		if (this.cachHash != null)
 		{
-			SetuptChoiceEX22(this.cachHash,0,0);
+			RefreshChoiceEX(this.cachHash,0,0);
 			this.cachExList = null;
 		}
 
@@ -142,12 +142,12 @@ public class CTextChoice : CChoiceBase
 		}
 	}
 
-	public void InitChoiceButton2(string[] list)
+	public void RefreshChoiceButton(string[] list)
 	{
 		if (null == list || list.Length <= 0)
 			return;
 
-		int allHeight = bmp1.height * list.Length + (list.Length - 1) * choiceSpace;
+		int allHeight = normalTexture.height * list.Length + (list.Length - 1) * choiceSpace;
 		
 		int ch = OVal.canvas.message.IsShow() ? OVal.data.GHeight - OVal.canvas.message.GetHeight() : OVal.data.GHeight;
 		int dTopY = (ch - allHeight) / 2;
@@ -156,7 +156,7 @@ public class CTextChoice : CChoiceBase
 		for (int i = 0, count = list.Length; i < count; i++) {
 			UButtonFont btn = listUBtn[i];
 			
-			btn.SetBG( new Texture2D[]{bmp1, bmp2} );
+			btn.SetBG( new Texture2D[]{normalTexture, hoverTexture} );
 			
 			string tmp_text = TextChange (list[i]);
 
@@ -171,12 +171,12 @@ public class CTextChoice : CChoiceBase
 		m_bWaiting = true;
 	}
 	
-	public void SetuptChoiceEX22(Hashtable list, int x, int y)	// 这部分单独做了实现，用来创建游戏时选项框过长文字过多显示不全的情况
+	public void RefreshChoiceEX(Hashtable list, int x, int y)	// 这部分单独做了实现，用来创建游戏时选项框过长文字过多显示不全的情况
 	{ 
 		if (null == list || list.Count <= 0)
 			return;
 		
-		int allHeight = bmp1.height * list.Count + (list.Count - 1) * choiceSpace;
+		int allHeight = normalTexture.height * list.Count + (list.Count - 1) * choiceSpace;
 		
 		int ch = OVal.canvas.message.IsShow() ? OVal.data.GHeight - (int)(OVal.canvas.message.GetHeight() * OVal.zoomSceneF) : OVal.data.GHeight;
 		int dTopY = (ch - allHeight) / 2;
@@ -188,7 +188,7 @@ public class CTextChoice : CChoiceBase
 			
 			int key = (Int32)(temp.Key);
 			UButtonFont btn = btnDic[key];
-			btn.SetBG( new Texture2D[]{bmp1, bmp2} );
+			btn.SetBG( new Texture2D[]{normalTexture, hoverTexture} );
 			btn.SetText( tmp_text, OVal.data.system.FontUiColor);
 			btn.SetTextCenter();
 			
@@ -200,14 +200,14 @@ public class CTextChoice : CChoiceBase
 		m_bWaiting = true;
 	}
 	
-	public void SetuptChoiceEX(Hashtable list, int x, int y)	// 这部分单独做了实现，用来创建游戏时选项框过长文字过多显示不全的情况
+	public void SetupChoiceEX(Hashtable list, int x, int y)	// 这部分单独做了实现，用来创建游戏时选项框过长文字过多显示不全的情况
 	{ 
 		if (null == list || list.Count <= 0)
 			return;
 
 		this.CachCurHash (list);
 		
-		int allHeight = bmp1.height * list.Count + (list.Count - 1) * choiceSpace;
+		int allHeight = normalTexture.height * list.Count + (list.Count - 1) * choiceSpace;
 		
 		int ch = OVal.canvas.message.IsShow() ? OVal.data.GHeight - (int)(OVal.canvas.message.GetHeight() * OVal.zoomSceneF) : OVal.data.GHeight;
 		int dTopY = (ch - allHeight) / 2;
@@ -219,17 +219,17 @@ public class CTextChoice : CChoiceBase
 
 			UButtonFont btn = new UButtonFont( UCanvas.UIRoot );
 			
-			btn.SetBG( new Texture2D[]{bmp1, bmp2} );
+			btn.SetBG( new Texture2D[]{normalTexture, hoverTexture} );
 			
-			btn.SetLocation( x == -2001 ? (OVal.data.GWidth - bmp1.width) / 2 : x, (y == -2001 ? dTopY : y) + selectedNum * (bmp1.height + choiceSpace));
+			btn.SetLocation( x == -2001 ? (OVal.data.GWidth - normalTexture.width) / 2 : x, (y == -2001 ? dTopY : y) + selectedNum * (normalTexture.height + choiceSpace));
 			
 			btn.SetText( tmp_text, OVal.data.system.FontUiColor);
 			btn.SetTextCenter();
 
 			int key = (Int32)(temp.Key);
-			int int32 = key; // 这样该变量就是基本类型的局部变量形式
+			int choiceIndex = key; // 这样该变量就是基本类型的局部变量形式
 			btn.btn.onClick.AddListener (delegate {
-				ChoiceClick (btn, int32);
+				ChoiceClick (btn, choiceIndex);
 			});
 			
 			btn.SetDisplay(true);
@@ -244,7 +244,7 @@ public class CTextChoice : CChoiceBase
 		m_bWaiting = true;
 	}
 	
-	public void SetuptChoiceEX2(List<string> list,List<int> listIndex, List<string> listSetting, int x, int y,
+	public void SetupChoiceEX2(List<string> list,List<int> listIndex, List<string> listSetting, int x, int y,
 	                            bool isBottomImg, string bimgPath, int b_x, int b_y, string bimgTx, bool comPos)	// 自定义按钮格式、图片底板方式
 	{
 		this.isBottomImg = isBottomImg;
@@ -270,7 +270,7 @@ public class CTextChoice : CChoiceBase
 
 			CachCurEX(list);
 						
-			int allHeight = bmp1.height * list.Count + (list.Count - 1) * choiceSpace;
+			int allHeight = normalTexture.height * list.Count + (list.Count - 1) * choiceSpace;
 			
 			int ch = OVal.canvas.message.IsShow() ? OVal.data.GHeight - OVal.canvas.message.GetHeight() : OVal.data.GHeight;
 			int dTopY = (ch - allHeight) / 2;
@@ -281,15 +281,15 @@ public class CTextChoice : CChoiceBase
 
 				UButtonFont btn = new UButtonFont( UCanvas.UIRoot );
 				
-				btn.SetBG( new Texture2D[]{bmp1, bmp2} );
+				btn.SetBG( new Texture2D[]{normalTexture, hoverTexture} );
 				
-				btn.SetLocation( x == -2001 ? (OVal.data.GWidth - bmp1.width) / 2 : x, (y == -2001 ? dTopY : y) + selectedNum * (bmp1.height + choiceSpace));
+				btn.SetLocation( x == -2001 ? (OVal.data.GWidth - normalTexture.width) / 2 : x, (y == -2001 ? dTopY : y) + selectedNum * (normalTexture.height + choiceSpace));
 				
 				btn.SetText( tmp_text, OVal.data.system.FontUiColor);
 				btn.SetTextCenter();
 				
-				int int32 = listIndex[i];
-				btn.btn.onClick.AddListener( delegate { ChoiceClick( btn, int32 );});
+				int choiceIndex = listIndex[i];
+				btn.btn.onClick.AddListener( delegate { ChoiceClick( btn, choiceIndex );});
 				btn.SetDisplay(true);
 				
 				listUBtn.Add (btn);
@@ -389,8 +389,8 @@ public class CTextChoice : CChoiceBase
 				this.timeBar.DestroySlider();
 				this.timeBar = null;
 			}
-			this.bmp1 = null;
-			this.bmp2 = null;
+			this.normalTexture = null;
+			this.hoverTexture = null;
 			if(this.backGSprite != null){
 				this.backGSprite.Dispose();
 				this.backGSprite = null;
@@ -414,8 +414,8 @@ public class CTextChoice : CChoiceBase
 			iChoiceIndex = index;
 			this.CloseChoice();
 		} else {
-			int i_n = this.listUBtn.FindIndex( (i) => {return i == btn;} );
-			for (int i = i_n - 1; i >= 0; i--) {
+			int btnIndex = this.listUBtn.FindIndex( (i) => {return i == btn;} );
+			for (int i = btnIndex - 1; i >= 0; i--) {
 				if (listUBtn[i].isInRange()) {
 					if (listUBtn[i].IsClickEffective()) {
 						OInput.SendValidClickToIOS();
