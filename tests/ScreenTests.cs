@@ -129,7 +129,7 @@ public class ScreenTests
         Host.Start(g);
         Host.Frames(10);
         // ShowTalk keeps these buttons hidden: their click as the engine would send it.
-        OVal.canvas.message.Dmessageboxlis[3].messageBox.GetComponentsInChildren<Button>(true)[1].onClick.Invoke();
+        OVal.canvas.message.doubleMessageBoxes[3].messageBox.GetComponentsInChildren<Button>(true)[1].onClick.Invoke();
         Host.Frames(10);
         Assert.IsType<SFile>(OVal.scene);
         Slot(4);

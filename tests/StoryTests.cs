@@ -55,7 +55,7 @@ public class StoryTests
     public void TextShowsNameAndFaceATapAdvancesAnd109HidesIt()
     {
         Play(E(100, 0, T("Hi", "Amy", "f.png")), E(109, 0), Set(0, 1, 1), E(210, 0, "600"));
-        UDoubleMessageBox box = OVal.canvas.message.Dmessageboxlis[3];
+        UDoubleMessageBox box = OVal.canvas.message.doubleMessageBoxes[3];
         Assert.True(box.MessageBoxDisplay && box.NameTextDisplay && box.FaceBoxDisplay && OVal.bTextVisible);
         Assert.Equal(100, box.FaceWidth);
         List<string> log = OVal.system.replay.replay;
@@ -462,7 +462,7 @@ public class StoryTests
             Host.Tap(480, 300);
             TapTheLanguageButton();
             Host.Tap(480, 300);
-            Transform name = OVal.canvas.message.Dmessageboxlis[0].nameTxt.transform;
+            Transform name = OVal.canvas.message.doubleMessageBoxes[0].nameTxt.transform;
             Assert.Equal(0, OVal.canvas.message.currentMessage);
             Assert.True(name.GetChild(0).GetComponent<Image>() != null && name.GetChild(2).GetComponent<Image>() != null);
             Host.Tap(480, 300);

@@ -267,7 +267,7 @@ public class CMain
         flicker.Visible = false;
 
         message.AllVisible(false);  //右下角消息框清空
-        message.MegboxClear();
+        message.MsgboxClear();
 
         this.menu.SetDisplay(false);
         if (!OVal.isNormalGame)

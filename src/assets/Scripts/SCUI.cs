@@ -76,9 +76,9 @@ public class SCUI : SBase
                 }
             }
         }
-        for(int i =0; i < OVal.canvas.message.Dmessageboxlis.Length; i++)
+        for(int i =0; i < OVal.canvas.message.doubleMessageBoxes.Length; i++)
         {
-            if (OVal.canvas.message.Dmessageboxlis[i].MessageRootDisplay)
+            if (OVal.canvas.message.doubleMessageBoxes[i].MessageRootDisplay)
             {
                 OVal.canvas.message.isShowMessageBox = true;
                 OVal.canvas.message.AllMsgFadeOut();

@@ -121,7 +121,7 @@ public class SReplay : SBase
     /// <param name="text">Text.</param>
     public static void textAnalysis(ref string text)
     {
-        text = Regex.Replace(text, @"\\n", CMessage.CharToAScII(200));
+        text = Regex.Replace(text, @"\\n", CMessage.CharToAscii(200));
         text = Regex.Replace(text, @"\\[Vv]\[[0-9]+]", string.Empty);
         text = Regex.Replace(text, @"\\[Xx]\[[0-9]+]", string.Empty);
         text = Regex.Replace(text, @"\\[Tt]\[[0-9]+]", string.Empty);

@@ -791,7 +791,7 @@ public class URawImage
                 if (!string.IsNullOrEmpty(followname))
                 {
                     if (followname.Equals(OVal.canvas.message.currentName) && !OVal.canvas.message.WaitPress
-                        && OVal.canvas.message.DrawWait == 0 && !OVal.canvas.message.pause && OVal.canvas.message.aniBegain)
+                        && OVal.canvas.message.DrawWait == 0 && !OVal.canvas.message.pause && OVal.canvas.message.aniBegin)
                     {
                         isstopDynamic = true;
                     }
@@ -809,7 +809,7 @@ public class URawImage
                 else
                 {
                     if (!OVal.canvas.message.WaitPress && OVal.canvas.message.DrawWait == 0 &&
-                        !OVal.canvas.message.pause && OVal.canvas.message.aniBegain)
+                        !OVal.canvas.message.pause && OVal.canvas.message.aniBegin)
                     {
                         isstopDynamic = true;
                     }

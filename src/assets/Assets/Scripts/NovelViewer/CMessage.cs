@@ -11,7 +11,7 @@ public class CMessage
 		LINE_END = 200, COLOR = 202, S_VAR = 208, S_VAR_EX = 209, VAR_BLOCK = 210
 	}
 
-	public UDoubleMessageBox[] Dmessageboxlis = new UDoubleMessageBox[4];
+	public UDoubleMessageBox[] doubleMessageBoxes = new UDoubleMessageBox[4];
 
 	public bool isShowMessageBox = false;
 
@@ -29,7 +29,7 @@ public class CMessage
 
 	private bool MessageShowing;
 
-	private bool istextnull = false;
+	private bool isTextNull = false;
 
 	private string ShowingText;
 
@@ -47,15 +47,15 @@ public class CMessage
 
 	private bool FastShowText;
 
-	public bool aniBegain = false;
+	public bool aniBegin = false;
 
-	private int SHOWTEXTTYPE;
+	private int ShowTextType;
 
 	private int LoopTime = 0;
 
 	private bool b_BoxIsHighEnd;
 
-	private bool isDmessagedes = false;
+	private bool disposeOnClick = false;
 
 	public int currentMessage = 3;
 
@@ -75,29 +75,29 @@ public class CMessage
 		OVal.canvas.message.isShowMessageBox = bVisible;
 		for (int i = 0; i < 3; i++)
 		{
-			this.Dmessageboxlis[i].MessageBoxDisplay = bVisible;
+			this.doubleMessageBoxes[i].MessageBoxDisplay = bVisible;
 		}
 	}
 
 	public void MsgboxFadeIn()
 	{
-		this.Dmessageboxlis[this.currentMessage].MessageBoxDisplay = true;
+		this.doubleMessageBoxes[this.currentMessage].MessageBoxDisplay = true;
 	}
 
 	public void MsgboxFadeOut()
 	{
-		this.Dmessageboxlis[this.currentMessage].MessageBoxDisplay = false;
+		this.doubleMessageBoxes[this.currentMessage].MessageBoxDisplay = false;
 	}
 
 	public void AllMsgFadeOut()
 	{
-		for (int i = 0; i < this.Dmessageboxlis.Length; i++)
+		for (int i = 0; i < this.doubleMessageBoxes.Length; i++)
 		{
-			this.Dmessageboxlis[i].MessageBoxDisplay = false;
+			this.doubleMessageBoxes[i].MessageBoxDisplay = false;
 		}
 	}
 
-	public void MegboxClear()
+	public void MsgboxClear()
 	{
 		UMessageBox.ClearAllText();
 		this.WaitPress = false;
@@ -120,7 +120,7 @@ public class CMessage
 
 	public bool MessageTextIsNull()
 	{
-		return !this.Dmessageboxlis[this.currentMessage].TextViewportDisplay && !this.Dmessageboxlis[this.currentMessage].NameTextDisplay;
+		return !this.doubleMessageBoxes[this.currentMessage].TextViewportDisplay && !this.doubleMessageBoxes[this.currentMessage].NameTextDisplay;
 	}
 
 	public int GetHeight()
@@ -133,18 +133,18 @@ public class CMessage
 		switch (pos)
 		{
 		case 0:
-            this.Dmessageboxlis[currentMessage].SetMessageBoxLocation(this.data.Talk.backX, this.data.Talk.backY);
+            this.doubleMessageBoxes[currentMessage].SetMessageBoxLocation(this.data.Talk.backX, this.data.Talk.backY);
 			break;
 		case 1:
-			this.Dmessageboxlis[this.currentMessage].SetMessageBoxLocation(this.data.Talk.backX, (int)((float)(OVal.data.GHeight - UMessageBox.MessageBoxHeight) * 0.5f));
+			this.doubleMessageBoxes[this.currentMessage].SetMessageBoxLocation(this.data.Talk.backX, (int)((OVal.data.GHeight - UMessageBox.MessageBoxHeight) * 0.5f));
 			break;
 		case 2:
-			this.Dmessageboxlis[this.currentMessage].SetMessageBoxLocation(this.data.Talk.backX, OVal.data.GHeight - (this.data.Talk.backY + UMessageBox.MessageBoxHeight));
+			this.doubleMessageBoxes[this.currentMessage].SetMessageBoxLocation(this.data.Talk.backX, OVal.data.GHeight - (this.data.Talk.backY + UMessageBox.MessageBoxHeight));
 			break;
 		}
-		this.Dmessageboxlis[this.currentMessage].SetTextViewportLocation(this.data.Talk.textX, this.data.Talk.textY);
+		this.doubleMessageBoxes[this.currentMessage].SetTextViewportLocation(this.data.Talk.textX, this.data.Talk.textY);
 		this.HighEndBoxSetting(pos);
-		this.Dmessageboxlis[this.currentMessage].SetNameBoxLocation(this.data.Name.backX, this.data.Name.backY);
+		this.doubleMessageBoxes[this.currentMessage].SetNameBoxLocation(this.data.Name.backX, this.data.Name.backY);
 		for (int i = 0; i < this.m_menuButtons.Length; i++)
 		{
 			UButton ubutton = this.m_menuButtons[i];
@@ -155,15 +155,15 @@ public class CMessage
 		}
 		if (this.data.Name.isCenter)
 		{
-			this.Dmessageboxlis[this.currentMessage].SetNameCenter();
+			this.doubleMessageBoxes[this.currentMessage].SetNameCenter();
 		}
 		else
 		{
-			this.Dmessageboxlis[this.currentMessage].SetNameLocation(this.data.Name.textX, this.data.Name.textY);
+			this.doubleMessageBoxes[this.currentMessage].SetNameLocation(this.data.Name.textX, this.data.Name.textY);
 		}
 		if (this.data.FaceInMessageBox())
 		{
-			this.Dmessageboxlis[this.currentMessage].SetFaceBoxLocation(0, this.data.Talk.FaceBorderY);
+			this.doubleMessageBoxes[this.currentMessage].SetFaceBoxLocation(0, this.data.Talk.FaceBorderY);
 		}
 	}
 
@@ -171,53 +171,41 @@ public class CMessage
 	{
 		if (this.b_BoxIsHighEnd)
 		{
-			string[] array = this.Args[16].Split(new char[]
+			string[] settings = this.Args[16].Split(new char[]
 			{
 				'|'
 			});
-			if (array.Length >= 1 && this.Args[7].Equals("1"))
+			if (settings.Length >= 1 && this.Args[7].Equals("1"))
 			{
-				string[] array2 = array[0].Split(new char[]
+				string[] background = settings[0].Split(new char[]
 				{
 					','
 				});
-				if (array2[0].Equals("1"))
+				if (background[0].Equals("1"))
 				{
-					Texture2D texture2D = OBitmap.LoadBitmap(PathHelper.GetUIPath(array2[1]));
-					this.Dmessageboxlis[this.currentMessage].SetMessageBoxBG(texture2D);
+					this.doubleMessageBoxes[this.currentMessage].SetMessageBoxBG(OBitmap.LoadBitmap(PathHelper.GetUIPath(background[1])));
 				}
 				else
 				{
-					Texture2D texture2D2 = OBitmap.LoadBitmap(PathHelper.GetUIPath(this.data.Talk.backImage.strName));
-					this.Dmessageboxlis[this.currentMessage].SetMessageBoxBG(texture2D2);
+					this.doubleMessageBoxes[this.currentMessage].SetMessageBoxBG(OBitmap.LoadBitmap(PathHelper.GetUIPath(this.data.Talk.backImage.strName)));
 				}
 			}
-			if (array.Length >= 2)
+			if (settings.Length >= 2)
 			{
-				string[] array3 = array[1].Split(new char[]
+				string[] position = settings[1].Split(new char[]
 				{
 					','
 				});
-				bool flag;
-				if (array3[0].Equals("1"))
+				if (position[0].Equals("1"))
 				{
-					flag = true;
-				}
-				else
-				{
-					flag = false;
-				}
-				if (flag)
-				{
-					Vector2 location = new Vector2((float)int.Parse(array3[1]), (float)int.Parse(array3[2]));
-					this.Dmessageboxlis[this.currentMessage].SetMessageBoxLocation((int)location.x, (int)location.y);
+					Vector2 location = new Vector2(int.Parse(position[1]), int.Parse(position[2]));
+					this.doubleMessageBoxes[this.currentMessage].SetMessageBoxLocation((int)location.x, (int)location.y);
 				}
 			}
 		}
 		else if (this.Args[7].Equals("1"))
 		{
-			Texture2D texture2D3 = OBitmap.LoadBitmap(PathHelper.GetUIPath(this.data.Talk.backImage.strName));
-			this.Dmessageboxlis[this.currentMessage].SetMessageBoxBG(texture2D3);
+			this.doubleMessageBoxes[this.currentMessage].SetMessageBoxBG(OBitmap.LoadBitmap(PathHelper.GetUIPath(this.data.Talk.backImage.strName)));
 		}
 	}
 
@@ -232,8 +220,8 @@ public class CMessage
 			OInput.SendValidClickToIOS();
 		}
 		this.CachCurList(args);
-		bool flag = false;
-		this.aniBegain = true;
+		bool isAligned = false;
+		this.aniBegin = true;
 		if (args.Length >= 17)
 		{
 			this.b_BoxIsHighEnd = true;
@@ -244,27 +232,27 @@ public class CMessage
 		}
 		if (this.b_BoxIsHighEnd)
 		{
-			string[] array = args[16].Split(new char[]
+			string[] settings = args[16].Split(new char[]
 			{
 				'|'
 			});
-			if (array.Length >= 4)
+			if (settings.Length >= 4)
 			{
-				AdanceTextData adanceTextData = new AdanceTextData(array[3]);
+				AdanceTextData adanceTextData = new AdanceTextData(settings[3]);
 				if (adanceTextData != null)
 				{
 					if (adanceTextData.type == 0)
 					{
 						this.currentMessage = 3;
-						flag = false;
+						isAligned = false;
 					}
 					else
 					{
 						this.currentMessage = adanceTextData.alignmentpos;
-						flag = true;
+						isAligned = true;
 						if (adanceTextData.clickdispose == 1)
 						{
-							this.isDmessagedes = true;
+							this.disposeOnClick = true;
 						}
 					}
 				}
@@ -272,22 +260,22 @@ public class CMessage
 			else
 			{
 				this.currentMessage = 3;
-				flag = false;
+				isAligned = false;
 			}
 		}
 		else
 		{
 			this.currentMessage = 3;
-			flag = false;
+			isAligned = false;
 		}
-		for (int i = 0; i < this.Dmessageboxlis.Length; i++)
+		for (int i = 0; i < this.doubleMessageBoxes.Length; i++)
 		{
 			if (i == this.currentMessage)
 			{
-				this.Dmessageboxlis[i].MessageBoxDisplay = true;
+				this.doubleMessageBoxes[i].MessageBoxDisplay = true;
 				this.Args = (string[])args.Clone();
 				this.FastShowText = showUpdate;
-				if (!flag)
+				if (!isAligned)
 				{
 					this.SetMessagePosition(Convert.ToInt32(args[5]));
 				}
@@ -296,8 +284,8 @@ public class CMessage
 					this.SetMessagePosition(this.currentMessage);
 				}
 				this.DrawSpeed = this.TempSpeed;
-				this.Dmessageboxlis[i].MessageBoxBGDisplay = args[7].Equals("1");
-				this.Dmessageboxlis[i].NameBoxDisplay = (args[7].Equals("1") && args[0].Length > 0);
+				this.doubleMessageBoxes[i].MessageBoxBGDisplay = args[7].Equals("1");
+				this.doubleMessageBoxes[i].NameBoxDisplay = (args[7].Equals("1") && args[0].Length > 0);
 				for (int j = 0; j < this.m_menuButtons.Length; j++)
 				{
 					if (this.m_menuButtons[j] != null)
@@ -305,29 +293,29 @@ public class CMessage
 						this.m_menuButtons[j].SetDisplay(false);
 					}
 				}
-				this.Dmessageboxlis[i].TextViewportDisplay = (args[2].Length > 0);
-				this.Dmessageboxlis[i].NameTextDisplay = (args[0].Length > 0);
-				if (this.Dmessageboxlis[i].NameTextDisplay)
+				this.doubleMessageBoxes[i].TextViewportDisplay = (args[2].Length > 0);
+				this.doubleMessageBoxes[i].NameTextDisplay = (args[0].Length > 0);
+				if (this.doubleMessageBoxes[i].NameTextDisplay)
 				{
-					this.Dmessageboxlis[i].ClearNameText();
+					this.doubleMessageBoxes[i].ClearNameText();
 					string text = CMessage.MadeStringForBlock(args[0], 0, 210);
 					this.currentName = text;
 					OVal.system.replay.Add(text, true);
 					if (args[1].Length > 0)
 					{
-						this.Dmessageboxlis[i].SetNameText(text, new OColor(args[1]));
+						this.doubleMessageBoxes[i].SetNameText(text, new OColor(args[1]));
 					}
 					else
 					{
-						this.Dmessageboxlis[i].SetNameText(text, this.color);
+						this.doubleMessageBoxes[i].SetNameText(text, this.color);
 					}
 					if (this.data.Name.isCenter)
 					{
-						this.Dmessageboxlis[i].SetNameCenter();
+						this.doubleMessageBoxes[i].SetNameCenter();
 					}
 					else
 					{
-						this.Dmessageboxlis[i].SetNameLocation(this.data.Name.textX, this.data.Name.textY);
+						this.doubleMessageBoxes[i].SetNameLocation(this.data.Name.textX, this.data.Name.textY);
 					}
 				}
 				else
@@ -335,27 +323,27 @@ public class CMessage
 					this.currentName = string.Empty;
 				}
 				this.FaceOfsX = 0;
-				this.Dmessageboxlis[i].FaceBoxDisplay = (this.Dmessageboxlis[i].TextViewportDisplay && args[3].Length > 0);
-				if (this.Dmessageboxlis[i].FaceBoxDisplay)
+				this.doubleMessageBoxes[i].FaceBoxDisplay = (this.doubleMessageBoxes[i].TextViewportDisplay && args[3].Length > 0);
+				if (this.doubleMessageBoxes[i].FaceBoxDisplay)
 				{
-					this.Dmessageboxlis[i].SetFace(OBitmap.LoadBitmap("Game/Graphics/Face/" + args[3]));
+					this.doubleMessageBoxes[i].SetFace(OBitmap.LoadBitmap("Game/Graphics/Face/" + args[3]));
 					if (args[4].Equals("0"))
 					{
 						switch (this.data.FaceStyle)
 						{
 						case 0:
 							this.FaceOfsX = UMessageBox.FaceWidth;
-							this.Dmessageboxlis[i].SetFaceBoxLocation(0, this.Dmessageboxlis[i].MessageBoxHeight - UMessageBox.FaceHeight);
-							this.Dmessageboxlis[i].SetTextViewportLocation((int)(this.Dmessageboxlis[i].getTextViewportLocation().x + (float)UMessageBox.FaceWidth), (int)(-(int)UMessageBox.getTextViewportLocation().y));
+							this.doubleMessageBoxes[i].SetFaceBoxLocation(0, this.doubleMessageBoxes[i].MessageBoxHeight - UMessageBox.FaceHeight);
+							this.doubleMessageBoxes[i].SetTextViewportLocation((int)(this.doubleMessageBoxes[i].getTextViewportLocation().x + UMessageBox.FaceWidth), -(int)UMessageBox.getTextViewportLocation().y);
 							break;
 						case 1:
-							this.Dmessageboxlis[i].SetFaceBoxLocation(this.data.Talk.FaceBorderX, this.data.Talk.FaceBorderY);
-							this.Dmessageboxlis[i].SetFaceLocation(0, this.Dmessageboxlis[i].FaceBoxHeight - UMessageBox.FaceHeight);
+							this.doubleMessageBoxes[i].SetFaceBoxLocation(this.data.Talk.FaceBorderX, this.data.Talk.FaceBorderY);
+							this.doubleMessageBoxes[i].SetFaceLocation(0, this.doubleMessageBoxes[i].FaceBoxHeight - UMessageBox.FaceHeight);
 							this.FaceOfsX = 0;
 							break;
 						case 2:
 							this.FaceOfsX = 0;
-							this.Dmessageboxlis[i].SetFaceBoxLocation(0, -this.Dmessageboxlis[i].FaceHeight);
+							this.doubleMessageBoxes[i].SetFaceBoxLocation(0, -this.doubleMessageBoxes[i].FaceHeight);
 							break;
 						}
 					}
@@ -365,14 +353,14 @@ public class CMessage
 						switch (this.data.FaceStyle)
 						{
 						case 0:
-							this.Dmessageboxlis[i].SetFaceBoxLocation(this.Dmessageboxlis[i].MessageBoxWidth - this.Dmessageboxlis[i].FaceWidth, this.Dmessageboxlis[i].MessageBoxHeight - this.Dmessageboxlis[i].FaceHeight);
+							this.doubleMessageBoxes[i].SetFaceBoxLocation(this.doubleMessageBoxes[i].MessageBoxWidth - this.doubleMessageBoxes[i].FaceWidth, this.doubleMessageBoxes[i].MessageBoxHeight - this.doubleMessageBoxes[i].FaceHeight);
 							break;
 						case 1:
-							this.Dmessageboxlis[i].SetFaceBoxLocation(this.Dmessageboxlis[i].MessageBoxWidth - (this.Dmessageboxlis[i].FaceBoxWidth + this.data.Talk.FaceBorderX), this.data.Talk.FaceBorderY);
-							this.Dmessageboxlis[i].SetFaceLocation(0, this.Dmessageboxlis[i].FaceBoxHeight - this.Dmessageboxlis[i].FaceHeight);
+							this.doubleMessageBoxes[i].SetFaceBoxLocation(this.doubleMessageBoxes[i].MessageBoxWidth - (this.doubleMessageBoxes[i].FaceBoxWidth + this.data.Talk.FaceBorderX), this.data.Talk.FaceBorderY);
+							this.doubleMessageBoxes[i].SetFaceLocation(0, this.doubleMessageBoxes[i].FaceBoxHeight - this.doubleMessageBoxes[i].FaceHeight);
 							break;
 						case 2:
-							this.Dmessageboxlis[i].SetFaceBoxLocation(this.Dmessageboxlis[i].MessageBoxWidth - this.Dmessageboxlis[i].FaceWidth, -this.Dmessageboxlis[i].FaceHeight);
+							this.doubleMessageBoxes[i].SetFaceBoxLocation(this.doubleMessageBoxes[i].MessageBoxWidth - this.doubleMessageBoxes[i].FaceWidth, -this.doubleMessageBoxes[i].FaceHeight);
 							break;
 						}
 					}
@@ -380,7 +368,7 @@ public class CMessage
 				this.MessageText = args[2];
 				OVal.system.replay.Add(CMessage.MadeStringForBlock(args[2], 0, 0), false);
 				this.MessageShowing = true;
-				this.istextnull = ((this.MessageText.Length == 0) ? true : false);
+				this.isTextNull = this.MessageText.Length == 0;
 				this.ShowingText = this.MessageText.Clone().ToString();
 				this.UpdateMessage(this.FastShowText, true);
 			}
@@ -411,9 +399,9 @@ public class CMessage
 
 	public void Dispose()
 	{
-		for (int i = 0; i < this.Dmessageboxlis.Length; i++)
+		for (int i = 0; i < this.doubleMessageBoxes.Length; i++)
 		{
-			this.Dmessageboxlis[i].InitAndClearAll();
+			this.doubleMessageBoxes[i].InitAndClearAll();
 		}
 		for (int j = 0; j < this.m_menuButtons.Length; j++)
 		{
@@ -436,12 +424,12 @@ public class CMessage
 		this.ShowingText = string.Empty;
 		this.DrawWait = 0;
 		this.WaitPress = false;
-		this.istextnull = false;
-		if (this.isDmessagedes)
+		this.isTextNull = false;
+		if (this.disposeOnClick)
 		{
-			this.Dmessageboxlis[this.currentMessage].ClearAllText();
-			this.Dmessageboxlis[this.currentMessage].messageBox.SetActive(false);
-			this.isDmessagedes = false;
+			this.doubleMessageBoxes[this.currentMessage].ClearAllText();
+			this.doubleMessageBoxes[this.currentMessage].messageBox.SetActive(false);
+			this.disposeOnClick = false;
 		}
 	}
 
@@ -543,7 +531,7 @@ public class CMessage
 					this.TerminateMessage();
 					this.WaitPress = false;
 				}
-				if (this.IsSpeedread() || this.IsNextMessage() || this.istextnull)
+				if (this.IsSpeedread() || this.IsNextMessage() || this.isTextNull)
 				{
 					if (this.ShowingText.Length <= 0)
 					{
@@ -553,10 +541,10 @@ public class CMessage
 					return;
 				}
 			}
-			bool flag = false;
+			bool fastForward = false;
 			if (this.IsSpeedread())
 			{
-				flag = true;
+				fastForward = true;
 				this.DrawSpeed = this.TempSpeed;
 				this.DrawWait = 0;
 			}
@@ -564,7 +552,7 @@ public class CMessage
 			{
 				if (this.IsNextMessage())
 				{
-					flag = true;
+					fastForward = true;
 					this.DrawSpeed = this.TempSpeed;
 					this.DrawWait = 0;
 				}
@@ -577,15 +565,15 @@ public class CMessage
 				{
 					if (this.IsSpeedread())
 					{
-						this.SHOWTEXTTYPE = 102;
+						this.ShowTextType = 102;
 					}
 					else
 					{
 						this.LoadFontReadSpeedSetting();
 					}
-					if (this.SHOWTEXTTYPE > 0)
+					if (this.ShowTextType > 0)
 					{
-						this.LoopTime = this.SHOWTEXTTYPE;
+						this.LoopTime = this.ShowTextType;
 						if (this.ShowingText.Length > 500)
 						{
 							this.LoopTime = 2;
@@ -596,11 +584,11 @@ public class CMessage
 						string text = this.ShowingText.Substring(0, 1);
 						this.ShowingText = this.ShowingText.Substring(1);
 						char c = text.ToCharArray()[0];
-						if (c == '\u00c8')
+						if (c == (int)CONTROL_CODES.LINE_END)
 						{
-							this.Dmessageboxlis[this.currentMessage].writePoint.y -= UFont.fontHeight * 1.5f;
-							this.Dmessageboxlis[this.currentMessage].writePoint.x = 0f;
-							if (this.SHOWTEXTTYPE == 101)
+							this.doubleMessageBoxes[this.currentMessage].writePoint.y -= UFont.fontHeight * 1.5f;
+							this.doubleMessageBoxes[this.currentMessage].writePoint.x = 0f;
+							if (this.ShowTextType == 101)
 							{
 								this.DrawWait = 4;
 								break;
@@ -611,7 +599,7 @@ public class CMessage
 							this.DrawWait += Convert.ToInt32(this.TextToTemp("[", "]", "\\[([0-9| ]+)]"));
 							break;
 						}
-						else if (c == '\u00ca')
+						else if (c == (int)CONTROL_CODES.COLOR)
 						{
 							this.color = new OColor(this.TextToTemp("[", "]", "\\[([0-9| ]+[，,][0-9| ]+[，,][0-9| ]+)]"));
 						}
@@ -645,26 +633,26 @@ public class CMessage
 							}
 							if (c == '\u00cf')
 							{
-								if (!flag)
+								if (!fastForward)
 								{
 									this.pause = true;
 									break;
 								}
 							}
-							else if (c == '\u00d0')
+							else if (c == (int)CONTROL_CODES.S_VAR)
 							{
-								int num = Convert.ToInt32(this.TextToTemp("[", "]", "\\[([0-9| ]+)]"));
-								this.ShowingText = OVal.system.vars.GetVar(num - 1) + this.ShowingText;
+								int varId = Convert.ToInt32(this.TextToTemp("[", "]", "\\[([0-9| ]+)]"));
+								this.ShowingText = OVal.system.vars.GetVar(varId - 1) + this.ShowingText;
 							}
-							else if (c == '\u00d1')
+							else if (c == (int)CONTROL_CODES.S_VAR_EX)
 							{
-								int num2 = Convert.ToInt32(this.TextToTemp("[", "]", "\\[([0-9| ]+)]"));
-								this.ShowingText = OVal.system.varsEx.GetExVar(num2 - 1) + this.ShowingText;
+								int exVarId = Convert.ToInt32(this.TextToTemp("[", "]", "\\[([0-9| ]+)]"));
+								this.ShowingText = OVal.system.varsEx.GetExVar(exVarId - 1) + this.ShowingText;
 							}
-							else if (c == '\u00d2')
+							else if (c == (int)CONTROL_CODES.VAR_BLOCK)
 							{
-								int num3 = Convert.ToInt32(this.TextToTemp("[", "]", "\\[([0-9| ]+)]"));
-								this.ShowingText = CMessage.MadeStringForBlock(OVal.system.strGame.GetString(num3 - 1), 0, 210) + this.ShowingText;
+								int stringId = Convert.ToInt32(this.TextToTemp("[", "]", "\\[([0-9| ]+)]"));
+								this.ShowingText = CMessage.MadeStringForBlock(OVal.system.strGame.GetString(stringId - 1), 0, 210) + this.ShowingText;
 							}
 							else
 							{
@@ -675,14 +663,14 @@ public class CMessage
 								}
 								if (c == '\u00d4')
 								{
-									this.Dmessageboxlis[this.currentMessage].writePoint.x = 0f;
+									this.doubleMessageBoxes[this.currentMessage].writePoint.x = 0f;
 								}
 								else
 								{
-									this.Dmessageboxlis[this.currentMessage].SetTextAppend(text, this.color);
-									if (!flag)
+									this.doubleMessageBoxes[this.currentMessage].SetTextAppend(text, this.color);
+									if (!fastForward)
 									{
-										if (this.SHOWTEXTTYPE > 0 && this.SHOWTEXTTYPE <= 10)
+										if (this.ShowTextType > 0 && this.ShowTextType <= 10)
 										{
 											this.LoopTime--;
 											if (this.LoopTime <= 0)
@@ -690,12 +678,12 @@ public class CMessage
 												break;
 											}
 										}
-										else if (this.SHOWTEXTTYPE <= 100)
+										else if (this.ShowTextType <= 100)
 										{
 											break;
 										}
 									}
-									else if (this.SHOWTEXTTYPE == 102)
+									else if (this.ShowTextType == 102)
 									{
 										if (init)
 										{
@@ -721,7 +709,7 @@ public class CMessage
 						this.ShowingText = string.Empty;
 						this.WaitPress = true;
 						this.currentName = string.Empty;
-						this.aniBegain = false;
+						this.aniBegin = false;
 						if (this.IsAutoNext() && this.AutoWaitCount <= 0)
 						{
 							this.AutoWaitCount = 60;
@@ -740,56 +728,56 @@ public class CMessage
 	public string GetChatMessage(string str)
 	{
 		str = CMessage.MadeStringForBlock(str, 0, 0);
-		string text3 = string.Empty;
+		string result = string.Empty;
 		if (str.Length >= 0)
 		{
 			while (str.Length > 0)
 			{
-				string text = str.Substring(0, 1);
+				string letter = str.Substring(0, 1);
 				str = str.Substring(1);
-				char c = text.ToCharArray()[0];
-				if (c == '\u00c8')
+				char c = letter.ToCharArray()[0];
+				if (c == (int)CONTROL_CODES.LINE_END)
 				{
 					continue;
 				}
-				if (c == '\u00ca')
+				if (c == (int)CONTROL_CODES.COLOR)
 				{
-					string text2 = string.Empty;
-					string[] array = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+[，,][0-9| ]+[，,][0-9| ]+)]");
-					str = array[1];
-					OColor color = new OColor(array[0]);
-					text2 += color.R.ToString("x8");
-					Debug.Log("XXXXXXXXXXXXXXXXXXXXX=" + text2);
+					string colorHex = string.Empty;
+					string[] parts = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+[，,][0-9| ]+[，,][0-9| ]+)]");
+					str = parts[1];
+					OColor color = new OColor(parts[0]);
+					colorHex += color.R.ToString("x8");
+					Debug.Log("XXXXXXXXXXXXXXXXXXXXX=" + colorHex);
 					continue;
 				}
-				if (c == '\u00d0')
+				if (c == (int)CONTROL_CODES.S_VAR)
 				{
-					string[] array2 = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
-					str = array2[1];
-					int num = Convert.ToInt32(array2[0]);
-					str = OVal.system.vars.GetVar(num - 1) + str;
+					string[] parts = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
+					str = parts[1];
+					int varId = Convert.ToInt32(parts[0]);
+					str = OVal.system.vars.GetVar(varId - 1) + str;
 					continue;
 				}
-				if (c == '\u00d1')
+				if (c == (int)CONTROL_CODES.S_VAR_EX)
 				{
-					string[] array3 = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
-					str = array3[1];
-					int num2 = Convert.ToInt32(array3[0]);
-					str = OVal.system.varsEx.GetExVar(num2 - 1) + str;
+					string[] parts = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
+					str = parts[1];
+					int exVarId = Convert.ToInt32(parts[0]);
+					str = OVal.system.varsEx.GetExVar(exVarId - 1) + str;
 					continue;
 				}
-				if (c == '\u00d2')
+				if (c == (int)CONTROL_CODES.VAR_BLOCK)
 				{
-					string[] array4 = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
-					str = array4[1];
-					int num3 = Convert.ToInt32(array4[0]);
-					str = CMessage.MadeStringForBlock(OVal.system.strGame.GetString(num3 - 1), 0, 210) + str;
+					string[] parts = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
+					str = parts[1];
+					int stringId = Convert.ToInt32(parts[0]);
+					str = CMessage.MadeStringForBlock(OVal.system.strGame.GetString(stringId - 1), 0, 210) + str;
 					continue;
 				}
-				text3 += text;
+				result += letter;
 			}
 		}
-		return text3;
+		return result;
 	}
 
 	private bool IsNewLineAuto(string smin, int TDrawX)
@@ -802,14 +790,14 @@ public class CMessage
 		this.DrawWait = 0;
 		this.WaitPress = false;
 		this.ShowingText = string.Empty;
-		if (this.Dmessageboxlis[this.currentMessage].IsActiveText)
+		if (this.doubleMessageBoxes[this.currentMessage].IsActiveText)
 		{
-			this.Dmessageboxlis[this.currentMessage].ClearTalkText();
+			this.doubleMessageBoxes[this.currentMessage].ClearTalkText();
 		}
 		this.color = OVal.data.system.FontTalkColor;
 		this.ShowingText = this.MessageText;
 		this.ShowingText = CMessage.MadeStringForMessage(this.ShowingText);
-		this.istextnull = ((this.ShowingText.Length == 0) ? true : false);
+		this.isTextNull = this.ShowingText.Length == 0;
 		this.MessageText = string.Empty;
 	}
 
@@ -821,48 +809,48 @@ public class CMessage
 		}
 		str = str.Replace("\\\\[Nn]\\\\[Nn]", "\\\\m");
 		Regex regex = new Regex(str);
-		string[] array = regex.Split("\\\\[Nn]");
-		if (array.Length <= 0)
+		string[] parts = regex.Split("\\\\[Nn]");
+		if (parts.Length <= 0)
 		{
 			return str;
 		}
-		string text = string.Empty;
-		for (int i = 0; i < array.Length - 1; i++)
+		string result = string.Empty;
+		for (int i = 0; i < parts.Length - 1; i++)
 		{
-			text += array[i];
+			result += parts[i];
 		}
-		text += array[array.Length - 1];
-		return text;
+		result += parts[parts.Length - 1];
+		return result;
 	}
 
 	public static string TextAnalysis(string str)
 	{
 		string text = str;
-		text = text.Replace("|n", CMessage.CharToAScII(200));
-		text = Regex.Replace(text, "\\\\[Nn]", CMessage.CharToAScII(200));
-		text = Regex.Replace(text, "\\\\\\|[Nn]", CMessage.CharToAScII(200));
-		text = Regex.Replace(text, "\\\\[Cc]([[0-9]+,[0-9]+,[0-9]+])", CMessage.CharToAScII(202) + "$1");
-		text = Regex.Replace(text, "\\\\\\|", CMessage.CharToAScII(204));
-		text = Regex.Replace(text, "\\\\\\.", CMessage.CharToAScII(205));
-		text = Regex.Replace(text, "\\\\[Ww]([[0-9]+])", CMessage.CharToAScII(201) + "$1");
-		text = Regex.Replace(text, "\\\\>", CMessage.CharToAScII(206));
-		text = Regex.Replace(text, "\\\\=", CMessage.CharToAScII(207));
-		text = Regex.Replace(text, "\\\\[Vv]([[0-9]+])", CMessage.CharToAScII(208) + "$1");
-		text = Regex.Replace(text, "\\\\[Xx]([[0-9]+])", CMessage.CharToAScII(209) + "$1");
-		text = Regex.Replace(text, "\\\\[Tt]([[0-9]+])", CMessage.CharToAScII(210) + "$1");
-		text = Regex.Replace(text, "\\\\[Ss]([[0-9]+])", CMessage.CharToAScII(203) + "$1");
-		text = Regex.Replace(text, "\\\\[Mm]", CMessage.CharToAScII(212));
-		return Regex.Replace(text, "\\\\[Ll]", CMessage.CharToAScII(211));
+		text = text.Replace("|n", CMessage.CharToAscii(200));
+		text = Regex.Replace(text, "\\\\[Nn]", CMessage.CharToAscii(200));
+		text = Regex.Replace(text, "\\\\\\|[Nn]", CMessage.CharToAscii(200));
+		text = Regex.Replace(text, "\\\\[Cc]([[0-9]+,[0-9]+,[0-9]+])", CMessage.CharToAscii(202) + "$1");
+		text = Regex.Replace(text, "\\\\\\|", CMessage.CharToAscii(204));
+		text = Regex.Replace(text, "\\\\\\.", CMessage.CharToAscii(205));
+		text = Regex.Replace(text, "\\\\[Ww]([[0-9]+])", CMessage.CharToAscii(201) + "$1");
+		text = Regex.Replace(text, "\\\\>", CMessage.CharToAscii(206));
+		text = Regex.Replace(text, "\\\\=", CMessage.CharToAscii(207));
+		text = Regex.Replace(text, "\\\\[Vv]([[0-9]+])", CMessage.CharToAscii(208) + "$1");
+		text = Regex.Replace(text, "\\\\[Xx]([[0-9]+])", CMessage.CharToAscii(209) + "$1");
+		text = Regex.Replace(text, "\\\\[Tt]([[0-9]+])", CMessage.CharToAscii(210) + "$1");
+		text = Regex.Replace(text, "\\\\[Ss]([[0-9]+])", CMessage.CharToAscii(203) + "$1");
+		text = Regex.Replace(text, "\\\\[Mm]", CMessage.CharToAscii(212));
+		return Regex.Replace(text, "\\\\[Ll]", CMessage.CharToAscii(211));
 	}
 
 	public static string TextAnalysis1(string str)
 	{
 		str = str.Replace("/", "\\");
 		string text = str;
-		text = Regex.Replace(text, "\\\\[Cc]([[0-9]+,[0-9]+,[0-9]+])", CMessage.CharToAScII(202) + "$1");
-		text = Regex.Replace(text, "\\\\[Vv]([[0-9]+])", CMessage.CharToAScII(208) + "$1");
-		text = Regex.Replace(text, "\\\\[Xx]([[0-9]+])", CMessage.CharToAScII(209) + "$1");
-		return Regex.Replace(text, "\\\\[Tt]([[0-9]+])", CMessage.CharToAScII(210) + "$1");
+		text = Regex.Replace(text, "\\\\[Cc]([[0-9]+,[0-9]+,[0-9]+])", CMessage.CharToAscii(202) + "$1");
+		text = Regex.Replace(text, "\\\\[Vv]([[0-9]+])", CMessage.CharToAscii(208) + "$1");
+		text = Regex.Replace(text, "\\\\[Xx]([[0-9]+])", CMessage.CharToAscii(209) + "$1");
+		return Regex.Replace(text, "\\\\[Tt]([[0-9]+])", CMessage.CharToAscii(210) + "$1");
 	}
 
 	public static string TextAnalysisNull(string str)
@@ -900,143 +888,143 @@ public class CMessage
 			return string.Empty;
 		}
 		str = CMessage.TextAnalysis(str);
-		string text = string.Empty;
+		string result = string.Empty;
 		while (str.Length > 0)
 		{
-			string text2 = str.Substring(0, 1);
+			string letter = str.Substring(0, 1);
 			str = str.Substring(1);
-			char c = text2.ToCharArray()[0];
-			if (c == '\u00ca')
+			char c = letter.ToCharArray()[0];
+			if (c == (int)CONTROL_CODES.COLOR)
 			{
-				string[] array = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+[，,][0-9| ]+[，,][0-9| ]+)]");
-				str = array[1];
+				string[] parts = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+[，,][0-9| ]+[，,][0-9| ]+)]");
+				str = parts[1];
 				if (code != 0)
 				{
-					text += array[0];
+					result += parts[0];
 				}
 			}
-			else if (c == '\u00d0')
+			else if (c == (int)CONTROL_CODES.S_VAR)
 			{
-				string[] array2 = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
-				str = array2[1];
-				int num = Convert.ToInt32(array2[0]);
-				text += OVal.system.vars.GetVar(num - 1);
+				string[] parts = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
+				str = parts[1];
+				int varId = Convert.ToInt32(parts[0]);
+				result += OVal.system.vars.GetVar(varId - 1);
 			}
-			else if (c == '\u00d1')
+			else if (c == (int)CONTROL_CODES.S_VAR_EX)
 			{
-				string[] array3 = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
-				str = array3[1];
-				int num2 = Convert.ToInt32(array3[0]);
-				text += OVal.system.varsEx.GetExVar(num2 - 1);
+				string[] parts = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
+				str = parts[1];
+				int exVarId = Convert.ToInt32(parts[0]);
+				result += OVal.system.varsEx.GetExVar(exVarId - 1);
 			}
-			else if (c == '\u00d2')
+			else if (c == (int)CONTROL_CODES.VAR_BLOCK)
 			{
-				string[] array4 = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
-				str = array4[1];
-				int num3 = Convert.ToInt32(array4[0]);
-				text += CMessage.MadeStringForBlock(OVal.system.strGame.GetString(num3 - 1), index, code);
+				string[] parts = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
+				str = parts[1];
+				int stringId = Convert.ToInt32(parts[0]);
+				result += CMessage.MadeStringForBlock(OVal.system.strGame.GetString(stringId - 1), index, code);
 			}
 			else
 			{
-				text += text2;
+				result += letter;
 			}
 		}
-		return text;
+		return result;
 	}
 
 	public static string MadeChatString(string str, int index, int code)
 	{
 		str = CMessage.TextAnalysis1(str);
-		string text = string.Empty;
+		string result = string.Empty;
 		while (str.Length > 0)
 		{
-			string text2 = str.Substring(0, 1);
+			string letter = str.Substring(0, 1);
 			str = str.Substring(1);
-			char c = text2.ToCharArray()[0];
-			if (c == '\u00d0')
+			char c = letter.ToCharArray()[0];
+			if (c == (int)CONTROL_CODES.S_VAR)
 			{
-				string[] array = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
-				str = array[1];
-				int num = Convert.ToInt32(array[0]);
-				text += OVal.system.vars.GetVar(num - 1);
+				string[] parts = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
+				str = parts[1];
+				int varId = Convert.ToInt32(parts[0]);
+				result += OVal.system.vars.GetVar(varId - 1);
 			}
-			else if (c == '\u00d1')
+			else if (c == (int)CONTROL_CODES.S_VAR_EX)
 			{
-				string[] array2 = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
-				str = array2[1];
-				int num2 = Convert.ToInt32(array2[0]);
-				text += OVal.system.varsEx.GetExVar(num2 - 1);
+				string[] parts = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
+				str = parts[1];
+				int exVarId = Convert.ToInt32(parts[0]);
+				result += OVal.system.varsEx.GetExVar(exVarId - 1);
 			}
-			else if (c == '\u00d2')
+			else if (c == (int)CONTROL_CODES.VAR_BLOCK)
 			{
-				string[] array3 = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
-				str = array3[1];
-				int num3 = Convert.ToInt32(array3[0]);
-				text += CMessage.MadeChatString(OVal.system.strGame.GetString(num3 - 1), index, code);
+				string[] parts = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
+				str = parts[1];
+				int stringId = Convert.ToInt32(parts[0]);
+				result += CMessage.MadeChatString(OVal.system.strGame.GetString(stringId - 1), index, code);
 			}
 			else
 			{
-				text += text2;
+				result += letter;
 			}
 		}
-		return text;
+		return result;
 	}
 
 	public static string MadeChatColor(string str, string[] colors)
 	{
-		string text = string.Empty;
-		bool flag = true;
-		bool flag2 = false;
-		int num = 0;
+		string result = string.Empty;
+		bool isFirstColor = true;
+		bool hasColor = false;
+		int colorIndex = 0;
 		while (str.Length > 0)
 		{
-			string text2 = str.Substring(0, 1);
+			string letter = str.Substring(0, 1);
 			str = str.Substring(1);
-			char c = text2.ToCharArray()[0];
-			if (c == '\u00ca')
+			char c = letter.ToCharArray()[0];
+			if (c == (int)CONTROL_CODES.COLOR)
 			{
-				string text3 = string.Empty;
-				if (num < colors.Length)
+				string hexColor = string.Empty;
+				if (colorIndex < colors.Length)
 				{
-					string text4 = colors[num].Replace("[", string.Empty).Replace("]", string.Empty);
-					string[] array = text4.Split(new char[]
+					string rgb = colors[colorIndex].Replace("[", string.Empty).Replace("]", string.Empty);
+					string[] rgbParts = rgb.Split(new char[]
 					{
 						','
 					});
-					for (int i = 0; i < array.Length; i++)
+					for (int i = 0; i < rgbParts.Length; i++)
 					{
-						text3 += string.Format("{0:X2}", int.Parse(array[i]));
+						hexColor += string.Format("{0:X2}", int.Parse(rgbParts[i]));
 					}
 				}
-				if (flag)
+				if (isFirstColor)
 				{
-					if (text3 != string.Empty)
+					if (hexColor != string.Empty)
 					{
-						text = text + "<color=#" + text3 + ">";
+						result = result + "<color=#" + hexColor + ">";
 					}
-					flag = false;
+					isFirstColor = false;
 				}
-				else if (text3 != string.Empty)
+				else if (hexColor != string.Empty)
 				{
-					text += "</color>";
-					text = text + "<color=#" + text3 + ">";
+					result += "</color>";
+					result = result + "<color=#" + hexColor + ">";
 				}
-				if (text3 != string.Empty)
+				if (hexColor != string.Empty)
 				{
-					num++;
-					flag2 = true;
+					colorIndex++;
+					hasColor = true;
 				}
 			}
 			else
 			{
-				text += text2;
+				result += letter;
 			}
 		}
-		if (flag2 && colors.Length > 0)
+		if (hasColor && colors.Length > 0)
 		{
-			text += "</color>";
+			result += "</color>";
 		}
-		return text;
+		return result;
 	}
 
 	public static string MadeStringForBlock(string str, int index, int code)
@@ -1058,39 +1046,39 @@ public class CMessage
 	public static string MadeMessage(string str)
 	{
 		str = CMessage.TextAnalysis(str);
-		string text = string.Empty;
+		string result = string.Empty;
 		while (str.Length > 0)
 		{
-			string text2 = str.Substring(0, 1);
+			string letter = str.Substring(0, 1);
 			str = str.Substring(1);
-			char c = text2.ToCharArray()[0];
-			if (c == '\u00d0')
+			char c = letter.ToCharArray()[0];
+			if (c == (int)CONTROL_CODES.S_VAR)
 			{
-				string[] array = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
-				str = array[1];
-				int num = Convert.ToInt32(array[0]);
-				text += OVal.system.vars.GetVar(num - 1);
+				string[] parts = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
+				str = parts[1];
+				int varId = Convert.ToInt32(parts[0]);
+				result += OVal.system.vars.GetVar(varId - 1);
 			}
-			else if (c == '\u00d1')
+			else if (c == (int)CONTROL_CODES.S_VAR_EX)
 			{
-				string[] array2 = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
-				str = array2[1];
-				int num2 = Convert.ToInt32(array2[0]);
-				text += OVal.system.varsEx.GetExVar(num2 - 1);
+				string[] parts = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
+				str = parts[1];
+				int exVarId = Convert.ToInt32(parts[0]);
+				result += OVal.system.varsEx.GetExVar(exVarId - 1);
 			}
-			else if (c == '\u00d2')
+			else if (c == (int)CONTROL_CODES.VAR_BLOCK)
 			{
-				string[] array3 = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
-				str = array3[1];
-				int num3 = Convert.ToInt32(array3[0]);
-				text += CMessage.MadeStringForMessage(OVal.system.strGame.GetString(num3 - 1));
+				string[] parts = CMessage.TextToTemp(str, "[", "]", "\\[([0-9| ]+)]");
+				str = parts[1];
+				int stringId = Convert.ToInt32(parts[0]);
+				result += CMessage.MadeStringForMessage(OVal.system.strGame.GetString(stringId - 1));
 			}
 			else
 			{
-				text += text2;
+				result += letter;
 			}
 		}
-		return text;
+		return result;
 	}
 
 	public static string MadeStringForMessage(string str)
@@ -1107,11 +1095,11 @@ public class CMessage
 
 	public string TextToTemp(string s, string e, string rex)
 	{
-		int num = this.ShowingText.IndexOf(s);
-		int num2 = this.ShowingText.IndexOf(e);
-		int num3 = num2 - num + 1;
-		string input = this.ShowingText.Substring(num, num3);
-		this.ShowingText = this.ShowingText.Substring(num3);
+		int start = this.ShowingText.IndexOf(s);
+		int end = this.ShowingText.IndexOf(e);
+		int length = end - start + 1;
+		string input = this.ShowingText.Substring(start, length);
+		this.ShowingText = this.ShowingText.Substring(length);
 		return Regex.Replace(input, rex, "$1");
 	}
 
@@ -1126,7 +1114,7 @@ public class CMessage
 		};
 	}
 
-	public static string CharToAScII(int num)
+	public static string CharToAscii(int num)
 	{
 		return Convert.ToString((char)num);
 	}
@@ -1135,50 +1123,50 @@ public class CMessage
 	{
 		if (OVal.ReadSpeed == 0)
 		{
-			this.SHOWTEXTTYPE = 102;
+			this.ShowTextType = 102;
 			this.TempSpeed = 0;
 		}
 		else if (OVal.ReadSpeed == 1)
 		{
-			this.SHOWTEXTTYPE = 101;
+			this.ShowTextType = 101;
 			this.TempSpeed = 0;
 		}
 		else if (OVal.ReadSpeed == 2)
 		{
-			this.SHOWTEXTTYPE = 2;
+			this.ShowTextType = 2;
 			this.TempSpeed = 0;
 		}
 		else
 		{
-			this.SHOWTEXTTYPE = 0;
+			this.ShowTextType = 0;
 			this.TempSpeed = 0;
 		}
 	}
 
 	private void SetDoubleMess()
 	{
-		for (int i = 0; i < this.Dmessageboxlis.Length; i++)
+		for (int i = 0; i < this.doubleMessageBoxes.Length; i++)
 		{
-            this.Dmessageboxlis[i] = new UDoubleMessageBox((DoubleMessageboxtype)i);
+            this.doubleMessageBoxes[i] = new UDoubleMessageBox((DoubleMessageboxtype)i);
 			this.LoadFontReadSpeedSetting();
 			this.DrawSpeed = this.TempSpeed;
 			this.data = OVal.data.system.MessageBox;
 			this.ShowingText = string.Empty;
 			this.MessageText = string.Empty;
-			this.istextnull = false;
+			this.isTextNull = false;
 			this.color = OVal.data.system.FontTalkColor;
-			this.Dmessageboxlis[i].SetMessageBoxBG(OBitmap.LoadBitmap(PathHelper.GetUIPath(this.data.Talk.backImage.strName)));
-			this.Dmessageboxlis[i].SetMessageBoxLocation(this.data.Talk.backX, OVal.data.GHeight - (this.data.Talk.backY + UMessageBox.MessageBoxHeight));
-			this.Dmessageboxlis[i].MessageBoxBGDisplay = false;
-			this.Dmessageboxlis[i].SetTextViewportLocation(this.data.Talk.textX, this.data.Talk.textY);
-			this.Dmessageboxlis[i].SetNameBoxLocation(this.data.Name.backX, this.data.Name.backY);
-			this.Dmessageboxlis[i].SetNameBoxBG(OBitmap.LoadBitmap(PathHelper.GetUIPath(this.data.Name.backImage.strName)));
-			this.Dmessageboxlis[i].NameBoxDisplay = false;
+			this.doubleMessageBoxes[i].SetMessageBoxBG(OBitmap.LoadBitmap(PathHelper.GetUIPath(this.data.Talk.backImage.strName)));
+			this.doubleMessageBoxes[i].SetMessageBoxLocation(this.data.Talk.backX, OVal.data.GHeight - (this.data.Talk.backY + UMessageBox.MessageBoxHeight));
+			this.doubleMessageBoxes[i].MessageBoxBGDisplay = false;
+			this.doubleMessageBoxes[i].SetTextViewportLocation(this.data.Talk.textX, this.data.Talk.textY);
+			this.doubleMessageBoxes[i].SetNameBoxLocation(this.data.Name.backX, this.data.Name.backY);
+			this.doubleMessageBoxes[i].SetNameBoxBG(OBitmap.LoadBitmap(PathHelper.GetUIPath(this.data.Name.backImage.strName)));
+			this.doubleMessageBoxes[i].NameBoxDisplay = false;
 			if (this.data.FaceInMessageBox())
 			{
-				this.Dmessageboxlis[i].SetFaceBoxBorder(OBitmap.LoadBitmap(PathHelper.GetUIPath(this.data.Talk.FaceBorderImage.strName)));
+				this.doubleMessageBoxes[i].SetFaceBoxBorder(OBitmap.LoadBitmap(PathHelper.GetUIPath(this.data.Talk.FaceBorderImage.strName)));
 			}
-			this.Dmessageboxlis[i].FaceBoxDisplay = false;
+			this.doubleMessageBoxes[i].FaceBoxDisplay = false;
 			this.m_menuButtons = new UButton[this.data.Talk.buttons.Length];
 			string[] btns = new string[]{ "Save", "Load", "Menu", "Replay", "Auto" };
 			for (int j = 0; j < this.m_menuButtons.Length; j++)
@@ -1186,7 +1174,7 @@ public class CMessage
 				DButton dbutton = OVal.data.system.Buttons[this.data.Talk.buttons[j].iIndex];
 				if (!dbutton.IsNull())
 				{
-					UButton ubutton = new UButton(this.Dmessageboxlis[i].messageBox);
+					UButton ubutton = new UButton(this.doubleMessageBoxes[i].messageBox);
 					ubutton.SetBtnBG(dbutton.LoadAllImage());
 					ubutton.SetBtnLocation(this.data.Talk.buttons[j].x, this.data.Talk.buttons[j].y);
 					string type = btns[j];

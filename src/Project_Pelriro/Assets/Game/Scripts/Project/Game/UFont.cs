@@ -97,7 +97,7 @@ public static class UFont
         }
         BitmapFontS bmpf = BFH[s];
 
-        fontNode = fontNode = OVal.canvas.message.Dmessageboxlis[OVal.canvas.message.currentMessage].messageText;
+        fontNode = fontNode = OVal.canvas.message.doubleMessageBoxes[OVal.canvas.message.currentMessage].messageText;
         if (index < messageBoxNum && index < fontNode.transform.childCount)
         {
             font = fontNode.transform.GetChild(index).gameObject;
@@ -187,7 +187,7 @@ public static class UFont
 
     public static void SetDynamicMessageBoxFont(string s, OColor c, int index, ref Vector2 writePoint)
     {
-        fontNode = fontNode = OVal.canvas.message.Dmessageboxlis[OVal.canvas.message.currentMessage].messageText;
+        fontNode = fontNode = OVal.canvas.message.doubleMessageBoxes[OVal.canvas.message.currentMessage].messageText;
         if (index < messageBoxNum && index < fontNode.transform.childCount)
         {
             font = fontNode.transform.GetChild(index).gameObject;
@@ -230,7 +230,7 @@ public static class UFont
 
     public static void ClearMessageBoxFont(bool isClearAll= false)
     {
-        fontNode = OVal.canvas.message.Dmessageboxlis[OVal.canvas.message.currentMessage].messageText;
+        fontNode = OVal.canvas.message.doubleMessageBoxes[OVal.canvas.message.currentMessage].messageText;
         int childCount = fontNode.transform.childCount;
 
         for (int i = childCount - 1; i >= 0; i--)
@@ -256,9 +256,9 @@ public static class UFont
 
     public static void ClearAllMessageBoxFont(bool isClearAll = false)
     {
-        for (int j = 0; j < OVal.canvas.message.Dmessageboxlis.Length; j++)
+        for (int j = 0; j < OVal.canvas.message.doubleMessageBoxes.Length; j++)
         {
-            fontNode = OVal.canvas.message.Dmessageboxlis[j].messageText;
+            fontNode = OVal.canvas.message.doubleMessageBoxes[j].messageText;
             int childCount = fontNode.transform.childCount;
 
             for (int i = childCount - 1; i >= 0; i--)
@@ -337,7 +337,7 @@ public static class UFont
             }  
             bmpf = BFH[ch.ToString()];         
 
-            fontNode = OVal.canvas.message.Dmessageboxlis[OVal.canvas.message.currentMessage].nameTxt;
+            fontNode = OVal.canvas.message.doubleMessageBoxes[OVal.canvas.message.currentMessage].nameTxt;
 
             if (i < nameBoxNum && i < fontNode.transform.childCount)
             {
@@ -431,7 +431,7 @@ public static class UFont
                 continue;
             }
 
-            fontNode = OVal.canvas.message.Dmessageboxlis[OVal.canvas.message.currentMessage].nameTxt;
+            fontNode = OVal.canvas.message.doubleMessageBoxes[OVal.canvas.message.currentMessage].nameTxt;
 
             if (i < nameBoxNum && i < fontNode.transform.childCount)
             {
@@ -468,7 +468,7 @@ public static class UFont
     /// </summary>
     public static void ClearNameBoxFont(bool isClearAll = false)
     {
-        fontNode = OVal.canvas.message.Dmessageboxlis[OVal.canvas.message.currentMessage].nameTxt;
+        fontNode = OVal.canvas.message.doubleMessageBoxes[OVal.canvas.message.currentMessage].nameTxt;
         int childCount = fontNode.transform.childCount;
         for (int i = childCount - 1; i >= 0; i--)
         {
@@ -492,9 +492,9 @@ public static class UFont
 
     public static void ClearAllNameBoxFont(bool isClearAll = false)
     {
-        for (int j = 0; j < OVal.canvas.message.Dmessageboxlis.Length; j++)
+        for (int j = 0; j < OVal.canvas.message.doubleMessageBoxes.Length; j++)
         {
-            fontNode = OVal.canvas.message.Dmessageboxlis[j].nameTxt;
+            fontNode = OVal.canvas.message.doubleMessageBoxes[j].nameTxt;
             int childCount = fontNode.transform.childCount;
             for (int i = childCount - 1; i >= 0; i--)
             {
