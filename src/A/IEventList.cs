@@ -157,19 +157,19 @@ public class IEventList {
 			Application.Quit();
 		}
 		
-		int lenShortHand = cmd.IndexOf("@i~");
-		if(lenShortHand != 0) { return null; }
+		int prefixIndex = cmd.IndexOf("@i~");
+		if(prefixIndex != 0) { return null; }
 		try{
 			string shortHand = cmd.Substring(3);
 			string[] shortHandArray = shortHand.Split('|');
 			if(shortHandArray.Length < 2) { return null; }
 			int len = Convert.ToInt32(shortHandArray[1]);
 			if(len != (shortHandArray.Length - 2)) {return null; }
-			int order = Convert.ToInt32(shortHandArray[0]);
-			if(order == 107) { return null; }
+			int code = Convert.ToInt32(shortHandArray[0]);
+			if(code == 107) { return null; }
 			string[] args = new string[shortHandArray.Length - 2];
 			Array.ConstrainedCopy(shortHandArray, 2, args, 0, args.Length);
-			return new DEvent(order,e.Indent,len,args);
+			return new DEvent(code,e.Indent,len,args);
 		}catch(System.Exception ex) {
 			OVal.print(">>> IEventList : GenerateCommentArgs 146-Exception = " + ex);
 		}

@@ -38,10 +38,10 @@ public class UDoubleMessageBox
     }
 
 
-    static int maxTextNum = 8;
+    static int maxTexNum = 8;
     int createMessageTexNum;
     int createNameBoxTexNum;
-    int createFaceBoderTexNum;
+    int createFaceBorderTexNum;
     static int createFaceTexNum;
     public void Awake(DoubleMessageboxtype type)
     {
@@ -105,15 +105,15 @@ public class UDoubleMessageBox
 
     public void SetMessageBoxLocation(int left, int top)
     {
-        messageBox_rt.localPosition = new Vector3((float)left, (float)(top * -1), 0);
+        messageBox_rt.localPosition = new Vector3(left, top * -1, 0);
     }
 
     public void SetMessageBoxBG(Texture2D tx)
     {
         createMessageTexNum++;
-        messageBoxBG_rt.sizeDelta = new Vector2((float)tx.width, (float)tx.height);
+        messageBoxBG_rt.sizeDelta = new Vector2(tx.width, tx.height);
         messageBoxBG_rImg.texture = tx;
-        if (createMessageTexNum > maxTextNum)
+        if (createMessageTexNum > maxTexNum)
         {
             createMessageTexNum = 0;
             Resources.UnloadUnusedAssets();
@@ -123,9 +123,9 @@ public class UDoubleMessageBox
     public void SetNameBoxBG(Texture2D tx)
     {
         createNameBoxTexNum++;
-        nameBox_rt.sizeDelta = new Vector2((float)tx.width, (float)tx.height);
+        nameBox_rt.sizeDelta = new Vector2(tx.width, tx.height);
         nameBox_rImg.texture = tx;
-        if (createNameBoxTexNum > maxTextNum)
+        if (createNameBoxTexNum > maxTexNum)
         {
             createNameBoxTexNum = 0;
             Resources.UnloadUnusedAssets();
@@ -134,7 +134,7 @@ public class UDoubleMessageBox
 
     public void SetNameBoxLocation(int left, int top)
     {
-        nameBox_rt.localPosition = new Vector3((float)left, (float)(top * -1), 0);
+        nameBox_rt.localPosition = new Vector3(left, top * -1, 0);
     }
 
     // ネームテキストを打つ（前のテキストに足す形）
@@ -161,32 +161,32 @@ public class UDoubleMessageBox
 
     public void SetFaceBoxLocation(int left, int top)
     {
-        faceBox_rt.localPosition = new Vector3((float)left, (float)(top * -1), 0);
+        faceBox_rt.localPosition = new Vector3(left, top * -1, 0);
     }
 
     public void SetFaceBoxBorder(Texture2D border)
     {
-        createFaceBoderTexNum++;
-        faceBox_rt.sizeDelta = new Vector2((float)border.width, (float)border.height);
+        createFaceBorderTexNum++;
+        faceBox_rt.sizeDelta = new Vector2(border.width, border.height);
         faceBox_rImg.texture = border;
-        if (createFaceBoderTexNum > maxTextNum)
+        if (createFaceBorderTexNum > maxTexNum)
         {
-            createFaceBoderTexNum = 0;
+            createFaceBorderTexNum = 0;
             Resources.UnloadUnusedAssets();
         }
     }
 
     public void SetFaceLocation(int left, int top)
     {
-        face_rt.localPosition = new Vector3((float)left, (float)(top * -1), 0);
+        face_rt.localPosition = new Vector3(left, top * -1, 0);
     }
 
     public void SetFace(Texture2D tx)
     {
         createFaceTexNum++;
-        face_rt.sizeDelta = new Vector2((float)tx.width, (float)tx.height);
+        face_rt.sizeDelta = new Vector2(tx.width, tx.height);
         face_rImg.texture = tx;
-        if (createFaceTexNum > maxTextNum)
+        if (createFaceTexNum > maxTexNum)
         {
             createFaceTexNum = 0;
             Resources.UnloadUnusedAssets();
@@ -195,7 +195,7 @@ public class UDoubleMessageBox
 
     public void SetTextViewportLocation(int left, int top)
     {
-        messageText_rt.localPosition = new Vector3((float)left, (float)(top * -1), 0);
+        messageText_rt.localPosition = new Vector3(left, top * -1, 0);
     }
 
     public Vector3 getTextViewportLocation()

@@ -39,9 +39,9 @@ public class UMessageBox
     //メッセージウィンドウの廃棄タイミングを計る
     static int createMessageTexNum = 0;
     static int createNameBoxTexNum = 0;
-    static int createFaceBoderTexNum = 0;
+    static int createFaceBorderTexNum = 0;
     static int createFaceTexNum = 0;
-    static int maxTextNum = 8;
+    static int maxTexNum = 8;
 
     // 初期化
     public static void Awake()
@@ -118,7 +118,7 @@ public class UMessageBox
         createMessageTexNum++;
         messageBoxBG_rt.sizeDelta = new Vector2(tx.width, tx.height);
         messageBoxBG_rImg.texture = tx;
-        if (createMessageTexNum > maxTextNum)
+        if (createMessageTexNum > maxTexNum)
         {
             createMessageTexNum = 0;
             Resources.UnloadUnusedAssets();
@@ -133,7 +133,7 @@ public class UMessageBox
         createNameBoxTexNum++;
         nameBox_rt.sizeDelta = new Vector2(tx.width, tx.height);
         nameBox_rImg.texture = tx;
-        if (createNameBoxTexNum > maxTextNum)
+        if (createNameBoxTexNum > maxTexNum)
         {
             createNameBoxTexNum = 0;
             Resources.UnloadUnusedAssets();
@@ -180,12 +180,12 @@ public class UMessageBox
     // 枠テクスチャ
     public static void SetFaceBoxBorder(Texture2D border)
     {
-        createFaceBoderTexNum++;
+        createFaceBorderTexNum++;
         faceBox_rt.sizeDelta = new Vector2(border.width, border.height);
         faceBox_rImg.texture = border;
-        if (createFaceBoderTexNum > maxTextNum)
+        if (createFaceBorderTexNum > maxTexNum)
         {
-            createFaceBoderTexNum = 0;
+            createFaceBorderTexNum = 0;
             Resources.UnloadUnusedAssets();
         }
     }
@@ -205,7 +205,7 @@ public class UMessageBox
         createFaceTexNum++;
         face_rt.sizeDelta = new Vector2(tx.width, tx.height);
         face_rImg.texture = tx;
-        if (createFaceTexNum > maxTextNum)
+        if (createFaceTexNum > maxTexNum)
         {
             createFaceTexNum = 0;
             Resources.UnloadUnusedAssets();

@@ -18,8 +18,8 @@ public class CWeather
 		rain = weather.transform.GetChild(1).gameObject;
 		snow = weather.transform.GetChild(2).gameObject;
 
-		weather.transform.position = new Vector3(0f,(float)OVal.GameHeight/2f,10f);
-		wind.transform.localPosition = new Vector3 ((float)(OVal.GameHeight/8), 0f, 0f);
+		weather.transform.position = new Vector3(0f,OVal.GameHeight/2f,10f);
+		wind.transform.localPosition = new Vector3 (OVal.GameHeight/8, 0f, 0f);
 	}
 
 	public void Start (int type) {
