@@ -242,13 +242,13 @@ public class IEventMaker
 					iem.main.JumpToIndex (tagIndex[0]);
 				}
 
-				bool v1 = iem.eventd.Argv[1].Equals("1");
+				bool centered = iem.eventd.Argv[1].Equals("1");
 				this.choiceTimeMax = (this.choiceTime = Convert.ToInt32(iem.eventd.Argv[4]) * OVal.FPS);
 				if (this.choiceTimeMax == 0)
 				{
 					this.choiceTimeMax = (this.choiceTime = -200);
 				}
-				OVal.canvas.TextChoice.SetupChoiceEX(choiceList, v1 ? -2001 : Convert.ToInt32(iem.eventd.Argv[2]), v1 ? -2001 : Convert.ToInt32(iem.eventd.Argv[3]));
+				OVal.canvas.TextChoice.SetupChoiceEX(choiceList, centered ? -2001 : Convert.ToInt32(iem.eventd.Argv[2]), centered ? -2001 : Convert.ToInt32(iem.eventd.Argv[3]));
 				if (iem.eventd.Argv[5].Length > 0 || iem.eventd.Argv[6].Length > 0)
 				{
 					if (this.choiceTimeMax > 0)
@@ -506,11 +506,11 @@ public class IEventMaker
 					{
 						','
 					});
-					int x = (int)((float)Convert.ToInt32(array2[0]) * OVal.zoomScene);
-					int y = (int)((float)Convert.ToInt32(array2[1]) * OVal.zoomScene);
-					int width = (int)((float)Convert.ToInt32(array2[2]) * OVal.zoomScene);
-					int height = (int)((float)Convert.ToInt32(array2[3]) * OVal.zoomScene);
-					this.rect = new Rect((float)x, (float)y, (float)width, (float)height);
+					int x = (int)(Convert.ToInt32(array2[0]) * OVal.zoomScene);
+					int y = (int)(Convert.ToInt32(array2[1]) * OVal.zoomScene);
+					int width = (int)(Convert.ToInt32(array2[2]) * OVal.zoomScene);
+					int height = (int)(Convert.ToInt32(array2[3]) * OVal.zoomScene);
+					this.rect = new Rect(x, y, width, height);
 				}
 				else
 				{
@@ -579,7 +579,7 @@ public class IEventMaker
 		{
 			List<int> argcindex = new List<int>();
 			int endIfIndex = 0;
-			int num2 = Convert.ToInt32(iem.eventd.Argv[0]);
+			int choiceCount = Convert.ToInt32(iem.eventd.Argv[0]);
 			int i;
 			for (i = iem.main.Pos; i < iem.main.Story.Length; i++)
 			{
@@ -593,17 +593,17 @@ public class IEventMaker
 					break;
 				}
 			}
-			int[] array = new int[argcindex.Count];
+			int[] tagIndex = new int[argcindex.Count];
 			for (i = 0; i < argcindex.Count; i++)
 			{
-				array[i] = argcindex[i];
+				tagIndex[i] = argcindex[i];
 			}
-			this.TimeIndex = array.Length - 1;
-			iem.main.IndentStack.Add(new IMain.BranchInfo(array, endIfIndex));
-			List<string> list = new List<string>();
-			List<int> list2 = new List<int>();
-			List<string> list3 = new List<string>();
-			for (i = 0; i < num2; i++)
+			this.TimeIndex = tagIndex.Length - 1;
+			iem.main.IndentStack.Add(new IMain.BranchInfo(tagIndex, endIfIndex));
+			List<string> choiceTexts = new List<string>();
+			List<int> choiceIndexes = new List<int>();
+			List<string> choiceSettings = new List<string>();
+			for (i = 0; i < choiceCount; i++)
 			{
 				if (iem.eventd.Argv[15 + i * 3].Length > 0)
 				{
@@ -614,13 +614,13 @@ public class IEventMaker
 					if (this.ChoiceIf(iem.eventd.Argv[16 + i * 3]))
 					{
 						string value = iem.eventd.Argv[15 + i * 3].Replace("/", "\\");
-						list.Add(value);
-						list2.Add(i);
-						list3.Add(iem.eventd.Argv[17 + i * 3]);
+						choiceTexts.Add(value);
+						choiceIndexes.Add(i);
+						choiceSettings.Add(iem.eventd.Argv[17 + i * 3]);
 					}
 				}
 			}
-			bool v = iem.eventd.Argv[1].Equals("1");
+			bool centered = iem.eventd.Argv[1].Equals("1");
 			this.isOpenBottomImg = iem.eventd.Argv[9].Equals("1");
 			this.bottomImgPath = iem.eventd.Argv[10];
 			this.b_x = Convert.ToInt32(iem.eventd.Argv[11]);
@@ -632,7 +632,7 @@ public class IEventMaker
 			{
 				this.choiceTimeMax = (this.choiceTime = -200);
 			}
-			OVal.canvas.TextChoice.SetupChoiceEX2(list, list2, list3, v ? -2001 : Convert.ToInt32(iem.eventd.Argv[2]), v ? -2001 : Convert.ToInt32(iem.eventd.Argv[3]), this.isOpenBottomImg, this.bottomImgPath, this.b_x, this.b_y, this.bomImgTx, this.customPos);
+			OVal.canvas.TextChoice.SetupChoiceEX2(choiceTexts, choiceIndexes, choiceSettings, centered ? -2001 : Convert.ToInt32(iem.eventd.Argv[2]), centered ? -2001 : Convert.ToInt32(iem.eventd.Argv[3]), this.isOpenBottomImg, this.bottomImgPath, this.b_x, this.b_y, this.bomImgTx, this.customPos);
 			if (iem.eventd.Argv[5].Length > 0 || iem.eventd.Argv[6].Length > 0)
 			{
 				if (this.choiceTimeMax > 0 )
@@ -877,11 +877,11 @@ public class IEventMaker
 					{
 						','
 					});
-					int x = (int)((float)Convert.ToInt32(array2[0]) * OVal.zoomScene);
-					int y = (int)((float)Convert.ToInt32(array2[1]) * OVal.zoomScene);
-					int width = (int)((float)Convert.ToInt32(array2[2]) * OVal.zoomScene);
-					int height = (int)((float)Convert.ToInt32(array2[3]) * OVal.zoomScene);
-					this.rect = new Rect((float)x, (float)y, (float)width, (float)height);
+					int x = (int)(Convert.ToInt32(array2[0]) * OVal.zoomScene);
+					int y = (int)(Convert.ToInt32(array2[1]) * OVal.zoomScene);
+					int width = (int)(Convert.ToInt32(array2[2]) * OVal.zoomScene);
+					int height = (int)(Convert.ToInt32(array2[3]) * OVal.zoomScene);
+					this.rect = new Rect(x, y, width, height);
 				}
 				else
 				{
@@ -1641,7 +1641,7 @@ public class IEventMaker
             int[] tagIndex = new int[argcindex.Count];
             for (int i = 0; i < argcindex.Count; i++)
             {
-                tagIndex[i] = (int)argcindex[i];
+                tagIndex[i] = argcindex[i];
             }
             iem.main.IndentStack.Add(new IMain.BranchInfo(tagIndex, endIfIndex));
 
@@ -1649,8 +1649,8 @@ public class IEventMaker
 
             for (int i = 0; i < btnIndex.Length; i++)
             {
-                string[] tmp = iem.eventd.Argv[i].Split(',');
-                btnIndex[i] = new DButtonIndex(Convert.ToInt32(tmp[0]), Convert.ToInt32(tmp[1]), Convert.ToInt32(tmp[2]));
+                string[] parts = iem.eventd.Argv[i].Split(',');
+                btnIndex[i] = new DButtonIndex(Convert.ToInt32(parts[0]), Convert.ToInt32(parts[1]), Convert.ToInt32(parts[2]));
             }
             OVal.canvas.ButtonChoice.InitChoiceButton(btnIndex);
 
@@ -4051,11 +4051,11 @@ public class IEventMaker
 
         public override bool Init()
         {
-            DataToVer();
+            DataToVar();
             return false;
         }
 
-        public void DataToVer()
+        public void DataToVar()
         {
         }
     }
@@ -4602,7 +4602,7 @@ public class IEventMaker
 
         public override bool Init()
         {
-            this.DataToVer();
+            this.DataToVar();
 
             #region 设定视频参数
             _x = (isNumToCoordinate == 1) ? OVal.system.vars.GetVar(_x) : _x;
@@ -4630,10 +4630,10 @@ public class IEventMaker
                     false,
                     startTime,
                     endTime,
-                    isLoop == 1 ? true : false,
+                    isLoop == 1,
                     talkList,
-                    isWaitToEnd == 1 ? true : false,
-                    isInVideo == 1 ? true : false,
+                    isWaitToEnd == 1,
+                    isInVideo == 1,
                     isClickHandle
                 );
             #endregion
@@ -4662,7 +4662,7 @@ public class IEventMaker
             return true;
         }
 
-        private void DataToVer()
+        private void DataToVar()
         {
             strVideo = iem.eventd.Argv[0];
             isNumToCoordinate = Convert.ToInt32(iem.eventd.Argv[1]);
@@ -4716,7 +4716,7 @@ public class IEventMaker
         {
             this.DataToVar();
             int result = -1;
-            int num = -1;
+            int position = -1;
 
             switch (type)
             {
@@ -4732,7 +4732,7 @@ public class IEventMaker
 
                 case 2:
                     int v_Visibility = Convert.ToInt32(iem.eventd.Argv[1]);
-                    OVideo.SetVisible(v_Visibility == 1 ? true : false);
+                    OVideo.SetVisible(v_Visibility == 1);
                     break;
 
                 case 3:
@@ -4785,12 +4785,12 @@ public class IEventMaker
                     string[] temp_getTime_parma = iem.eventd.Argv[1].Split(',');
                     int allow = Convert.ToInt32(temp_getTime_parma[0]);
                     int setIndex = Convert.ToInt32(temp_getTime_parma[1]);
-                    num = OVideo.GetVideoCurrentPosition();
-                    num = num < -1 ? -1 : num;
+                    position = OVideo.GetVideoCurrentPosition();
+                    position = position < -1 ? -1 : position;
 
-                    num = (num != -1) ? (allow == 1 ? num / 1000 : num) : num;
+                    position = (position != -1) ? (allow == 1 ? position / 1000 : position) : position;
                     #region 对指定索引的变量进行赋值
-                    result = num;
+                    result = position;
                     try
                     {
                         OVal.system.vars.SetVar(setIndex, result);
