@@ -145,7 +145,7 @@ public class UFreeLimit : MonoBehaviour {
             else
             {
                 int num = System.Convert.ToInt32(s);
-                imageNums[index].sprite = GetSpiteByNum(num);
+                imageNums[index].sprite = GetSpriteByNum(num);
                 index++;
             }
 
@@ -154,7 +154,7 @@ public class UFreeLimit : MonoBehaviour {
         }
 
     }
-    private Sprite GetSpiteByNum(int num)
+    private Sprite GetSpriteByNum(int num)
     {
         if (num<0 ||num>9 ||nums==null)
         {

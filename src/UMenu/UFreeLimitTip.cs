@@ -4,7 +4,7 @@ using UnityEngine.Events;
 
 public class UFreeLimitTip {
     private Text tip;
-    private Text textitle;
+    private Text textTitle;
     private GameObject tipobject;
 
     private Button btconfirm;
@@ -32,8 +32,8 @@ public class UFreeLimitTip {
 
         this.tip = tipobject.transform.Find("Info").GetComponent<UnityEngine.UI.Text>();
         tip.text = info;
-        textitle = tipobject.transform.Find("Title").GetComponent<UnityEngine.UI.Text>();
-        textitle.text = title;
+        textTitle = tipobject.transform.Find("Title").GetComponent<UnityEngine.UI.Text>();
+        textTitle.text = title;
           
     }
 
@@ -65,7 +65,7 @@ public class UFreeLimitTip {
 
     public void SetTitle(string info)
     {
-        this.textitle.text = info;
+        this.textTitle.text = info;
 
     }
     /// <summary>

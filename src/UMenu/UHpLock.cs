@@ -13,9 +13,9 @@ public class UHpLock : MonoBehaviour {
     private GameObject info = null;
     private GameObject info1 = null;
 
-    private Button BtnCancal = null;
+    private Button btnCancel = null;
 
-    private bool isFirsetUI = false;
+    private bool isFirstUI = false;
 
     private void Awake()
     {
@@ -33,8 +33,8 @@ public class UHpLock : MonoBehaviour {
         btnClose = GameObject.Find("BtX").GetComponent<Button>();
         btnClose.onClick.AddListener(() => { OnClickBtnExit(); });
 
-        BtnCancal = transform.Find("Btcancel").GetComponent<Button>();
-        BtnCancal.onClick.AddListener(() => { OnClickBtnExit(); });
+        btnCancel = transform.Find("Btcancel").GetComponent<Button>();
+        btnCancel.onClick.AddListener(() => { OnClickBtnExit(); });
 
         info = GameObject.Find("info").gameObject;
         info1= GameObject.Find("info1").gameObject;
@@ -47,24 +47,24 @@ public class UHpLock : MonoBehaviour {
 
     public void SetFirstUI(bool isfirst, int hpcost=-1)
     {
-        isFirsetUI = isfirst;
-        if (isFirsetUI)
+        isFirstUI = isfirst;
+        if (isFirstUI)
         {
             btnGoMall.transform.Find("Text").GetComponent<Text>().text = "确认"; //显示确认字样
             info1.GetComponent<Text>().text = string.Format("继续后面的内容需要消耗{0}点体力哦~是否确认继续呢？",hpcost.ToString()); //显示指定文字
             btnSave.transform.gameObject.SetActive(true);
             btnGoMall.transform.gameObject.SetActive(true);
-            BtnCancal.transform.gameObject.SetActive(true);
+            btnCancel.transform.gameObject.SetActive(true);
             if (OVal.iosToUnityGameWidth>OVal.iosToUnityGameHeight) //横屏游戏处理
             {
                 //设置三个按钮居中对齐
                 btnSave.transform.localPosition = new Vector3(-162, -94, 0.0f);
                 btnGoMall.transform.localPosition = new Vector3(0, -94, 0.0f);
-                BtnCancal.transform.localPosition = new Vector3(162, -94, 0.0f);
+                btnCancel.transform.localPosition = new Vector3(162, -94, 0.0f);
 
                 btnSave.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(138, 45);
                 btnGoMall.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(138, 45);
-                BtnCancal.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(138, 45);
+                btnCancel.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(138, 45);
 
             }
 
@@ -85,7 +85,7 @@ public class UHpLock : MonoBehaviour {
 
                 btnSave.transform.gameObject.SetActive(true);
                 btnGoMall.transform.gameObject.SetActive(true);
-                BtnCancal.transform.gameObject.SetActive(false);
+                btnCancel.transform.gameObject.SetActive(false);
 
                 if (OVal.iosToUnityGameWidth > OVal.iosToUnityGameHeight) //横屏游戏处理
                 {
@@ -102,7 +102,7 @@ public class UHpLock : MonoBehaviour {
                 info1.GetComponent<Text>().text = "体力不足！\n每天8点，20点都可以恢复体力哦~";
                 btnSave.transform.gameObject.SetActive(true);
                 btnGoMall.transform.gameObject.SetActive(false);
-                BtnCancal.transform.gameObject.SetActive(false);
+                btnCancel.transform.gameObject.SetActive(false);
                 if (OVal.iosToUnityGameWidth > OVal.iosToUnityGameHeight) //横屏游戏处理
                 {
                     //设置一个按钮mid中间显示

@@ -135,7 +135,7 @@ public class SHpLock : SBase
         //按钮音效
         OVal.data.system.SEClick.Play();
         //关闭菜单按钮
-        SetMenuDisPlay();
+        SetMenuDisplay();
 
         //关闭文字选择框
         for (int i = 0; i < OVal.canvas.TextChoice.listUBtn.Count; i++)
@@ -290,7 +290,7 @@ public class SHpLock : SBase
         return md5;
     }
 
-    private void SetMenuDisPlay()
+    private void SetMenuDisplay()
     {
         OVal.canvas.menu.SetDisplay(false);
         //隐藏原来的菜单按钮
@@ -309,7 +309,7 @@ public class SHpLock : SBase
     /// </summary>
     public void SetHpLimit(GameObject parent = null)
     {
-        SetMenuDisPlay();
+        SetMenuDisplay();
                
         if (uHpLock == null)
         {
