@@ -59,8 +59,8 @@ public class MallItemUI
         }
 
 
-        GameObject textObj = UnityEngine.Object.Instantiate(Resources.Load("Prefab/UGUIText")) as GameObject;
-        Text textname = textObj.GetComponent<Text>();
+        GameObject nameObj = UnityEngine.Object.Instantiate(Resources.Load("Prefab/UGUIText")) as GameObject;
+        Text textname = nameObj.GetComponent<Text>();
         textname.transform.SetParent(itemBG.gameObject.transform);
         RectTransform rect = textname.GetComponent<RectTransform>();
         rect.anchorMax = new Vector2(0, 1);
@@ -84,14 +84,9 @@ public class MallItemUI
         {
             rImgs.Add(flower);
         }
-        if (!rImgs.Contains(flower))
-        {
-            rImgs.Add(flower);
-        }
 
-        GameObject textObj2 = UnityEngine.Object.Instantiate(Resources.Load("Prefab/UGUIText")) as GameObject;
-        itemPrice = textObj2.GetComponent<Text>();
-        rect.pivot = new Vector2(0, 1);
+        GameObject priceObj = UnityEngine.Object.Instantiate(Resources.Load("Prefab/UGUIText")) as GameObject;
+        itemPrice = priceObj.GetComponent<Text>();
         itemPrice.transform.SetParent(itemBG.gameObject.transform);
         rect = itemPrice.GetComponent<RectTransform>();
         rect.anchorMax = new Vector2(0, 1);
@@ -265,46 +260,46 @@ public class MallItemUI
         {
             for (int i = 0; i < data.attrilist.Count; i++)
             {
-                DMall.Mallatrri obj = data.attrilist[i];
-                OVal.print(obj.op);
+                DMall.Mallatrri attri = data.attrilist[i];
+                OVal.print(attri.op);
 
-                int var = 0;
-                switch (obj.op)
+                int value = 0;
+                switch (attri.op)
                 {
                     case 0:
-                        var = OVal.system.vars.GetVar(obj.id);
-                        var = obj.value;
-                        OVal.system.vars.SetVar(obj.id, var);
+                        value = OVal.system.vars.GetVar(attri.id);
+                        value = attri.value;
+                        OVal.system.vars.SetVar(attri.id, value);
                         break;
 
                     case 1:
-                        var = OVal.system.vars.GetVar(obj.id);
-                        var += obj.value;
-                        OVal.system.vars.SetVar(obj.id, var);
+                        value = OVal.system.vars.GetVar(attri.id);
+                        value += attri.value;
+                        OVal.system.vars.SetVar(attri.id, value);
                         break;
 
                     case 2:
-                        var = OVal.system.vars.GetVar(obj.id);
-                        var -= obj.value;
-                        OVal.system.vars.SetVar(obj.id, var);
+                        value = OVal.system.vars.GetVar(attri.id);
+                        value -= attri.value;
+                        OVal.system.vars.SetVar(attri.id, value);
                         break;
 
                     case 3:
-                        var = OVal.system.vars.GetVar(obj.id);
-                        var *= obj.value;
-                        OVal.system.vars.SetVar(obj.id, var);
+                        value = OVal.system.vars.GetVar(attri.id);
+                        value *= attri.value;
+                        OVal.system.vars.SetVar(attri.id, value);
                         break;
 
                     case 4:
-                        var = OVal.system.vars.GetVar(obj.id);
-                        var /= obj.value;
-                        OVal.system.vars.SetVar(obj.id, var);
+                        value = OVal.system.vars.GetVar(attri.id);
+                        value /= attri.value;
+                        OVal.system.vars.SetVar(attri.id, value);
                         break;
 
                     case 5:
-                        var = OVal.system.vars.GetVar(obj.id);
-                        var %= obj.value;
-                        OVal.system.vars.SetVar(obj.id, var);
+                        value = OVal.system.vars.GetVar(attri.id);
+                        value %= attri.value;
+                        OVal.system.vars.SetVar(attri.id, value);
                         break;
                 }
             }
