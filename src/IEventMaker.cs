@@ -2737,7 +2737,7 @@ public class IEventMaker
 
         public override bool Init()
         {
-            this.DataToVer();
+            this.DataToVar();
             return false;
         }
 
@@ -2775,7 +2775,7 @@ public class IEventMaker
             return maxValue;
         }
 
-        private void DataToVer()
+        private void DataToVar()
         {
             //得到值A的索引
             string tmp = iem.eventd.Argv[0];
@@ -4001,7 +4001,7 @@ public class IEventMaker
 
         public override bool Init()
         {
-            this.dataToVer();
+            this.DataToVar();
             if (type == 0)
             {
 				DSaveFile.SaveData(saveNum);
@@ -4026,7 +4026,7 @@ public class IEventMaker
             return false;
         }
 
-        public void dataToVer()
+        public void DataToVar()
         {
             type = Convert.ToInt32(iem.eventd.Argv[0]);
             saveNum = Convert.ToInt32(iem.eventd.Argv[1]) - 1;
