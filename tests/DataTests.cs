@@ -6,19 +6,12 @@ using Xunit;
 
 public class DataTests
 {
-    static string Folder()
-    {
-        string dir = Path.Combine(Path.GetTempPath(), "program-tests", Path.GetRandomFileName());
-        Directory.CreateDirectory(dir);
-        return dir;
-    }
-
     [Fact]
     public void TinyGameFileReadsBackThroughHeaderSystemAndStory()
     {
         GameFile game = new GameFile { Width = 1280, Height = 720, StartStoryId = 7, SkipTitle = true, DataVersion = 103 };
         game.TitleButtons = new[] { new DButtonIndex(0, 100, 200) };
-        string path = Path.Combine(Folder(), "game.bin");
+        string path = Path.Combine(Host.Folder(), "game.bin");
         byte[] head = game.Header(), system = game.System();
         byte[] all = new byte[head.Length + system.Length];
         head.CopyTo(all, 0);
@@ -53,7 +46,7 @@ public class DataTests
     [Fact]
     public void SaveFilesThatComeInPairsReadBack()
     {
-        string dir = Folder();
+        string dir = Host.Folder();
         OVal.flowerPath = Path.Combine(dir, "flower.oge");
         OVal.userIDPath = Path.Combine(dir, "user.oge");
         OVal.ExVarPath = Path.Combine(dir, "huge.oge");
@@ -90,7 +83,7 @@ public class DataTests
     [Fact]
     public void MissingFileIsReportedByTheReaderAndSkippedByTheGalleryLoader()
     {
-        string missing = Path.Combine(Folder(), "none.oge");
+        string missing = Path.Combine(Host.Folder(), "none.oge");
         Assert.Throws<FileNotFoundException>(() => new OReadData(missing));
         OVal.bgmcgPath = missing;
         DSaveFile.SaveOther other = new DSaveFile.SaveOther();

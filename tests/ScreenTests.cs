@@ -33,7 +33,7 @@ public class ScreenTests
         Host.Frames(10);
     }
 
-    static int Var(int id) { return OVal.system.vars.GetVar(id); }
+    static int V(int i) { return OVal.system.vars.GetVar(i); }
 
     // Pictures shown in the list under the viewport (slot thumbnails, CG thumbnails).
     static int Pictures()
@@ -80,13 +80,13 @@ public class ScreenTests
         Host.Tap(500, 300);
         Host.Tap(500, 300);
         Assert.Equal("End", OVal.canvas.message.Args[2]);
-        Assert.Equal(9, Var(1));
+        Assert.Equal(9, V(1));
         Menu();
         MenuButton(1);
         Assert.Equal(1, Pictures());
         Slot(1);
         Assert.IsType<SGame>(OVal.scene);
-        Assert.Equal(5, Var(1));
+        Assert.Equal(5, V(1));
         Assert.Equal("Hi", OVal.canvas.message.Args[2]);
         Assert.Equal("Graphics/title.png", OVal.canvas.GamePictrue[1].path);
         Assert.True(OVal.canvas.GgamePicParent[1].Visible);
@@ -135,7 +135,7 @@ public class ScreenTests
         Slot(4);
         Assert.IsType<SFile>(OVal.scene);
         Assert.False(File.Exists(OVal.GetSaveFilePath(4, false)));
-        Assert.Equal(5, Var(1));
+        Assert.Equal(5, V(1));
         Host.Tap(850, 500);
         Host.Frames(10);
         Assert.IsType<SGame>(OVal.scene);
@@ -245,7 +245,7 @@ public class ScreenTests
         Assert.IsType<SCUI>(OVal.scene);
         Host.Tap(350, 120);
         Host.Frames(5);
-        Assert.Equal(7, Var(2));
+        Assert.Equal(7, V(2));
         if (byEvent) Back(); else Host.Tap(350, 320);
         Host.Frames(5);
         Assert.IsType<SGame>(OVal.scene);
@@ -266,14 +266,14 @@ public class ScreenTests
         Host.Frames(10);
         Assert.True(OVal.canvas.sFloatButton.isVisible);
         Host.Tap(650, 120);
-        Assert.Equal(4, Var(3));
+        Assert.Equal(4, V(3));
         Assert.Equal("Hi", OVal.canvas.message.Args[2]);
         OVal.system.vars.SetVar(3, 0);
         Host.Tap(500, 300);
         Host.Tap(500, 300);
         Assert.Equal("Bye", OVal.canvas.message.Args[2]);
         Host.Tap(650, 120);
-        Assert.Equal(0, Var(3));
+        Assert.Equal(0, V(3));
     }
 
     [Fact]
