@@ -85,7 +85,7 @@ public class CChat
     }
 
     //sent, and shown for a frame
-    public bool SendFinsih()
+    public bool SendFinish()
     {
         return waiting == null && shown > 0;
     }
@@ -119,7 +119,7 @@ public class CChat
         if (data == null)
             return string.Empty;
         List<string> r = new List<string>();
-        r.Add(Join(data.historyID, data.hisOpenType, data.playOperate, data.imageOperate, data.backColOp, data.backCol, data.history_Ony, data.tmpH));
+        r.Add(Join(data.historyID, data.hisOpenType, data.playOperate, data.imageOperate, data.backColOp, data.backCol, data.history_Ony, data.windowRect));
         int n = data.items.Count - (isSendBubble && waiting == null ? 1 : 0);
         for (int i = 0; i < n; i++)
         {

@@ -10,11 +10,11 @@ public class DChatData
     public int backColOp;
     public int backCol;
     public int history_Ony;
-    public string tmpH;
+    public string windowRect;
     public List<DChatItem> items = new List<DChatItem>();
     private int[] rect;
 
-    public DChatData(int historyID, int hisOpenType, int playOperate, int imageOperate, int backColOp, int backCol, int history_Ony, string tmpH)
+    public DChatData(int historyID, int hisOpenType, int playOperate, int imageOperate, int backColOp, int backCol, int history_Ony, string windowRect)
     {
         this.historyID = historyID;
         this.hisOpenType = hisOpenType;
@@ -23,9 +23,9 @@ public class DChatData
         this.backColOp = backColOp;
         this.backCol = backCol;
         this.history_Ony = history_Ony;
-        this.tmpH = tmpH;
-        //tmpH: window "x,y,width,height", else the whole game
-        string[] r = tmpH.Split(',');
+        this.windowRect = windowRect;
+        //windowRect: window "x,y,width,height", else the whole game
+        string[] r = windowRect.Split(',');
         rect = r.Length >= 4 ? Array.ConvertAll(r, int.Parse) : new int[] { 0, 0, OVal.GameWidth, OVal.GameHeight };
     }
 

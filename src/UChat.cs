@@ -285,10 +285,10 @@ public class UChat : MonoBehaviour
 
         Canvas.ForceUpdateCanvases();  // 更新画布 强制更新UGUI，使控件的rectTransform值发生改变
         RectTransform rectTransform = Content.GetComponent<RectTransform>();
-        float contentPoor = LayoutUtility.GetPreferredHeight(rectTransform);
-        if (contentPoor > BgHeight)
+        float contentHeight = LayoutUtility.GetPreferredHeight(rectTransform);
+        if (contentHeight > BgHeight)
         {	
-			tarVec = new Vector3(0f, contentPoor - BgHeight, 0f);
+			tarVec = new Vector3(0f, contentHeight - BgHeight, 0f);
 			startPos = rectTransform.anchoredPosition;
 			timeCount = 0f;
             if (rectTransform.transform.childCount < 20)
@@ -319,7 +319,7 @@ public class UChat : MonoBehaviour
             
             if (OInput.OnChatTouchLong)
             {
-                Distance = Mathf.Max(1, ((int)(contentPoor - BgHeight))/TouchLongFrame);
+                Distance = Mathf.Max(1, ((int)(contentHeight - BgHeight))/TouchLongFrame);
                 moveTime = (int)(tarVec.y - startPos.y) / Distance + 1;
                 leftDistance = ((int)(tarVec.y - startPos.y)) % Distance;
 
@@ -353,10 +353,10 @@ public class UChat : MonoBehaviour
 
         Canvas.ForceUpdateCanvases();  // 更新画布 强制更新UGUI，使控件的rectTransform值发生改变
         RectTransform rectTransform = Content.GetComponent<RectTransform>();
-        float contentPoor = LayoutUtility.GetPreferredHeight(rectTransform);
-        if (contentPoor > BgHeight)
+        float contentHeight = LayoutUtility.GetPreferredHeight(rectTransform);
+        if (contentHeight > BgHeight)
         {
-			rectTransform.anchoredPosition = new Vector2(0, contentPoor - BgHeight);
+			rectTransform.anchoredPosition = new Vector2(0, contentHeight - BgHeight);
         }
     }
 
@@ -378,10 +378,10 @@ public class UChat : MonoBehaviour
             return false;
         Transform ct = Content.transform.GetChild(0);
         RectTransform rectTransform = ct.GetComponent<RectTransform>();
-        float contentPoor = LayoutUtility.GetPreferredHeight(rectTransform) + 10;
+        float itemHeight = LayoutUtility.GetPreferredHeight(rectTransform) + 10;
         ct.gameObject.SetActive(false);
         Destroy(ct.gameObject);
-        Content.GetComponent<RectTransform>().anchoredPosition -= new Vector2(0, contentPoor); //会影响滚动
+        Content.GetComponent<RectTransform>().anchoredPosition -= new Vector2(0, itemHeight); //会影响滚动
         Debug.Log("xxxxxxxxxxxxxxxxxxxxxxxDeleteChatItemAtStart");
         return true;
     }
@@ -404,8 +404,8 @@ public class UChat : MonoBehaviour
         UChatItem newChatItem = go.GetComponent<UChatItem>();
         newChatItem.Init(item, chatData);
 
-        float contentPoor = LayoutUtility.GetPreferredHeight(go.GetComponent<RectTransform>()) + 10;
-        Content.GetComponent<RectTransform>().anchoredPosition += new Vector2(0, contentPoor); //会影响滚动
+        float itemHeight = LayoutUtility.GetPreferredHeight(go.GetComponent<RectTransform>()) + 10;
+        Content.GetComponent<RectTransform>().anchoredPosition += new Vector2(0, itemHeight); //会影响滚动
         Debug.Log("xxxxxxxxxxxxxxxxxxxxxxxAddChatItemAtStart");
 
     }

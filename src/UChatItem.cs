@@ -447,15 +447,15 @@ public class UChatItem : MonoBehaviour
         int fontsize = GetContentSize(width);
         if (width < 300)
         {
-            return 1 + 4.0f / (float)fontsize;
+            return 1 + 4.0f / fontsize;
         }
         else if (width < 400)
         {
-            return 1 + 6.0f / (float)fontsize;
+            return 1 + 6.0f / fontsize;
         }
         else
         {
-            return 1 + 8.0f / (float)fontsize;
+            return 1 + 8.0f / fontsize;
         }
     }
 
@@ -512,15 +512,15 @@ public class UChatItem : MonoBehaviour
         int fontsize = GetMidFontSize(width);
         if (width < 300)
         {
-            return 1 + 2.0f / (float)fontsize;
+            return 1 + 2.0f / fontsize;
         }
         else if (width < 400)
         {
-            return 1 + 4.0f / (float)fontsize;
+            return 1 + 4.0f / fontsize;
         }
         else
         {
-            return 1 + 6.0f / (float)fontsize;
+            return 1 + 6.0f / fontsize;
         }
     }
 
@@ -572,7 +572,7 @@ public class UChatItem : MonoBehaviour
         {
             for (int j = 0; j < targetWidth; j++)
             {
-                newColor = source.GetPixelBilinear((float)j / (float)targetWidth, (float)i / (float)targetHeight);
+                newColor = source.GetPixelBilinear((float)j / targetWidth, (float)i / targetHeight);
 
                 rpixels[i * targetWidth + j] = newColor;
             }
@@ -597,8 +597,8 @@ public class UChatItem : MonoBehaviour
 
         Color newColor = Color.white;
 
-        float incX = ((float)source.width / (float)targetWidth);
-        float incY = ((float)source.height / (float)targetHeight);
+        float incX = ((float)source.width / targetWidth);
+        float incY = ((float)source.height / targetHeight);
         for (int i = 0; i < targetHeight; i++)
         {
             for (int j = 0; j < targetWidth; j++)
@@ -791,32 +791,29 @@ public class UChatItem : MonoBehaviour
 
 
 
-        var unparsedmsg2 = "";
         msgText.text = "";
         for (var i = 0; i < okmsglist.Count; i++)
         {
             if (okmsglist[i][0] == 202)
             {
-                unparsedmsg2 += okmsglist[i].ToString();
+                unparsedmsg += okmsglist[i];
             }
             else
             {
-                msgText.text += okmsglist[i].ToString();
+                msgText.text += okmsglist[i];
 
                 if (msgText.preferredWidth > w)
                 {
-                    unparsedmsg2 += "\n";
-                    unparsedmsg2 += okmsglist[i].ToString();
-                    msgText.text = okmsglist[i].ToString();
+                    unparsedmsg += "\n";
+                    unparsedmsg += okmsglist[i];
+                    msgText.text = okmsglist[i];
                 }
                 else
                 {
-                    unparsedmsg2 += okmsglist[i].ToString();
+                    unparsedmsg += okmsglist[i];
                 }
             }
         }
-
-        unparsedmsg = unparsedmsg2;
 
         unparsedmsg = CMessage.MadeChatColor(unparsedmsg, colorarray);
 
@@ -994,7 +991,7 @@ public class UChatItem : MonoBehaviour
         string headPath = "game/graphics/face/" + name.Replace("\\\\", "/").Replace("\\", "/");
         return headPath;
     }
-    protected float DeleteItemAtStaet()
+    protected float DeleteItemAtStart()
     {
         float tims = 0.0f;
 
@@ -1085,16 +1082,16 @@ public class UChatItem : MonoBehaviour
 
         Canvas.ForceUpdateCanvases();
 
-        int vertialw = (int)LayoutUtility.GetPreferredWidth(right.GetComponent<RectTransform>());
+        int verticalWidth = (int)LayoutUtility.GetPreferredWidth(right.GetComponent<RectTransform>());
 
         int rw = 0;
         if (headBg.gameObject.activeSelf)
         {
-            rw = vertialw + headW - maxwidth / 2 + GetFramesideSize(w) * 2;
+            rw = verticalWidth + headW - maxwidth / 2 + GetFramesideSize(w) * 2;
         }
         else
         {
-            rw = vertialw - maxwidth / 2 + GetFramesideSize(w);
+            rw = verticalWidth - maxwidth / 2 + GetFramesideSize(w);
         }
 
         if (rw < 0)

@@ -5230,7 +5230,7 @@ public class IEventMaker
 			if (OVal.canvas.chat.isSkip())
 				return true;
 			
-			if (OVal.canvas.chat.SendFinsih())
+			if (OVal.canvas.chat.SendFinish())
 			{
 				if (OInput.OnChatTouchLong)
 					return OVal.canvas.chat.touchLongSendfinish;
