@@ -128,7 +128,7 @@ public class SFloatButton : SBase
 			}
 
 			btn.SetDisplay (true);
-			point = GetContrlPoint (c);
+			point = GetControlPoint (c);
 			btn.SetLocation (point[0], point[1]);
 
 			//tag为事件对象
@@ -155,7 +155,7 @@ public class SFloatButton : SBase
 			btn.SetSzieFitText ();
 
 			btn.SetDisplay (true);
-			point = GetContrlPoint (c);
+			point = GetControlPoint (c);
 			btn.SetLocation (point[0], point[1]);
 
 			//tag为事件对象
@@ -177,7 +177,7 @@ public class SFloatButton : SBase
 			btn.SetSzieFitText ();
 
 			btn.SetDisplay (true);
-			point = GetContrlPoint (c);
+			point = GetControlPoint (c);
 			btn.SetLocation (point[0], point[1]);
 
 			//tag为事件对象
@@ -198,7 +198,7 @@ public class SFloatButton : SBase
 				OBitmap.LoadBitmap (PathHelper.GetOtherPath (c.image1))
 			};
 
-			point = GetContrlPoint (c);
+			point = GetControlPoint (c);
 			USlider slider = new USlider (cFather.father.empty);
 
 			slider.SetLocation (point[0], point[1]);
@@ -241,9 +241,9 @@ public class SFloatButton : SBase
 					string fbg = c.isUserString ? OVal.system.strGame.GetString (c.indexOfStr) : c.image;
 					fbg = PathHelper.GetOtherPath (fbg);
 
-					string text0 = (string)btn.tag["text"];
+					string lastBg = (string)btn.tag["text"];
 
-					if (fbg != text0)
+					if (fbg != lastBg)
 					{
 						btn.SetBG (new Texture2D[] { OBitmap.LoadBitmap (fbg) });
 						btn.tag["text"] = fbg;
@@ -253,9 +253,9 @@ public class SFloatButton : SBase
 				{
 					//判断文字变化
 					string ftx = OVal.system.strGame.GetString (c.stringIndex);
-					string text1 = (string)btn.tag["text"];
+					string lastText = (string)btn.tag["text"];
 
-					if (ftx != text1)
+					if (ftx != lastText)
 					{
 						var t = CMessage.TextAnalysis (ftx);
 						btn.SetText (t, c.fontColor);
@@ -268,9 +268,9 @@ public class SFloatButton : SBase
 				{
 					//判断文字变化
 					int fVar = OVal.system.vars.GetVar (c.varIndex);
-					int text2 = (int)btn.tag["text"];
+					int lastVar = (int)btn.tag["text"];
 
-					if (fVar != text2)
+					if (fVar != lastVar)
 					{
 						btn.SetText (fVar.ToString (), c.fontColor);
 						btn.SetSzieFitText ();
@@ -280,7 +280,7 @@ public class SFloatButton : SBase
 				}
 
 				//设置坐标
-				int[] point = GetContrlPoint (c);
+				int[] point = GetControlPoint (c);
 				btn.SetLocation (point[0], point[1]);
 			}
 
@@ -294,7 +294,7 @@ public class SFloatButton : SBase
 				int fvar = OVal.system.vars.GetVar (c.varIndex);
 
 				//之前的数值
-				int num = (int)slider.tag["text1"];
+				int lastVar = (int)slider.tag["text1"];
 
 				//第二张图片
 				string fpic = PathHelper.GetOtherPath (c.image1);
@@ -302,7 +302,7 @@ public class SFloatButton : SBase
 				//之前的图片
 				string spic = (string)slider.tag["text"];
 
-				if (fvar != num)
+				if (fvar != lastVar)
 				{
 					slider.SetValue (fvar, OVal.system.vars.GetVar (c.stringIndex), 0f);
 					slider.tag["text1"] = fvar;
@@ -318,7 +318,7 @@ public class SFloatButton : SBase
 				}
 
 				//设置坐标
-				int[] point = GetContrlPoint (c);
+				int[] point = GetControlPoint (c);
 				slider.SetLocation (point[0], point[1]);
 			}
 		}
@@ -338,7 +338,7 @@ public class SFloatButton : SBase
 	/// <summary>
 	/// 读取控件坐标
 	/// </summary>
-	public int[] GetContrlPoint (DFloatButtonElementData c)
+	public int[] GetControlPoint (DFloatButtonElementData c)
 	{
 		int[] point = new int[2];
 

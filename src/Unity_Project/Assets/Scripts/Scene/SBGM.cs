@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 public class SBGM : SBase
 {
-	private bool IsTittle;
+	private bool IsTitle;
 	private DBGM data;
 	private DButton[] button;
 	private UButtonFont[] btns;
@@ -13,20 +13,20 @@ public class SBGM : SBase
 	private Texture2D[] bmps;
 	private List<GameObject> fadeList;
 	private bool isExit;
-	public SBGM(bool isTittle) : base(isTittle)
+	public SBGM(bool isTitle) : base(isTitle)
 	{
 		
 	}
 	
 	public override void build(object o)
 	{
-		IsTittle = (bool) o;
+		IsTitle = (bool) o;
 	}
 	
 	public override void Init()
 	{
 		data = OVal.data.system.BGM;
-		if(IsTittle)
+		if(IsTitle)
 		{
 			UCanvas.SetTempBackground(OBitmap.LoadBitmap ("Game/Graphics/Background/" +	OVal.data.system.Title.titleImage.strName));
 		}
@@ -111,7 +111,7 @@ public class SBGM : SBase
 	public void CloseBtnClick()
 	{
 		OInput.SendValidClickToIOS();
-		if(IsTittle)
+		if(IsTitle)
 		{
 			dispose();
 			OVal.scene = new STitle(false);
@@ -146,7 +146,7 @@ public class SBGM : SBase
 		
 		UCanvas.UIInit();
 		
-		if(!OVal.isEnd && !IsTittle)
+		if(!OVal.isEnd && !IsTitle)
 		{
 			if(OVal.CUIFromIndex != -1)
 			{

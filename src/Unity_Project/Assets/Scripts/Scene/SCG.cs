@@ -6,7 +6,7 @@ using System.Collections.Generic;
 public class SCG : SBase
 {
 	
-	private  bool IsTittle ;
+	private  bool IsTitle ;
 	private bool IsShow;
 	private int wait;
 	private bool isExit;
@@ -20,14 +20,14 @@ public class SCG : SBase
 	private UText messageCG;
 	private int currentIndex = -1;
 	
-	public SCG(bool isTittle) : base(isTittle) 
+	public SCG(bool isTitle) : base(isTitle) 
 	{
 		
 	}
 	
 	public override void build(object o)
 	{
-		IsTittle = (bool) o;
+		IsTitle = (bool) o;
 	}
 	
 	public override void Init()
@@ -35,7 +35,7 @@ public class SCG : SBase
 		
 		data = OVal.data.system.CG;
 		
-		if(IsTittle)
+		if(IsTitle)
 		{
 			UCanvas.SetBackground(OBitmap.LoadBitmap ("Game/Graphics/Background/" +	OVal.data.system.Title.titleImage.strName));
 		}
@@ -213,7 +213,7 @@ public class SCG : SBase
 	public void CloseBtnClick()
 	{
 		OInput.SendValidClickToIOS();
-		if(IsTittle)
+		if(IsTitle)
 		{
 			dispose();
 			OVal.scene = new STitle(false);
@@ -251,7 +251,7 @@ public class SCG : SBase
 		showCG.DestroyRImg();
 		
 		UCanvas.UIInit();
-		if(!OVal.isEnd && !IsTittle)
+		if(!OVal.isEnd && !IsTitle)
 		{
 			if(OVal.CUIFromIndex != -1)
 			{
