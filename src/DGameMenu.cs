@@ -8,7 +8,7 @@ public class DGameMenu
     public DGameMenu(OReadData read)
         {
         try {
-            int length = read.ReadInt();
+            read.ReadInt();//length
             backImage = new DFileName(read);
             int numButton = read.ReadInt();
             buttons = new DButtonIndex[numButton];

@@ -48,7 +48,7 @@ public class DGameString
             if (st != null && st != string.Empty) {
                 sysStr += "|" + i + "|" + st;
                 cnt++;
-                varString.Add(i.ToString(), FunctionTools.get_uft8(st));
+                varString.Add(i.ToString(), FunctionTools.get_utf8(st));
                 }
             }
         sysStr = cnt + sysStr + "|";

@@ -25,11 +25,11 @@ public class DSaveFile
         string verStr = null;
         if (LocalLang.curLang == LangType.EN)
         {
-            verStr = DateTime.Now.ToString("MM-dd-yyyy").Replace("-", "/").ToString() + " " + DateTime.Now.Hour.ToString("00") + ":" + DateTime.Now.Minute.ToString("00") + "|" + OVal.version;
+            verStr = DateTime.Now.ToString("MM-dd-yyyy").Replace("-", "/") + " " + DateTime.Now.Hour.ToString("00") + ":" + DateTime.Now.Minute.ToString("00") + "|" + OVal.version;
         }
         else
         {
-            verStr = DateTime.Now.ToString("yyyy-MM-dd").Replace("-", "/").ToString() + " " + DateTime.Now.Hour.ToString("00") + ":" + DateTime.Now.Minute.ToString("00") + "|" + OVal.version;
+            verStr = DateTime.Now.ToString("yyyy-MM-dd").Replace("-", "/") + " " + DateTime.Now.Hour.ToString("00") + ":" + DateTime.Now.Minute.ToString("00") + "|" + OVal.version;
         }
         OWriteData.writeString(list, verStr);
 
@@ -185,7 +185,7 @@ public class DSaveFile
                     finally
                     {
                         if (stream != null)
-                            (stream as IDisposable).Dispose();
+                            stream.Dispose();
                     }
                 }
             }
@@ -373,7 +373,7 @@ public class DSaveFile
         return false;
     }
 
-    static void CallIOSDailog()
+    static void CallIOSDialog()
     {
         try
         {
@@ -555,14 +555,14 @@ public class DSaveFile
                         OVal.print("上一次处理过但是失败了，此次采用相反的选项去处理");
                         OReadData readData = new OReadData(OVal.loadFileStatusPath + "saveStatusStart" + index + ".oge");
                         int flag=readData.ReadInt();
-                        bool loadFuck=flag==0?false:true;
-                        ret = LoadData(index, loadFuck);
+                        bool isOld=flag==0?false:true;
+                        ret = LoadData(index, isOld);
                     }
 
                     else
                     {
                         OVal.print("333333");
-                        ret = DealDailogSelect(index);
+                        ret = DealDialogSelect(index);
                     }
                     return true;
                 }
@@ -590,11 +590,11 @@ public class DSaveFile
         }
     }
 
-    static bool DealDailogSelect(int index)
+    static bool DealDialogSelect(int index)
     {
         bool ret=false;
         OVal.selectIndex = index;
-        CallIOSDailog();
+        CallIOSDialog();
         return ret;
     }
 	public static bool CaptureScreenshot2(string myfilename) {

@@ -12,7 +12,7 @@ public static class FunctionTools
         return DateTimeOffset.FromUnixTimeSeconds(long.Parse(time)).LocalDateTime;
     }
 
-    public static string get_uft8(string str)
+    public static string get_utf8(string str)
     {
         return str;
     }
