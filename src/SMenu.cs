@@ -21,8 +21,7 @@ public class SMenu : SBase
     {
         data = OVal.data.system.GameMenu;
 
-        Texture2D a = OBitmap.LoadBitmap(PathHelper.GetUIPath(data.backImage.strName));
-        UCanvas.SetBackground(a);
+        UCanvas.SetBackground(OBitmap.LoadBitmap(PathHelper.GetUIPath(data.backImage.strName)));
 
         string[] names = new string[] { "Save", "Load", "Replay", "Auto", "System", "Back" };
 

@@ -30,8 +30,7 @@ public class SReplay : SBase
 
         OVal.print(">>> SReplay : 回顾剧情界面初始化");
         data = OVal.data.system.Replay;
-        Texture2D t = OBitmap.LoadBitmap(PathHelper.GetUIPath(data.backImage.strName));
-        UCanvas.SetBackground(t);
+        UCanvas.SetBackground(OBitmap.LoadBitmap(PathHelper.GetUIPath(data.backImage.strName)));
         //关闭按钮
         DButton b = OVal.data.system.Buttons[data.closeButton.iIndex];
 

@@ -11,7 +11,7 @@ public class SSystem : SBase
 {
 
     // 是否是在标题界面中
-    private bool isTittle;
+    private bool isTitle;
     private DSetting data;
 
     private UButton btnClose; // 关闭
@@ -30,14 +30,14 @@ public class SSystem : SBase
     private bool isExit;
     private bool isBackTitle; // 是否是返回到标题界面
 
-    public SSystem(bool isTittle)
-        : base(isTittle)
+    public SSystem(bool isTitle)
+        : base(isTitle)
     {
     }
 
     public override void build(object o)
     {
-        this.isTittle = (bool)o;
+        this.isTitle = (bool)o;
     }
 
     public override void Init()
@@ -45,7 +45,7 @@ public class SSystem : SBase
         btns = new List<UButton>();
 
         data = OVal.data.system.Setting;
-        if (isTittle)
+        if (isTitle)
         {
             UCanvas.SetTempBackground(OBitmap.LoadBitmap("Game/Graphics/Background/" + OVal.data.system.Title.titleImage.strName));
         }
@@ -381,7 +381,7 @@ public class SSystem : SBase
         UCanvas.UIInit();
         if (isBackTitle)
         {
-            if (!this.isTittle)
+            if (!this.isTitle)
             {
                 OVal.canvas.Clear();
             }
@@ -394,7 +394,7 @@ public class SSystem : SBase
         {
             if (!OVal.isEnd)
             {
-                if (isTittle)
+                if (isTitle)
                 {
                     OVal.scene = new STitle(false);
                 }

@@ -28,7 +28,7 @@ public class SCUI : SBase
     List<URawImage> rImgs;
     List<USlider> sliders;
 
-    bool ballowRefresh = false;
+    bool allowRefresh = false;
     bool isSend;
 
     int lastIndex;
@@ -60,7 +60,7 @@ public class SCUI : SBase
     {
         OVal.inSCui = true;
         isSend = false;
-        ballowRefresh = false;
+        allowRefresh = false;
         OVal.canvas.menu.SetDisplay(false);
         if(!OVal.isNormalGame)
         {
@@ -186,7 +186,7 @@ public class SCUI : SBase
                     ts[0] = OBitmap.LoadBitmap(path1);
                     ts[1] = OBitmap.LoadBitmap(path2);
 
-                    int[] xy = GetContrlPoint(c);
+                    int[] xy = GetControlPoint(c);
 
                     btn = new UButton(UCanvas.UIRoot);
                     btn.SetBtnLocation(xy[0], xy[1]);
@@ -201,7 +201,7 @@ public class SCUI : SBase
             case 1: //text
                 #region text
                 string des = OVal.system.strGame.GetString(c.index);
-                int[] xys = GetContrlPoint(c);
+                int[] xys = GetControlPoint(c);
                 string text = CMessage.TextAnalysis(des);
                 UText t = new UText(UCanvas.UIRoot);
                 t.SetLocation(xys[0], xys[1]);
@@ -226,7 +226,7 @@ public class SCUI : SBase
                 path = path.Replace("\\\\", "/");
                 path = path.Replace("\\", "/");
                 Texture2D tx = OBitmap.LoadBitmap(path);
-                xys = GetContrlPoint(c);
+                xys = GetControlPoint(c);
                 URawImage rImg = new URawImage(UCanvas.UIRoot);
                 rImg.SetRImgLocation(xys[0], xys[1]);
                 rImg.SetRImgPic(tx);
@@ -243,7 +243,7 @@ public class SCUI : SBase
                 Texture2D[] txs = new Texture2D[2];
                 txs[0] = OBitmap.LoadBitmap(path1_);
                 txs[1] = OBitmap.LoadBitmap(path2_);
-                xys = GetContrlPoint(c);
+                xys = GetControlPoint(c);
                 USlider slider = new USlider(UCanvas.UIRoot);
                 slider.SetLocation(xys[0], xys[1]);
                 slider.SetSliderPic(txs[0], txs[1]);
@@ -257,7 +257,7 @@ public class SCUI : SBase
         }
     }
 
-    bool IsPointVisiable(int[] points)
+    bool IsPointVisible(int[] points)
     {
         bool bres = false;
 
@@ -280,7 +280,7 @@ public class SCUI : SBase
         return bres;
     }
 
-    public int[] GetContrlPoint(DCustomUiItem c)
+    public int[] GetControlPoint(DCustomUiItem c)
     {
         int[] res = new int[2];
         res[0] = c.isUserVar ? OVal.system.vars.GetVar(c.x) : c.x;
@@ -312,7 +312,7 @@ public class SCUI : SBase
                 }
 
                 onLoad = false;
-                ballowRefresh = true;
+                allowRefresh = true;
             }
         }
         else
@@ -354,8 +354,8 @@ public class SCUI : SBase
         foreach (UButton b in btns)
         {
             DCustomUiItem c = b.item;
-            int[] pos = GetContrlPoint(c);
-            if (IsPointVisiable(pos))
+            int[] pos = GetControlPoint(c);
+            if (IsPointVisible(pos))
             {
                 if (!b.btn.gameObject.activeInHierarchy)
                 {
@@ -416,8 +416,8 @@ public class SCUI : SBase
         foreach (UText t in txts)
         {
             DCustomUiItem c = t.item;
-            int[] pos = GetContrlPoint(c);
-            if (IsPointVisiable(pos))
+            int[] pos = GetControlPoint(c);
+            if (IsPointVisible(pos))
             {
                 if (!t.gameObject.activeInHierarchy)
                 {
@@ -459,8 +459,8 @@ public class SCUI : SBase
         foreach (CUI_Vary v in varies)
         {
             DCustomUiItem c = v.item;
-            int[] pos = GetContrlPoint(c);
-            if (IsPointVisiable(pos))
+            int[] pos = GetControlPoint(c);
+            if (IsPointVisible(pos))
             {
                 if (!v.text.gameObject.activeInHierarchy)
                 {
@@ -480,9 +480,6 @@ public class SCUI : SBase
 
             if (id != v.iIndex)
             {
-                bool b = c.isUserIndex;
-                if (b && c.image1.Length <= 0)
-                    b = false;
                 v.SetText(id.ToString(), c.color);
                 v.iIndex = id;
             }
@@ -497,8 +494,8 @@ public class SCUI : SBase
         foreach (URawImage r in rImgs)
         {
             DCustomUiItem c = r.item;
-            int[] pos = GetContrlPoint(c);
-            if (IsPointVisiable(pos))
+            int[] pos = GetControlPoint(c);
+            if (IsPointVisible(pos))
             {
                 if (!r.gameObject.activeInHierarchy)
                 {
@@ -536,8 +533,8 @@ public class SCUI : SBase
             if (s != null)
             {
                 DCustomUiItem c = s.item;
-                int[] pos = GetContrlPoint(c);
-                if (IsPointVisiable(pos))
+                int[] pos = GetControlPoint(c);
+                if (IsPointVisible(pos))
                 {
                     if (!s.slider.gameObject.activeInHierarchy)
                     {
@@ -573,7 +570,7 @@ public class SCUI : SBase
         }
         else
         {
-            int iIndex = btns.FindIndex((UButton i) => { return (object)i == (object)b; });
+            int iIndex = btns.FindIndex((UButton i) => { return i == b; });
             for (int i = iIndex - 1; i >= 0; i--)
             {
                 if (btns[i].isInRange() && btns[i].IsClickEffective())
@@ -638,7 +635,7 @@ public class SCUI : SBase
 
         foreach (CUI_Vary v in varies)
         {
-            v.DestoryVary();
+            v.DestroyVary();
         }
         varies.Clear();
         varies = null;
@@ -672,7 +669,7 @@ public class SCUI : SBase
 
     public void Refresh()
     {
-        if (!ballowRefresh)
+        if (!allowRefresh)
         {
             return;
         }
@@ -720,7 +717,7 @@ public class SCUI : SBase
             text.SetText(s,c);
         }
 
-        public void DestoryVary()
+        public void DestroyVary()
         {
             text.DestroyText();
             item = null;
