@@ -108,7 +108,7 @@ public class DataTests
         game.Stories.Add(game.Story("s", 1, GameFile.Ev(400, "1", "bg/wide.jpg", "0", "0", "0", "100", "100", "255", "0"),
             GameFile.Ev(402, "1", "", "0", "100", "0", "100", "100", "255", "0", "40"), GameFile.Ev(210, "600")));
         Host.Start(game);
-        Assert.Equal(2048, OVal.canvas.GamePictrue[1].rImg.texture.width);
-        Assert.Equal(5000f, 2048 * OVal.canvas.GgamePicParent[1].rImg_rt.localScale.x, 0);
+        Assert.Equal(2048, OVal.canvas.GamePicture[1].rImg.texture.width);
+        Assert.Equal(5000f, 2048 * OVal.canvas.GamePicParent[1].rImg_rt.localScale.x, 0);
     }
 }

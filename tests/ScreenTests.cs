@@ -88,8 +88,8 @@ public class ScreenTests
         Assert.IsType<SGame>(OVal.scene);
         Assert.Equal(5, Var(1));
         Assert.Equal("Hi", OVal.canvas.message.Args[2]);
-        Assert.Equal("Graphics/title.png", OVal.canvas.GamePictrue[1].path);
-        Assert.True(OVal.canvas.GgamePicParent[1].Visible);
+        Assert.Equal("Graphics/title.png", OVal.canvas.GamePicture[1].path);
+        Assert.True(OVal.canvas.GamePicParent[1].Visible);
         Assert.Equal("town.ogg", OVal.system.BgmP);
         Host.Tap(500, 300);
         Assert.Equal("There", OVal.canvas.message.Args[2]);

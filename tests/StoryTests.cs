@@ -263,17 +263,17 @@ public class StoryTests
         Play(E(400, 0, "1", "bg/a.png", "0", "100", "50", "100", "100", "255", "0"),
             E(402, 0, "1", "", "0", "200", "50", "100", "100", "128", "0", "20"), E(404, 0, "1", "0", "20", "0", "90", "", "0", ""),
             E(210, 0, "30"), E(401, 0, "1"), E(210, 0, "600"));
-        ULayerImage p = OVal.canvas.GgamePicParent[1];
+        ULayerImage p = OVal.canvas.GamePicParent[1];
         Assert.True(p.Visible);
-        Assert.Equal("Graphics/bg/a.png", OVal.canvas.GamePictrue[1].path);
-        Assert.Equal(100, OVal.canvas.GamePictrue[1].rImg.texture.width);
+        Assert.Equal("Graphics/bg/a.png", OVal.canvas.GamePicture[1].path);
+        Assert.Equal(100, OVal.canvas.GamePicture[1].rImg.texture.width);
         Host.Frames(12);
         Assert.Equal(200, p.X);
         Assert.Equal(128, p.Opacity);
-        Assert.Equal(-90f, OVal.canvas.GamePictrue[1].rImg.transform.eulerAngles.z, 1);
+        Assert.Equal(-90f, OVal.canvas.GamePicture[1].rImg.transform.eulerAngles.z, 1);
         Host.Frames(5);
         Assert.False(p.Visible);
-        Assert.Equal("", OVal.canvas.GamePictrue[1].path);
+        Assert.Equal("", OVal.canvas.GamePicture[1].path);
     }
 
     // A looping part, and a part played once, which stops on its last frame.
@@ -292,8 +292,8 @@ public class StoryTests
         for (int i = 0; i < 2; i++) { OWriteData.writeInt(o, GameFile.Png.Length); o.AddRange(GameFile.Png); }
         OWriteData.writeFile(o.ToArray(), Path.Combine(dir, "Oafs", "hero.ofa"));
         for (int i = 0; i < 4; i++) Host.Start(game, dir, save);
-        Assert.True(OVal.canvas.GgamePicParent[2].isDynamic);
-        RawImage part = OVal.canvas.GamePictrue[2].rImg.transform.GetChild(0).GetComponent<RawImage>();
+        Assert.True(OVal.canvas.GamePicParent[2].isDynamic);
+        RawImage part = OVal.canvas.GamePicture[2].rImg.transform.GetChild(0).GetComponent<RawImage>();
         HashSet<Texture> seen = new HashSet<Texture>();
         for (int i = 0; i < 8; i++) { seen.Add(part.texture); Host.Frames(1); }
         Assert.Equal(2, seen.Count);
@@ -364,7 +364,7 @@ public class StoryTests
         PlayFromTitle(E(400, 0, "1", "bg/a.png", "0", "0", "0", "100", "100", "255", "0"), E(208, 0), Set(0, 1, 1));
         Host.Frames(2);
         Assert.IsType<STitle>(OVal.scene);
-        Assert.False(OVal.canvas.GgamePicParent[1].Visible);
+        Assert.False(OVal.canvas.GamePicParent[1].Visible);
         Assert.Equal(0, V(1));
     }
 

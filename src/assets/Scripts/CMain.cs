@@ -8,8 +8,8 @@ using Assets.A.Module.Cloud;
 
 public class CMain
 {
-    public ULayerImage[] GgamePicParent;
-    public URawImage[] GamePictrue;
+    public ULayerImage[] GamePicParent;
+    public URawImage[] GamePicture;
     public CMessage message;
     public CButtonChoice ButtonChoice;
     public CTextChoice TextChoice;
@@ -44,22 +44,22 @@ public class CMain
         this.flicker.Opacity = 0;
         this.flicker.Visible = false;
 
-        this.GgamePicParent = new ULayerImage[OVal.iGamePicNum];
-        for (int i = 0; i < GgamePicParent.Length; i++)
+        this.GamePicParent = new ULayerImage[OVal.iGamePicNum];
+        for (int i = 0; i < GamePicParent.Length; i++)
         {
-            this.GgamePicParent[i] = new ULayerImage(UCanvas.ImgLayer);
-            this.GgamePicParent[i].Name = "游戏图层[" + i + "]";
-            this.GgamePicParent[i].SetRImgLocation(0, 0);
-            this.GgamePicParent[i].Visible = false;
+            this.GamePicParent[i] = new ULayerImage(UCanvas.ImgLayer);
+            this.GamePicParent[i].Name = "游戏图层[" + i + "]";
+            this.GamePicParent[i].SetRImgLocation(0, 0);
+            this.GamePicParent[i].Visible = false;
         }
 
-        this.GamePictrue = new URawImage[OVal.iGamePicNum];
-        for (int i = 0; i < this.GamePictrue.Length; i++)
+        this.GamePicture = new URawImage[OVal.iGamePicNum];
+        for (int i = 0; i < this.GamePicture.Length; i++)
         {
-            this.GamePictrue[i] = this.GgamePicParent[i].rImg;
-            this.GamePictrue[i].Name = "游戏图层[" + i + "]";
-            this.GamePictrue[i].SetRImgLocation(0, 0);
-            this.GamePictrue[i].Visible = false;
+            this.GamePicture[i] = this.GamePicParent[i].rImg;
+            this.GamePicture[i].Name = "游戏图层[" + i + "]";
+            this.GamePicture[i].SetRImgLocation(0, 0);
+            this.GamePicture[i].Visible = false;
         }
 
         OVal.print(">>> CMain : 1. 创建CMessage");
@@ -194,7 +194,7 @@ public class CMain
                 this.TextChoice.Update();
                 this.chat.Update();
                 this.message.update();
-                UpdateShack();
+                UpdateShake();
                 UpdateFlash();
             }
         }
@@ -203,13 +203,13 @@ public class CMain
     // 释放所有资源
     public void Dispose()
     {
-        for (int i = 0; i < this.GamePictrue.Length; i++)
+        for (int i = 0; i < this.GamePicture.Length; i++)
         {
-            this.GamePictrue[i].DestroyRImg();
-            this.GamePictrue[i] = null;
+            this.GamePicture[i].DestroyRImg();
+            this.GamePicture[i] = null;
         }
 
-        this.GamePictrue = null;
+        this.GamePicture = null;
         this.flicker.DestroyRImg();
         this.flicker = null;
         this.message.Dispose();
@@ -237,17 +237,17 @@ public class CMain
     public void Clear()
     {
         UCanvas.ImgLayer.transform.localPosition = Vector3.zero;
-        for (int i = 0; i < GamePictrue.Length; i++)
+        for (int i = 0; i < GamePicture.Length; i++)
         {
-            if (GamePictrue[i] == null)
+            if (GamePicture[i] == null)
             {
                 continue;
             }
 
-            GamePictrue[i].Visible = false;
-            GgamePicParent[i].Visible = false;
-            GgamePicParent[i].SetRImgPic(null);
-            GgamePicParent[i].StopAnimation();
+            GamePicture[i].Visible = false;
+            GamePicParent[i].Visible = false;
+            GamePicParent[i].SetRImgPic(null);
+            GamePicParent[i].StopAnimation();
         }
 
         if (OVal.scene is SFile)
@@ -293,21 +293,21 @@ public class CMain
     // 淡出所有图层	
     public void FadeOut()
     {
-        for (int i = 0; i < GamePictrue.Length; i++)
+        for (int i = 0; i < GamePicture.Length; i++)
         {
-            if (GgamePicParent[i] != null && GgamePicParent[i].Visible && GgamePicParent[i].Opacity > 0)
+            if (GamePicParent[i] != null && GamePicParent[i].Visible && GamePicParent[i].Opacity > 0)
             {
                 if (OVal.GameFPS <= 30)
                 {
-                    GgamePicParent[i].FadeAnimation(0, OVal.GameFPS / 2);
+                    GamePicParent[i].FadeAnimation(0, OVal.GameFPS / 2);
                 }
                 else
                 {
-                    GgamePicParent[i].FadeAnimation(0, 15);
+                    GamePicParent[i].FadeAnimation(0, 15);
                 }
-                if (!OVal.UpdatePicList.Contains(GgamePicParent[i]))
+                if (!OVal.UpdatePicList.Contains(GamePicParent[i]))
                 {
-                    OVal.UpdatePicList.Add(GgamePicParent[i]);
+                    OVal.UpdatePicList.Add(GamePicParent[i]);
                 }
             }
         }
@@ -335,7 +335,7 @@ public class CMain
         FlashDuration = 0;
     }
 
-    public void StatFlash(OColor color, int time)
+    public void StartFlash(OColor color, int time)
     {
         flicker.SetColor(color);
         flicker.Opacity = 255;
@@ -347,7 +347,7 @@ public class CMain
     {
         if (FlashDuration >= 1)
         {
-            Int32 f = (Int32)this.FlashDuration;
+            Int32 f = this.FlashDuration;
             this.flicker.Opacity = this.flicker.Opacity * (f - 1) / f;
             this.FlashDuration--;
         }
@@ -367,7 +367,7 @@ public class CMain
         Shake = 0;
     }
 
-    public void StartShack(int power, int speed, int duration)
+    public void StartShake(int power, int speed, int duration)
     {
         ShakeDirection = 1;
         ShakePower = power;
@@ -380,7 +380,7 @@ public class CMain
 
     }
 
-    public void UpdateShack()
+    public void UpdateShake()
     {
         if (OInput.OnTouchLong || OVal.system.quickRun)
         {
@@ -512,10 +512,10 @@ public class CMain
     // 保存图片
     public void SavePic(List<byte> list)
     {
-        for (int i = 0; i < GamePictrue.Length; i++)
+        for (int i = 0; i < GamePicture.Length; i++)
         {
-            URawImage rimg = GamePictrue[i];
-            ULayerImage rimgLayer = GgamePicParent[i];
+            URawImage rimg = GamePicture[i];
+            ULayerImage rimgLayer = GamePicParent[i];
             string path = rimg.path == null ? string.Empty : rimg.path;
             OWriteData.writeString(list, path, -1);
             OWriteData.writeInt(list, (int)rimgLayer.X, -1);
@@ -533,10 +533,10 @@ public class CMain
     {
         List<string> layersList = new List<string>();
         dCanvas.LayerMirrorInfo = new Dictionary<string, string>();
-        for (int i = 0; i < GamePictrue.Length; i++)
+        for (int i = 0; i < GamePicture.Length; i++)
         {
-            URawImage rimg = GamePictrue[i];
-            ULayerImage rimgLayer = GgamePicParent[i];
+            URawImage rimg = GamePicture[i];
+            ULayerImage rimgLayer = GamePicParent[i];
             string path = rimg.path == null ? string.Empty : rimg.path;
             String layer = string.Empty;
             int v = rimgLayer.Visible ? 1 : 0;
@@ -618,10 +618,9 @@ public class CMain
 
     private void LoadWeather(int weatherType)
     {
-        int Weather = weatherType;
-        if (Weather > 0 && Weather < 4 || Weather == -1)
+        if (weatherType > 0 && weatherType < 4 || weatherType == -1)
         {
-            weather.Start(Weather);
+            weather.Start(weatherType);
         }
         else
         {
@@ -679,12 +678,12 @@ public class CMain
     {
         try
         {
-            for (int i = 0; i < GamePictrue.Length; i++)
+            for (int i = 0; i < GamePicture.Length; i++)
             {
                 try
                 {
-                    URawImage rimg = GamePictrue[i];
-                    ULayerImage rimgLayer = GgamePicParent[i];
+                    URawImage rimg = GamePicture[i];
+                    ULayerImage rimgLayer = GamePicParent[i];
                     string path = read.ReadString();
                     rimg.Dispose();
                     if (path == string.Empty)
@@ -732,10 +731,10 @@ public class CMain
     public void LoadPic(DCanvas dCanvas)
     {
         string[] layers = dCanvas.Layers;
-        for (int i = 0; i < GamePictrue.Length; i++)
+        for (int i = 0; i < GamePicture.Length; i++)
         {
-            URawImage rimg = GamePictrue[i];
-            ULayerImage rimgLayer = GgamePicParent[i];
+            URawImage rimg = GamePicture[i];
+            ULayerImage rimgLayer = GamePicParent[i];
             string path = layers[i * 7];
             Texture2D gameBitmap;
             if (path == string.Empty)

@@ -359,9 +359,9 @@ public class IEventMaker
 						cmpRet = (OInput.TouchX > rect.xMin && OInput.TouchX < rect.xMax && OInput.TouchY > rect.yMin && OInput.TouchY < rect.yMax && (OInput.OnTouchMove || OInput.OnTouchClick()));
 						return cmpRet;
 					}
-					if (OVal.canvas.GamePictrue[picId].rImg.texture != null)
+					if (OVal.canvas.GamePicture[picId].rImg.texture != null)
 					{
-						Rect rect = new Rect(OVal.canvas.GgamePicParent[picId].X, OVal.canvas.GgamePicParent[picId].Y, OVal.canvas.GamePictrue[picId].Width, OVal.canvas.GamePictrue[picId].Height);
+						Rect rect = new Rect(OVal.canvas.GamePicParent[picId].X, OVal.canvas.GamePicParent[picId].Y, OVal.canvas.GamePicture[picId].Width, OVal.canvas.GamePicture[picId].Height);
 						cmpRet = (OInput.TouchX > rect.xMin && OInput.TouchX < rect.xMax && OInput.TouchY > rect.yMin && OInput.TouchY < rect.yMax && (OInput.OnTouchMove || OInput.OnTouchClick()));
 						return cmpRet;
 					}
@@ -733,9 +733,9 @@ public class IEventMaker
 						this.cmpRet = (OInput.TouchX > this.rect.xMin && OInput.TouchX < this.rect.xMax && OInput.TouchY > this.rect.yMin && OInput.TouchY < this.rect.yMax && ((this.endType == 0) ? OInput.OnTouchMove : OInput.OnTouchClick()));
 						return this.cmpRet;
 					}
-					if (OVal.canvas.GamePictrue[this.picId].rImg.texture != null)
+					if (OVal.canvas.GamePicture[this.picId].rImg.texture != null)
 					{
-						Rect rect = new Rect(OVal.canvas.GgamePicParent[this.picId].X, OVal.canvas.GgamePicParent[this.picId].Y, OVal.canvas.GgamePicParent[this.picId].Width, OVal.canvas.GgamePicParent[this.picId].Height);
+						Rect rect = new Rect(OVal.canvas.GamePicParent[this.picId].X, OVal.canvas.GamePicParent[this.picId].Y, OVal.canvas.GamePicParent[this.picId].Width, OVal.canvas.GamePicParent[this.picId].Height);
 						this.cmpRet = (OInput.TouchX > rect.xMin && OInput.TouchX < rect.xMax && OInput.TouchY > rect.yMin && OInput.TouchY < rect.yMax && ((this.endType == 0) ? OInput.OnTouchMove : OInput.OnTouchClick()));
 						return this.cmpRet;
 					}
@@ -1188,15 +1188,15 @@ public class IEventMaker
                             this.cmpRet = false;
                         }
                     }
-                } else if (OVal.canvas.GamePictrue[this.picId].rImg.texture != null) {
+                } else if (OVal.canvas.GamePicture[this.picId].rImg.texture != null) {
                     if (this.endType == 0) {
-                        if (OVal.canvas.GgamePicParent[this.picId].isInRange()) {
+                        if (OVal.canvas.GamePicParent[this.picId].isInRange()) {
                             this.cmpRet = true;
                         } else {
                             this.cmpRet = false;
                         }
                     } else if (OInput.OnTouchDown) {
-                        if (OVal.canvas.GgamePicParent[this.picId].isInRange()) {
+                        if (OVal.canvas.GamePicParent[this.picId].isInRange()) {
                             this.cmpRet = true;
                         } else {
                             this.cmpRet = false;
@@ -3751,9 +3751,9 @@ public class IEventMaker
                         this.cmpRet = (OInput.TouchX > this.rect.xMin && OInput.TouchX < this.rect.xMax && OInput.TouchY > this.rect.yMin && OInput.TouchY < this.rect.yMax && ((this.endType == 0) ? OInput.OnTouchMove : OInput.OnTouchClick()));
                         return this.cmpRet;
                     }
-                    if (OVal.canvas.GamePictrue[this.picId].rImg.texture != null)
+                    if (OVal.canvas.GamePicture[this.picId].rImg.texture != null)
                     {
-                        Rect rect = new Rect(OVal.canvas.GgamePicParent[this.picId].X, OVal.canvas.GgamePicParent[this.picId].Y, OVal.canvas.GamePictrue[this.picId].Width, OVal.canvas.GamePictrue[this.picId].Height);
+                        Rect rect = new Rect(OVal.canvas.GamePicParent[this.picId].X, OVal.canvas.GamePicParent[this.picId].Y, OVal.canvas.GamePicture[this.picId].Width, OVal.canvas.GamePicture[this.picId].Height);
                         this.cmpRet = (OInput.TouchX > rect.xMin && OInput.TouchX < rect.xMax && OInput.TouchY > rect.yMin && OInput.TouchY < rect.yMax && ((this.endType == 0) ? OInput.OnTouchMove : OInput.OnTouchClick()));
                         return this.cmpRet;
                     }
@@ -4187,7 +4187,7 @@ public class IEventMaker
                 {
                     count = 2;
                 }
-                OVal.canvas.StartShack(ShackX, ShackY, iem.eventd.Argv[2].Equals("1") ? -1 : count);
+                OVal.canvas.StartShake(ShackX, ShackY, iem.eventd.Argv[2].Equals("1") ? -1 : count);
             }
             return false;
         }
@@ -4211,7 +4211,7 @@ public class IEventMaker
                 int time = Convert.ToInt32(iem.eventd.Argv[1]);
                 int fv = time / 2;
 
-                OVal.canvas.StatFlash(new OColor(iem.eventd.Argv[0]), fv);
+                OVal.canvas.StartFlash(new OColor(iem.eventd.Argv[0]), fv);
             }
             return false;
         }
@@ -4269,7 +4269,7 @@ public class IEventMaker
         public override bool Init()
         {
             int picNum = Convert.ToInt32(iem.eventd.Argv[0]);
-            ULayerImage pic = OVal.canvas.GgamePicParent[picNum];
+            ULayerImage pic = OVal.canvas.GamePicParent[picNum];
             URawImage uriPic = pic.rImg;
             uriPic.Dispose();
 			bool ifvar=false;
@@ -4339,8 +4339,8 @@ public class IEventMaker
         public override bool Init()
         {
             int picIndex = Convert.ToInt32(iem.eventd.Argv[0]);
-            URawImage uriPic = OVal.canvas.GamePictrue[picIndex];
-            ULayerImage pic = OVal.canvas.GgamePicParent[picIndex];
+            URawImage uriPic = OVal.canvas.GamePicture[picIndex];
+            ULayerImage pic = OVal.canvas.GamePicParent[picIndex];
             uriPic.Visible = false;
             pic.Visible = false;
             uriPic.path = string.Empty;
@@ -4362,7 +4362,7 @@ public class IEventMaker
 
         public override bool Init()
         {
-            ULayerImage pic = OVal.canvas.GgamePicParent[Convert.ToInt32(iem.eventd.Argv[0])];
+            ULayerImage pic = OVal.canvas.GamePicParent[Convert.ToInt32(iem.eventd.Argv[0])];
             int toX, toY;
             float toZoomX, toZoomY;
             int fream = Convert.ToInt32(iem.eventd.Argv[9]) / 2;
@@ -4458,7 +4458,7 @@ public class IEventMaker
 
         public override bool Init()
         {
-            ULayerImage pic = OVal.canvas.GgamePicParent[Convert.ToInt32(iem.eventd.Argv[0])];
+            ULayerImage pic = OVal.canvas.GamePicParent[Convert.ToInt32(iem.eventd.Argv[0])];
             URawImage uriPic = pic.rImg;
 
             int RotateFrame = 0;
@@ -4863,7 +4863,7 @@ public class IEventMaker
                     doData._anitype.Add(int.Parse(p2[0]), int.Parse(p2[1]));
             }
 
-            ULayerImage pic = OVal.canvas.GgamePicParent[picNum];
+            ULayerImage pic = OVal.canvas.GamePicParent[picNum];
             URawImage uriPic = pic.rImg;
             uriPic.Dispose();
 
