@@ -118,11 +118,11 @@ public class SFile : SBase
 		DButton dButton = OVal.data.system.Buttons[data.backButton.iIndex];
 		bmps = dButton.LoadAllImage();
 		CreateBtnArray();
-		int num = (btns.Length + data.column - 1) / data.column;
-		int num2 = num * data.spanRow + 20;
-		if (num2 > data.viewport.height)
+		int rows = (btns.Length + data.column - 1) / data.column;
+		int contentHeight = rows * data.spanRow + 20;
+		if (contentHeight > data.viewport.height)
 		{
-			UCanvas.SetViewContentHeight(num2);
+			UCanvas.SetViewContentHeight(contentHeight);
 		}
 		if (!OVal.CloseCloud && Assets.A.Module.Cloud.OperationCloud.GetInstance().GameClouds == null)
 		{
@@ -170,8 +170,8 @@ public class SFile : SBase
 					texture2D = OBitmap.LoadBitmap("cloud_rule_tips.png");
 				}
 				ruleTips.SetRImgPic(texture2D);
-				float num3 = rect.width / (float)texture2D.width;
-				ruleTips.SetSize((float)texture2D.width * num3, (float)texture2D.height * num3);
+				float scale = rect.width / texture2D.width;
+				ruleTips.SetSize(texture2D.width * scale, texture2D.height * scale);
 				ruleTips.SetRImgLocation(0, 0);
 				ruleTips.Opacity = 255f;
 				ruleTips.Visible = true;
@@ -192,8 +192,8 @@ public class SFile : SBase
 
 	public void CreateBtnArray()
 	{
-		int num = ((data.max <= 12) ? data.max : 12);
-		btns = new UButtonPic[num];
+		int count = ((data.max <= 12) ? data.max : 12);
+		btns = new UButtonPic[count];
 		for (int i = 0; i < btns.Length; i++)
 		{
 			btns[i] = SetBtnPic(i, UCanvas.viewContent);
@@ -203,14 +203,14 @@ public class SFile : SBase
 	public void FindBtn()
 	{
 		Transform transform = UCanvas.viewContent.transform;
-		int num = 0;
+		int btnIndex = 0;
 		for (int i = 0; i < transform.childCount; i++)
 		{
 			string name = transform.GetChild(i).name;
 			if (name.Contains("ButtonPic"))
 			{
-				btns[num].AgainBinding(btns[num], transform.GetChild(i));
-				num++;
+				btns[btnIndex].AgainBinding(btns[btnIndex], transform.GetChild(i));
+				btnIndex++;
 			}
 		}
 	}
@@ -218,9 +218,9 @@ public class SFile : SBase
 	public UButtonPic SetBtnPic(int index, GameObject parent)
 	{
 		UButtonPic uButtonPic = new UButtonPic(parent);
-		int num = index % data.column * data.spanCol;
-		int num2 = index / data.column * data.spanRow;
-		uButtonPic.SetLocation(num, num2);
+		int x = index % data.column * data.spanCol;
+		int y = index / data.column * data.spanRow;
+		uButtonPic.SetLocation(x, y);
 		uButtonPic.SetBG(bmps);
 		uButtonPic.btn.onClick.AddListener(delegate
 		{
@@ -243,13 +243,13 @@ public class SFile : SBase
 				Texture2D texture2D = null;
 				if (File.Exists(savePicPath))
 				{
-					byte[] data2 = File.ReadAllBytes(savePicPath);
+					byte[] picBytes = File.ReadAllBytes(savePicPath);
 					texture2D = new Texture2D(0, 0, TextureFormat.RGB24, false);
-					texture2D.LoadImage(data2);
+					texture2D.LoadImage(picBytes);
 				}
 				if (texture2D != null)
 				{
-					float zoom = (float)data.zoom / 25f / OVal.GameCavasZoom;
+					float zoom = data.zoom / 25f / OVal.GameCavasZoom;
 					uButtonPic.SetPic(texture2D, data.picX, data.picY, zoom);
 				}
 			}
@@ -267,7 +267,7 @@ public class SFile : SBase
 		}
 	}
 
-	public bool isFinsh()
+	public bool isFinish()
 	{
 		if (isExit && !UCanvas.isFade)
 		{
@@ -403,7 +403,7 @@ public class SFile : SBase
 		}
 	}
 
-	public void SaveBackClose(object nofity)
+	public void SaveBackClose(object notify)
 	{
 		Clear();
 		CloseBtnClick();
@@ -555,7 +555,7 @@ public class SFile : SBase
 		NotifySystem.Listening(52, RefreshSaveView);
 	}
 
-	public void RefreshSaveView(object nofity)
+	public void RefreshSaveView(object notify)
 	{
 		data = OVal.data.system.SaveData;
 		Debug.Log("Refresh Save View!");
@@ -713,13 +713,13 @@ public class SFile : SBase
 				Texture2D texture2D = null;
 				if (File.Exists(savePicPath))
 				{
-					byte[] data2 = File.ReadAllBytes(savePicPath);
+					byte[] picBytes = File.ReadAllBytes(savePicPath);
 					texture2D = new Texture2D(0, 0, TextureFormat.RGB24, false);
-					texture2D.LoadImage(data2);
+					texture2D.LoadImage(picBytes);
 				}
 				if (texture2D != null)
 				{
-					float zoom = (float)data.zoom / 25f / OVal.GameCavasZoom;
+					float zoom = data.zoom / 25f / OVal.GameCavasZoom;
 					uButtonPic2.SetPic(texture2D, data.picX, data.picY, zoom);
 				}
 			}
@@ -897,8 +897,7 @@ public class SFile : SBase
 	{
 		fadeList = new List<GameObject>();
 		fadeList.Add(UCanvas.senceBG.gameObject);
-		UButtonPic[] array = btns;
-		foreach (UButtonPic uButtonPic in array)
+		foreach (UButtonPic uButtonPic in btns)
 		{
 			fadeList.Add(uButtonPic.btn.gameObject);
 		}
@@ -993,8 +992,7 @@ public class SFile : SBase
 
 	public void Clear()
 	{
-		UButtonPic[] array = btns;
-		foreach (UButtonPic uButtonPic in array)
+		foreach (UButtonPic uButtonPic in btns)
 		{
 			uButtonPic.DestroyBtn();
 		}
