@@ -481,7 +481,7 @@ public class OAudio
 		}
 		catch (Exception e)
 		{
-			OVal.print(">>>OAudio : PalyerSE Err  e =" + e.ToString());
+			OVal.print(">>>OAudio : PlaySE Err  e =" + e.ToString());
 		}
 	}
 
@@ -548,7 +548,7 @@ public class OAudio
 		}
 		catch (Exception e)
 		{
-			OVal.print(">>>OAudio : PalyerSE Err  e =" + e.ToString());
+			OVal.print(">>>OAudio : PlaySE Err  e =" + e.ToString());
 		}
 	}
 
