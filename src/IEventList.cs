@@ -37,7 +37,7 @@ public class IEventList {
 			case 206: return new IEventMaker.IJumStory(im);
 			case 207: return new IEventMaker.IVar(im);
 			case 208:{ return new IEventMaker.IBackTitle(im); }
-			case 209:{ return new IEventMaker.ILoopBreaK(im); }
+			case 209:{ return new IEventMaker.ILoopBreak(im); }
 			case 210: return new IEventMaker.IWait(im);
 			case 211: return new IEventMaker.IIfChoice(im);
 			case 212: return new IEventMaker.IButtonDifChoose(im);

@@ -2086,11 +2086,11 @@ public class IEventMaker
     /// <summary>
     /// 循环结束
     /// </summary>
-    public class ILoopBreaK : IEventBase
+    public class ILoopBreak : IEventBase
     {
         private IEventMaker iem;
 
-        public ILoopBreaK(IEventMaker im)
+        public ILoopBreak(IEventMaker im)
         {
             this.iem = im;
         }
@@ -4179,14 +4179,14 @@ public class IEventMaker
         {
             if (!OInput.OnTouchLong)
             {
-                int ShackX = Convert.ToInt32(iem.eventd.Argv[0]);
-                int ShackY = Convert.ToInt32(iem.eventd.Argv[1]);
+                int shakeX = Convert.ToInt32(iem.eventd.Argv[0]);
+                int shakeY = Convert.ToInt32(iem.eventd.Argv[1]);
                 int count = Convert.ToInt32(iem.eventd.Argv[3]) / 2;
                 if (Convert.ToInt32(iem.eventd.Argv[3]) == 1 || count == 1)
                 {
                     count = 2;
                 }
-                OVal.canvas.StartShake(ShackX, ShackY, iem.eventd.Argv[2].Equals("1") ? -1 : count);
+                OVal.canvas.StartShake(shakeX, shakeY, iem.eventd.Argv[2].Equals("1") ? -1 : count);
             }
             return false;
         }
