@@ -769,7 +769,7 @@ public class SMall : SBase
     }
     #endregion
 
-    #region methed
+    #region method
 
     public void ButtonClick(int goods_id,int itemid)
     {
@@ -1098,7 +1098,7 @@ public class SMall : SBase
         }
     }
 
-    public void Updataitem(int id)
+    public void UpdateItem(int id)
     {
         foreach (MallItemUI item in items)
         {
