@@ -107,7 +107,7 @@ public class SSystem : SBase
 
     private List<UButton> btns;
 
-    public List<UButton> GetSsystemButtons()
+    public List<UButton> GetSystemButtons()
     {
         return btns;
     }
